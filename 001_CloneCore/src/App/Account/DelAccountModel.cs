@@ -1,0 +1,3 @@
+namespace Clone.Core.App.Account
+{
+}

@@ -1,0 +1,43 @@
+using Clone.Core.App.Backend;
+using Clone.Core.Chat.Wire;
+
+namespace Clone.Core.Chat.Messages;
+
+/// <summary>
+/// Client request for one page of the friend list, sent under key "b".
+/// </summary>
+public sealed class Chat_CS_PullAllFriend_Cmd : ChatMessage
+{
+    public const int MsgID = 12295;
+    public const string LuaClass = "Chat_CS_PullAllFriend_Cmd";
+    public static readonly ChatField[] Fid2Field = new[] {
+        new ChatField("b", "page", ChatFieldKind.Base, "int", 1, 0, 0),
+    };
+    public int page;
+    public override int msg_id => MsgID;
+
+    public override string GetMsgName() => LuaClass;
+
+    public override ChatField[] Fields => Fid2Field;
+
+    protected internal override void WriteFields(JsonObject o)
+    {
+        o.Add("b", page);
+    }
+
+    protected internal override void ReadFields(JsonObject j)
+    {
+        // Missing or null "b" leaves page unchanged.
+        if (j.TryGet("b", out var _a) && _a is not null)
+        {
+            page = ChatCodec.ToInt(_a);
+        }
+    }
+
+    /// <summary>
+    /// Nothing to check for a plain int.
+    /// </summary>
+    protected internal override void VerifyLengths()
+    {
+    }
+}
