@@ -146,7 +146,7 @@ namespace Clone.Core.Chat.Live
 					// limit) so an idle chat does not time out.
 					client.ReceiveTimeout = (int)Math.Max(100, Math.Min(int.MaxValue, mConnectTimeoutSeconds * 1000));
 					SslProtocols negotiated = default(SslProtocols);
-					stream = mTls.AuthenticateAsClient(stream, ref negotiated);
+					stream = mTls.AuthenticateAsClient(stream, out negotiated);
 					NegotiatedTls = negotiated;
 					client.ReceiveTimeout = 0;
 				}

@@ -478,7 +478,7 @@ namespace Clone.Core.Net.Live
             while (e is AggregateException && ((AggregateException)e).InnerException != null)
                 e = ((AggregateException)e).InnerException;
             NetIoError err = new NetIoError(
-                e is AuthenticationException ? NetIoErrorKind.AuthenticationFailed
+                e is AuthenticationException ? NetIoErrorKind.TlsRejected
                                               : NetIoErrorKind.SocketError,
                 -5, e.Message, GameServerErrors.SocketErrorName(e));
             // Any socket or TLS fault tears down every line. The report is delayed through

@@ -1,13 +1,14 @@
 namespace Clone.Core.Olympus
 {
   /// <summary>
-  /// Id 1 is unnamed. Pay symbols run 3 to 11 inclusive, nine in all, and ItemCount 12 covers ids 0
+  /// Id 1 is the wild, which pays on its own nowhere. Pay symbols run 3 to 11 inclusive, nine in all, and ItemCount 12 covers ids 0
   /// to 11.
   /// </summary>
   public static class ZeusSymbol
   {
     public const int Empty   = -1;
     public const int Scatter = 0;
+    public const int Wild    = 1;
     public const int Bonus   = 2;
     public const int Crown  = 3;
     public const int Sand   = 4;

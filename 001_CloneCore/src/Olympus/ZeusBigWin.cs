@@ -3,11 +3,6 @@ using System.Collections.Generic;
 
 namespace Clone.Core.Olympus;
 
-/// <summary>
-/// What one spin's settlement deserves over and above just adding up.
-/// </summary>
-public enum ZeusBigWinTier { None, Big, Super, Mega, Epic }
-
 public static class ZeusBigWin
 {
     /// <summary>The three big-win grades followed by the epic grade.</summary>

@@ -41,7 +41,7 @@ namespace Clone.Core.Olympus
 
         public static bool ColumnRefills(ZeusBoard last, int[] lastPosFlags, int col)
         {
-            for (int r = 0; r < ZeusReelLayout.Rows; r++)
+            for (int r = 0; r < ZeusBoard.Rows; r++)
             {
                 int i = ZeusBoard.Index(col, r);
                 if (Explodes(last.Symbol(i), lastPosFlags[i])) { return true; }
@@ -55,15 +55,15 @@ namespace Clone.Core.Olympus
         /// </summary>
         public static List<ZeusColumnRefill> Plan(ZeusBoard last, int[] lastPosFlags)
         {
-            if (lastPosFlags == null || lastPosFlags.Length != ZeusBoard.CellCount)
+            if (lastPosFlags == null || lastPosFlags.Length != ZeusBoard.Cells)
             {
-                throw new ArgumentException(ZeusBoard.CellCount + " flags expected", nameof(lastPosFlags));
+                throw new ArgumentException(ZeusBoard.Cells + " flags expected", nameof(lastPosFlags));
             }
             var plan = new List<ZeusColumnRefill>();
-            for (int c = 0; c < ZeusReelLayout.Cols; c++)
+            for (int c = 0; c < ZeusBoard.Cols; c++)
             {
                 var removed = new List<int>();
-                for (int r = 0; r < ZeusReelLayout.Rows; r++)
+                for (int r = 0; r < ZeusBoard.Rows; r++)
                 {
                     int i = ZeusBoard.Index(c, r);
                     if (Explodes(last.Symbol(i), lastPosFlags[i])) { removed.Add(r); }
@@ -71,7 +71,7 @@ namespace Clone.Core.Olympus
                 if (removed.Count == 0) { continue; }
 
                 var falls = new List<KeyValuePair<int, int>>();
-                for (int r = 0; r < ZeusReelLayout.Rows; r++)
+                for (int r = 0; r < ZeusBoard.Rows; r++)
                 {
                     if (removed.Contains(r)) { continue; }
                     int empties = 0;
@@ -93,13 +93,13 @@ namespace Clone.Core.Olympus
             Func<int, int, KeyValuePair<int, int>> newCell)
         {
             if (newCell == null) { throw new ArgumentNullException(nameof(newCell)); }
-            var symbols = new int[ZeusBoard.CellCount];
-            var multipliers = new int[ZeusBoard.CellCount];
-            for (int c = 0; c < ZeusReelLayout.Cols; c++)
+            var symbols = new int[ZeusBoard.Cells];
+            var multipliers = new int[ZeusBoard.Cells];
+            for (int c = 0; c < ZeusBoard.Cols; c++)
             {
                 var keptSymbols = new List<int>();
                 var keptMultipliers = new List<int>();
-                // This loop counts five rows as a literal rather than from ZeusReelLayout.Rows.
+                // This loop counts five rows as a literal rather than from ZeusBoard.Rows.
                 for (int r = 0; r < 5; r++)
                 {
                     int i = ZeusBoard.Index(c, r);
@@ -111,7 +111,7 @@ namespace Clone.Core.Olympus
                 }
                 // With two cells removed, slots 0 and 1 get new cells and the three survivors land
                 // in rows 2 to 4.
-                int empties = ZeusReelLayout.Rows - keptSymbols.Count;
+                int empties = ZeusBoard.Rows - keptSymbols.Count;
                 for (int e = 0; e < empties; e++)
                 {
                     KeyValuePair<int, int> cell = newCell(c, e);
@@ -133,15 +133,15 @@ namespace Clone.Core.Olympus
         /// </summary>
         public static bool IsConsistentRefill(ZeusBoard last, int[] lastPosFlags, ZeusBoard next)
         {
-            for (int c = 0; c < ZeusReelLayout.Cols; c++)
+            for (int c = 0; c < ZeusBoard.Cols; c++)
             {
                 var kept = new List<int>();
-                for (int r = 0; r < ZeusReelLayout.Rows; r++)
+                for (int r = 0; r < ZeusBoard.Rows; r++)
                 {
                     int i = ZeusBoard.Index(c, r);
                     if (!Explodes(last.Symbol(i), lastPosFlags[i])) { kept.Add(last.Symbol(i)); }
                 }
-                int empties = ZeusReelLayout.Rows - kept.Count;
+                int empties = ZeusBoard.Rows - kept.Count;
                 for (int k = 0; k < kept.Count; k++)
                 {
                     if (next.Symbol(c, empties + k) != kept[k]) { return false; }

@@ -110,31 +110,31 @@ namespace Clone.Core.Olympus
         public static ZeusPrizeResult Parse(int[] symbols, ZeusPayTable pay)
         {
             if (symbols == null) { throw new ArgumentNullException(nameof(symbols)); }
-            if (symbols.Length != ZeusBoard.CellCount)
+            if (symbols.Length != ZeusBoard.Cells)
             {
-                throw new ArgumentException("a board has " + ZeusBoard.CellCount + " cells", nameof(symbols));
+                throw new ArgumentException("a board has " + ZeusBoard.Cells + " cells", nameof(symbols));
             }
             if (pay == null) { throw new ArgumentNullException(nameof(pay)); }
 
             // Symbol ids 0 to 11 are counted; anything higher is not.
             const int eventSymbols = 12;
 
-            var posFlags = new int[ZeusBoard.CellCount];
+            var posFlags = new int[ZeusBoard.Cells];
             var counts = new int[eventSymbols];
 
             var cells = new bool[eventSymbols][];
-            for (int i = 0; i < eventSymbols; i++) { cells[i] = new bool[ZeusBoard.CellCount]; }
+            for (int i = 0; i < eventSymbols; i++) { cells[i] = new bool[ZeusBoard.Cells]; }
 
-            for (int c = 0; c < ZeusReelLayout.Cols; c++)
+            for (int c = 0; c < ZeusBoard.Cols; c++)
             {
-                for (int r = 0; r < ZeusReelLayout.Rows; r++)
+                for (int r = 0; r < ZeusBoard.Rows; r++)
                 {
                     int index = ZeusBoard.Index(c, r);
                     int symbol = symbols[index];
                     // A symbol id of 12 or more ends the scan of the rest of that column, not just
                     // of that cell.
                     if (symbol >= eventSymbols) { break; }
-                    if (symbol == ZeusBoard.EmptyCell || symbol == ZeusSymbol.Wild || symbol < 0) { continue; }
+                    if (symbol == ZeusSymbol.Empty || symbol == ZeusSymbol.Wild || symbol < 0) { continue; }
                     counts[symbol]++;
                     cells[symbol][index] = true;
                 }
@@ -151,23 +151,23 @@ namespace Clone.Core.Olympus
                 long prize = pay.ItemPrize(id, n);
                 if (prize <= 0) { continue; }
                 items.Add(new ZeusPrizeItem(id, n, prize, cells[id]));
-                for (int index = 0; index < ZeusBoard.CellCount; index++)
+                for (int index = 0; index < ZeusBoard.Cells; index++)
                 {
                     if (cells[id][index]) { posFlags[index] = 1; }
                 }
                 topPrize = items[items.Count - 1].Prize;
             }
 
-            var scatterPosFlags = new int[ZeusBoard.CellCount];
-            var scatterColFlags = new int[ZeusReelLayout.Cols];
+            var scatterPosFlags = new int[ZeusBoard.Cells];
+            var scatterColFlags = new int[ZeusBoard.Cols];
             int scatters = 0;
-            for (int c = 0; c < ZeusReelLayout.Cols; c++)
+            for (int c = 0; c < ZeusBoard.Cols; c++)
             {
-                for (int r = 0; r < ZeusReelLayout.Rows; r++)
+                for (int r = 0; r < ZeusBoard.Rows; r++)
                 {
                     int index = ZeusBoard.Index(c, r);
                     int symbol = symbols[index];
-                    if (symbol >= eventSymbols || symbol == ZeusBoard.EmptyCell) { continue; }
+                    if (symbol >= eventSymbols || symbol == ZeusSymbol.Empty) { continue; }
                     if (symbol != ZeusSymbol.Scatter) { continue; }
                     scatters++;
                     scatterColFlags[c] = 1;
@@ -180,7 +180,7 @@ namespace Clone.Core.Olympus
             // the tumble.
             if (scatterWins)
             {
-                for (int index = 0; index < ZeusBoard.CellCount; index++)
+                for (int index = 0; index < ZeusBoard.Cells; index++)
                 {
                     if (scatterPosFlags[index] == 1) { posFlags[index] = 1; }
                 }
@@ -195,8 +195,8 @@ namespace Clone.Core.Olympus
             {
                 for (int i = 0; i < itemTree; i++)
                 {
-                    var line = new int[ZeusBoard.CellCount];
-                    for (int index = 0; index < ZeusBoard.CellCount; index++)
+                    var line = new int[ZeusBoard.Cells];
+                    for (int index = 0; index < ZeusBoard.Cells; index++)
                     {
                         line[index] = items[i].Cell(index) ? 1 : 0;
                     }

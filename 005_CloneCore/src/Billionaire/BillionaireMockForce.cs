@@ -3,52 +3,6 @@ using System;
 namespace Clone.Core.Billionaire
 {
     /// <summary>
-    /// What to make the next deal look like.
-    /// </summary>
-    public enum BillionaireForceKind
-    {
-        /// <summary>
-        /// The plain spin.
-        /// </summary>
-        Plain,
-
-        /// <summary>
-        /// The free spin feature's trigger.
-        /// </summary>
-        FreeTrigger,
-
-        /// <summary>
-        /// A free spin that triggers again.
-        /// </summary>
-        FreeRetrigger,
-
-        /// <summary>
-        /// A chain of respins.
-        /// </summary>
-        RespinChain,
-
-        /// <summary>
-        /// The collector growing to at least a given size (3, 4 or 5).
-        /// </summary>
-        CollectorGrowth,
-
-        /// <summary>
-        /// The cash box.
-        /// </summary>
-        CashBox,
-
-        /// <summary>
-        /// One of the big-win tiers, 1 to 4.
-        /// </summary>
-        BigWin,
-
-        /// <summary>
-        /// A scripted spin.
-        /// </summary>
-        Script,
-    }
-
-    /// <summary>
     /// A forced outcome for the next deal, built through its factory methods.
     /// </summary>
     public sealed class BillionaireMockForce

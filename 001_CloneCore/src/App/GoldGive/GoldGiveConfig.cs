@@ -166,8 +166,8 @@ namespace Clone.Core.App.GoldGive
             else if (left <= 0L || left < ctl.minJQ + ctl.singleMinLimit)
             {
                 result.Check = checkSafeJq(result.NeedJq)
-                    ? GoldGiveCheck.SafeGold
-                    : GoldGiveCheck.MinLimit;
+                    ? GoldGiveCheck.SafeGoldTip
+                    : GoldGiveCheck.NotEnoughGold;
             }
             return result;
         }

@@ -64,7 +64,7 @@ namespace Clone.Core.App.Mail {
                 return new MailIconPick {
                     Kind = remove
                         ? MailIconKind.SystemMailWithoutAward
-                        : MailIconKind.SystemMailWithAwardRaw
+                        : MailIconKind.SystemMailWithAward
                 };
             }
 

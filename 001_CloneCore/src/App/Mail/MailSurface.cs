@@ -49,6 +49,8 @@ namespace Clone.Core.App.Mail
     AMatch,
     Gift,
     Partner,
+    Notice,
+    UnreadNotice,
   }
 
   /// <summary>

@@ -237,5 +237,8 @@ namespace Clone.Core.App.Numbers {
         public override bool Equals(object obj) => obj is LuaNumber n && Equals(n);
 
         public override int GetHashCode() => ToDouble().GetHashCode();
+
+        /// <summary>Lua's tostring: integers in decimal, floats as <see cref="FloatToString"/>.</summary>
+        public override string ToString() => IsInteger ? _int.ToString(CultureInfo.InvariantCulture) : FloatToString(_float);
     }
 }

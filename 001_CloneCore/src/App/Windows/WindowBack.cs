@@ -75,9 +75,9 @@ namespace Clone.Core.App.Windows
             BackWindow best = null;
             foreach (BackWindow w in windows)
             {
-                // Only modal windows that are showing and whose type is below AlertWindow can be
+                // Only modal windows that are showing and whose layer is below the alert layer (Topmost) can be
                 // closed this way.
-                if (w == null || !w.Showing || !w.Modal || w.Type == EWindowType.None || w.Type >= EWindowType.AlertWindow)
+                if (w == null || !w.Showing || !w.Modal || w.Type == EWindowType.None || w.Type >= EWindowType.Topmost)
                 {
                     continue;
                 }
@@ -103,7 +103,7 @@ namespace Clone.Core.App.Windows
             foreach (BackWindow w in windows)
             {
                 // VersionUpdate is exempt from the alert check, so it does not stop back handling.
-                if (w != null && w.Showing && w.Type >= EWindowType.AlertWindow && w.Type != EWindowType.VersionUpdate)
+                if (w != null && w.Showing && w.Type >= EWindowType.Topmost && w.Type != EWindowType.VersionUpdate)
                 {
                     return true;
                 }
@@ -119,11 +119,11 @@ namespace Clone.Core.App.Windows
             bool gameBusy,
             bool sceneChanging = false)
         {
-            // Off Android, back only offers the exit prompt, and only in Loading or Lobby with no
+            // Off Android, back only offers the exit prompt, and only in Boot (loading) or Lobby with no
             // alert up.
             if (!android)
             {
-                if (scene != BackScene.Loading && scene != BackScene.Lobby)
+                if (scene != BackScene.Boot && scene != BackScene.Lobby)
                 {
                     return new BackDecision(BackAction.None);
                 }
