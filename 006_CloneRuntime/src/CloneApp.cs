@@ -78,7 +78,7 @@ namespace Clone.Runtime
                 ReferenceAccount = false;
                 // The fake wallet is zeroed with gold scale 1; while a live client exists,
                 // WalletView reads the live wallet instead.
-                Wallet = new FakeWallet(gold: 0, cashGold: 0, cashUsd: 0, goldScale: 1);
+                Wallet = new FakeWallet(gold: 0, diamond: 0, safeGold: 0, goldScale: 1);
                 Backend = live.Backend;
                 Session = null;
                 return;

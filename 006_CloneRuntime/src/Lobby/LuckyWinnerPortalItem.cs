@@ -1,7 +1,5 @@
 using Clone.Core.App;
-using Clone.Core.App.Avatar;
 using Clone.Core.App.Backend;
-using Clone.Core.App.Billing;
 using Clone.Core.App.Lobby;
 using Clone.Core.App.Numbers;
 using Clone.Core.App.Wallet;

@@ -8,7 +8,6 @@ using Clone.Core.App.Numbers;
 using Clone.Core.App.Wallet;
 using Clone.Core.Chat;
 using Clone.Core.Chat.Data;
-using Clone.Runtime.Bridge;
 using Clone.Runtime.Chat;
 using Clone.Runtime.Windows;
 using Newtonsoft.Json.Linq;

@@ -5,7 +5,7 @@ using Clone.Runtime.Windows;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Tween = Clone.Runtime.Lobby.CloneDOTweenAnimation;
+using Tween = Clone.Runtime.CloneDOTweenAnimation;
 
 namespace Clone.Runtime.Lobby
 {

@@ -1,5 +1,4 @@
 using System;
-using Clone.Core.App.Signin;
 using Clone.Runtime.Windows;
 using UnityEngine.SceneManagement;
 

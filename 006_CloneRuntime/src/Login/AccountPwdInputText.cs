@@ -1,4 +1,3 @@
-using Clone.Core.App.Port;
 
 namespace Clone.Runtime.Login;
 

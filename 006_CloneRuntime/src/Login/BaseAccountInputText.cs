@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using Clone.Core.App.Port;
 using Clone.Runtime.Windows;
 using TMPro;
 using UnityEngine;

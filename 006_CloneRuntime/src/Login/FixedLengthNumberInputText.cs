@@ -1,6 +1,5 @@
 using System.Text;
 using Clone.Core.App.Bank;
-using Clone.Core.App.Port;
 using Clone.Runtime.Windows;
 
 namespace Clone.Runtime.Login;

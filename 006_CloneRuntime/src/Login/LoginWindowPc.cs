@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Clone.Core.App;
 using Clone.Core.App.Backend;
-using Clone.Core.App.Port;
 using Clone.Runtime.Windows;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Clone.Core.App.Port;
 using UnityEngine;
 using UnityEngine.UI;
 

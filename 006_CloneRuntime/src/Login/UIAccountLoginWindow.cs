@@ -3,12 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Clone.Core.App;
 using Clone.Core.App.Backend;
-using Clone.Core.App.Margin;
 using Clone.Core.App.Props;
-using Clone.Core.Domain;
 using Clone.Runtime.Windows;
 using Newtonsoft.Json.Linq;
-using static Clone.Core.App.Account.LoginPorts;
 
 namespace Clone.Runtime.Login
 {

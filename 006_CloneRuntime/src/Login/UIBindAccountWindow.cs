@@ -5,8 +5,6 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Clone.Core.App;
 using Clone.Core.App.Backend;
-using Clone.Core.App.Margin;
-using Clone.Core.Domain;
 using Clone.Runtime.Windows;
 using AccountBind = Clone.Runtime.Windows.AccountBind;
 

@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using Clone.Core.App;
 using Clone.Core.App.Account;
-using Clone.Core.Domain;
 using Clone.Runtime.Windows;
 using Newtonsoft.Json.Linq;
 using static Clone.Runtime.Windows.Lang;

@@ -4,11 +4,8 @@ using TMPro;
 using UnityEngine;
 using Clone.Core.App;
 using Clone.Core.App.Account;
-using Clone.Core.App.Margin;
-using Clone.Core.Domain;
 using Clone.Runtime.Windows;
 using Newtonsoft.Json.Linq;
-using static Clone.Core.App.Account.LoginPorts;
 using WindowApi = Clone.Runtime.Windows.WindowApi;
 
 namespace Clone.Runtime.Login

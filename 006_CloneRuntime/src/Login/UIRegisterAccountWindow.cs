@@ -2,10 +2,8 @@ using TMPro;
 using UnityEngine;
 using Clone.Core.App;
 using Clone.Core.App.Account;
-using Clone.Core.Domain;
 using Clone.Runtime.Windows;
 using Newtonsoft.Json.Linq;
-using static Clone.Core.App.Account.LoginInputRules;
 using WindowApi = Clone.Runtime.Windows.WindowApi;
 
 namespace Clone.Runtime.Login

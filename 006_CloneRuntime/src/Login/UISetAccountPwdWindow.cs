@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Clone.Core.App;
-using Clone.Core.Domain;
 using Clone.Runtime.Windows;
 using Newtonsoft.Json.Linq;
 

@@ -1,5 +1,4 @@
 using Clone.Core.Slot;
-using Clone.Mock;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RTLTMPro;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Clone.Core.Olympus;
 using Clone.Core.Slot;
-using Clone.Mock;
 using Clone.Runtime.Slot;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using Clone.Core.App.Backend;
-using Clone.Core.App.Net;
 using Clone.Core.App.Numbers;
-using Clone.Core.App.State;
 using Clone.Core.Net.Messages;
 using Clone.Core.Net.Olympus;
 using Clone.Core.Net.Wire;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Clone.Core.Slot;
-using Clone.Core.Session;
 using Clone.Runtime.Windows;
 using Newtonsoft.Json.Linq;
 

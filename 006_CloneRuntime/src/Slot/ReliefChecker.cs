@@ -1,9 +1,7 @@
 using Newtonsoft.Json.Linq;
-using Clone.Core.Resource;
 using Clone.Core.Slot;
 using Clone.Runtime.Lobby;
 using Clone.Runtime.Olympus;
-using Clone.Runtime.Resource;
 using Clone.Runtime.Windows;
 
 namespace Clone.Runtime.Slot

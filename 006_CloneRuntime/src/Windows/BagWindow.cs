@@ -13,7 +13,7 @@ using CloneApp = global::Clone.Runtime.App;
 namespace Clone.Runtime.Windows
 {
     /// <summary>BagWindow.lua — the bag grid, the selected item's details and the use button.</summary>
-    [PortOf(path: "BagWindow.lua")]
+    [PortOf(luaFile: "BagWindow.lua")]
     [RequireComponent(typeof(LuaHost))]
     public class BagWindow : MonoBehaviour, IClickHandler
     {

@@ -5,7 +5,7 @@ using CloneApp = global::Clone.Runtime.App;
 namespace Clone.Runtime.Windows
 {
     /// <summary>BankWindow.lua — the safe-box gold and the password entries.</summary>
-    [PortOf(path: "BankWindow.lua")]
+    [PortOf(luaFile: "BankWindow.lua")]
     [RequireComponent(typeof(LuaHost))]
     public class BankWindow : MonoBehaviour, IClickHandler, IWindowEvents
     {

@@ -1,4 +1,3 @@
-using Clone.Logic;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,8 +7,6 @@ using Clone.Core.Chat;
 using Clone.Core.Chat.Data;
 using Clone.Core.Chat.Messages;
 using Clone.Core.Chat.Wire;
-using Clone.Core.Chat.Runtime;
-using Clone.Core.ServerCommand;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 

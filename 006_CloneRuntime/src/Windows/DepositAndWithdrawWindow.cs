@@ -257,7 +257,7 @@ namespace Clone.Runtime.Windows
             // send starts.
             for (int i = 0; i < TempResponseFrames; i++) yield return null;
 
-            var answer = CloneApp.Send(path, query, fromBtn: true);
+            var answer = CloneApp.Send(path, query, auth: true);
             CloneApp.Note($"020 {path} {string.Join("&", query.Keys)} -> ret {CloneApp.Ret(answer)}");
 
             bool ok = HttpResult.Ok(answer);

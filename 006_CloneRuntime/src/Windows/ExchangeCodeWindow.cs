@@ -97,7 +97,7 @@ namespace Clone.Runtime.Windows
             using (AccountJQ.Silent())
             {
                 root = CloneApp.Send("welfare/useExchangeCode.do",
-                    new Dictionary<string, string> { ["exchangeCode"] = exchangeCode }, fromBtn: true);
+                    new Dictionary<string, string> { ["exchangeCode"] = exchangeCode }, auth: true);
                 // Called inside the silent scope so the hall refresh also runs silent.
                 EngagementClaims.AfterClaim(root);
             }

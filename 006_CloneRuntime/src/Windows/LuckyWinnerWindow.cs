@@ -1,4 +1,3 @@
-using Clone.Core.App.Audio;
 using Clone.Core.App.Windows;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,4 +1,3 @@
-using Clone.Core.Sessions;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 

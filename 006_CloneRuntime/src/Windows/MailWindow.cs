@@ -7,7 +7,6 @@ namespace Clone.Runtime.Windows
     using Clone.Core.App.RedDots;
     using Clone.Runtime;
     using Clone.Runtime.Lobby;
-    using Clone.Runtime.Templating;
     using Newtonsoft.Json.Linq;
     using TMPro;
     using UnityEngine;

@@ -1,7 +1,6 @@
 namespace Clone.Runtime.Windows
 {
     using Clone.Runtime;
-    using Clone.Runtime.Templating;
     using Newtonsoft.Json.Linq;
     using TMPro;
     using UnityEngine;

@@ -3,7 +3,6 @@ namespace Clone.Runtime.Windows
     using System;
     using System.Collections.Generic;
     using Clone.Runtime;
-    using Clone.Runtime.Templating;
     using Newtonsoft.Json.Linq;
     using UnityEngine;
     using UnityEngine.UI;

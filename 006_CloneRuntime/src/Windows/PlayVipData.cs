@@ -153,7 +153,7 @@ namespace Clone.Runtime.Windows
         public static bool PullMainData()
         {
             EnsureAccount();
-            var ret = CloneApp.Send("playVip/getMainData.do", machine: true);
+            var ret = CloneApp.Send("playVip/getMainData.do", auth: true);
             if (!HttpResult.Ok(ret)) return false;
             var data = ret["data"];
             // Every field except vipExp falls back to 0 or empty when absent, so a partial

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Clone.Core.App.Players;
 using UnityEngine;
 
 namespace Clone.Runtime.Windows

@@ -1,7 +1,6 @@
 using Clone.Core.Chat.Messages;
 using Clone.Core.Chat.Data;
 using Clone.Runtime.Lobby;
-using CloneDriver.Spi;
 using UnityEngine;
 
 namespace Clone.Runtime.Windows

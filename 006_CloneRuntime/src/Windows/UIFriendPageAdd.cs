@@ -1,5 +1,4 @@
 using Clone.Runtime.Login;
-using CloneDriver.Spi;
 using TMPro;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using CloneDriver.Spi;
 using UnityEngine;
 
 namespace Clone.Runtime.Windows

@@ -1,7 +1,6 @@
 using Clone.Core.Chat;
 using Clone.Core.Chat.Data;
 using Clone.Runtime.Lobby;
-using CloneDriver.Spi;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Clone.Core.Chat;
 using Clone.Core.Chat.Data;
-using CloneDriver.Spi;
 using TMPro;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Clone.Core.App.Rpc;
 using Newtonsoft.Json.Linq;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Clone.Core.App.Rpc;
 using Clone.Core.App.Windows;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Clone.Runtime.Sport;
 using Clone.Runtime;
 
 /*

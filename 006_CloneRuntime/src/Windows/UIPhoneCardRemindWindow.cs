@@ -1,5 +1,4 @@
 using UnityEngine;
-using Clone.Runtime.Sport;
 using Clone.Runtime;
 
 namespace Clone.Runtime.Windows

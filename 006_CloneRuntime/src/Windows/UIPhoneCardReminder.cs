@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Clone.Runtime.Sport;
 using Clone.Runtime;
 using Clone.Core.App.Redeem;
 

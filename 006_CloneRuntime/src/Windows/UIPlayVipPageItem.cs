@@ -1,9 +1,6 @@
 using System;
-using Clone.Runtime.Sport;
 using Clone.Core.App;
-using Clone.Core.App.Login;
 using Clone.Core.App.Props;
-using Clone.Core.App.Rooms;
 using Clone.Core.App.Numbers;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

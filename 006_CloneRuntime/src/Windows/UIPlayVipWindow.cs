@@ -4,7 +4,6 @@ using System.Globalization;
 using Clone.Core;
 using Clone.Core.App.Engagement;
 using Clone.Core.App.Numbers;
-using Clone.Core.Chat.Window;
 using Newtonsoft.Json.Linq;
 using TMPro;
 using UnityEngine;
@@ -135,7 +134,7 @@ namespace Clone.Runtime.Windows
             // 静默领取
             using (AccountJQ.Silent())
             {
-                ret = CloneApp.Send("playVip/gainLevelAward.do", new System.Collections.Generic.Dictionary<string, string> { ["level"] = level.ToString(CultureInfo.InvariantCulture) }, machine: true);
+                ret = CloneApp.Send("playVip/gainLevelAward.do", new System.Collections.Generic.Dictionary<string, string> { ["level"] = level.ToString(CultureInfo.InvariantCulture) }, auth: true);
                 EngagementClaims.AfterClaim(ret);
             }
             if (!HttpResult.Ok(ret)) return;

@@ -82,7 +82,7 @@ namespace Clone.Runtime.Windows
 
         void PullSign()
         {
-            var ret = CloneApp.Send("user/getPrivateCustomerServiceSign.do", machine: true);
+            var ret = CloneApp.Send("user/getPrivateCustomerServiceSign.do", auth: true);
             // Calling Ok on a failed result only reports the error; its return value is not used.
             if (ret == null || CloneApp.Ret(ret) != 0) { HttpResult.Ok(ret); return; }
             var data = ret["data"] as Newtonsoft.Json.Linq.JObject;

@@ -1,4 +1,3 @@
-using Clone.Core.Net.Login;
 using UnityEngine;
 
 namespace Clone.Runtime.Windows

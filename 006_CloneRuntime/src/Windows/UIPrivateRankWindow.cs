@@ -1,6 +1,5 @@
 using Clone.Core;
 using Clone.Core.App.Engagement;
-using Clone.Core.Chat.Window;
 using UnityEngine;
 
 namespace Clone.Runtime.Windows

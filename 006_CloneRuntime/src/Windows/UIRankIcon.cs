@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Clone.Core;
 using Clone.Core.Chat.Data;
 using Clone.Core.App.Activity;
-using Clone.Core.App.Ranking;
 
 namespace Clone.Runtime.Windows
 {

@@ -202,7 +202,7 @@ namespace Clone.Runtime.Windows
         private IEnumerator LoadLive(int rankType)
         {
             List<JObject> entries = null;                        // repaint-ready rows in one shape, Lua `v.detail.*`
-            // The blocking Send calls (wait: true) run on a pool thread. The coroutine only polls
+            // The blocking Send calls run on a pool thread. The coroutine only polls
             // the task, so the main thread keeps rendering.
             Task t = Task.Run(() => { entries = FetchLive(rankType); });
             while (!t.IsCompleted) yield return null;
@@ -224,7 +224,7 @@ namespace Clone.Runtime.Windows
             SessionInfo s = CloneApp.Session;
             var list = new List<JObject>();
             JObject j = CloneApp.Send("rank/getGameRankList.do",
-                SlotWinRankData.ListQuery(rankType, "zeus", CloneLiveEntry.OlympusRoomType(s), 2101), wait: true);
+                SlotWinRankData.ListQuery(rankType, "zeus", CloneLiveEntry.OlympusRoomType(s), 2101), auth: true);
             // A null reply yields an empty list, and so the same me-row fallback.
             if (j == null) return list;
             // An empty list is returned as is; ShowEntries then shows the me-row.
@@ -235,7 +235,7 @@ namespace Clone.Runtime.Windows
             if (members == null || members.Count == 0) return list;
             Dictionary<long, JObject> users = new Dictionary<long, JObject>();
             JObject u = CloneApp.Send("user/getUserInfos.do",
-                new Dictionary<string, string> { ["otherUserIds"] = SlotWinRankData.UserIdsBody(members.ConvertAll(m => m.UserId)) }, wait: true);
+                new Dictionary<string, string> { ["otherUserIds"] = SlotWinRankData.UserIdsBody(members.ConvertAll(m => m.UserId)) }, auth: true);
             if (u != null && CloneApp.Ret(u) == 0 && u["data"] is JArray d)
                 foreach (JToken x in d)
                     if (x is JObject o && o["userId"] != null) users[o["userId"].Value<long>()] = o;

@@ -1,13 +1,11 @@
 using System;
 using System.Globalization;
 using Clone.Core.App;
-using Clone.Core.Chat.Modules;
 using Clone.Core.Chat.Data;
 using Newtonsoft.Json.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Script.Gen;
 
 namespace Clone.Runtime.Windows
 {

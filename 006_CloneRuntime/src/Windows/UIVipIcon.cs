@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Clone.Core.Player;
 
 namespace Clone.Runtime.Windows
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-using Clone.Core.Room.Bet;
 namespace Clone.Runtime.Windows
 {
     /// <summary>Port of UIWaitWindow.lua: a percentage that grows by a

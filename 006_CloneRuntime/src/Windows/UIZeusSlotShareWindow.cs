@@ -1,6 +1,5 @@
 using System;
 using Clone.Core.Chat.Data;
-using Clone.Core.Chat.Modules;
 
 namespace Clone.Runtime.Windows
 {

@@ -3,7 +3,6 @@ using Clone.Core.App;
 using Clone.Core.Chat;
 using Clone.Core.Chat.Data;
 using Clone.Core.Chat.Messages;
-using Clone.Core.Chat.Modules;
 
 namespace Clone.Runtime.Windows
 {

@@ -76,7 +76,7 @@ public static class DataPlayerDelAccountInfo
             // Realtime wait, so a paused timeScale does not hold the request back.
             yield return new WaitForSecondsRealtime(MockLatencySeconds);
 
-            var info = CloneApp.Send(req.Path, req.Query, signed: true);
+            var info = CloneApp.Send(req.Path, req.Query, auth: true);
             // The block window is hidden and the counter dropped before any callback runs, so a
             // callback may start the next request on the same Requester.
             if (mShowBlock) WindowApi.HideBlockWindow();
