@@ -39,6 +39,7 @@ public sealed class ChatClient
     private long mRttMs;
     private ChatMsgHandler? msgHandler;
     private bool mIsSessionOpen;
+    private bool mIsAuthorError;
     private bool mIsOpening;
     private bool mHeartBeatRunning;
     private double mHeartBeatWait;
@@ -96,7 +97,7 @@ public sealed class ChatClient
 
     public bool IsAuthorError()
     {
-        return msgHandler != null && msgHandler.IsAuthorError();
+        return mIsAuthorError || (msgHandler != null && msgHandler.IsAuthorError());
     }
 
     public void CloseSession()
@@ -107,6 +108,8 @@ public sealed class ChatClient
             mTcp = null;
         }
 
+        // The handler goes, but its auth rejection stays, so the reconnect path still refuses.
+        mIsAuthorError = IsAuthorError();
         msgHandler = null;
     }
 
