@@ -61,8 +61,8 @@ namespace Clone.Runtime.Billionaire
             BillionaireEvents.Add("E01.enable");
             BillionaireEntrance.CoverTimeline tl = new BillionaireEntrance.CoverTimeline();
             // Ticks once per frame using the loading window flag until the timeline reaches
-            // SceneInitComplete.
-            while (tl.Phase != BillionaireEntrance.Phase.SceneInitComplete)
+            // Done.
+            while (tl.Phase != BillionaireEntrance.Phase.Done)
             {
                 tl.Tick(BillionaireBattleMgr.LoadingWindowActive, Time.deltaTime);
                 if (tl.CoverShownThisTick)
@@ -88,7 +88,7 @@ namespace Clone.Runtime.Billionaire
                 }
                 // The frame is skipped only while still loading, so the music and the flag follow
                 // straight after the final tick.
-                if (tl.Phase != BillionaireEntrance.Phase.SceneInitComplete)
+                if (tl.Phase != BillionaireEntrance.Phase.Done)
                 {
                     yield return null;
                 }

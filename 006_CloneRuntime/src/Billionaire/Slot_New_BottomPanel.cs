@@ -302,7 +302,7 @@ namespace Clone.Runtime.Billionaire
         {
             // Read before the state update because StateInSpin changes mState.
             bool previouslyIdleOrAuto = mState == 0
-                                     || mState == BillionaireBars.AUTO;
+                                     || mState == BillionaireBars.StateAuto;
             mState = BillionaireBars.StateInSpin(mState);
             RefreshUI();
 
@@ -324,7 +324,7 @@ namespace Clone.Runtime.Billionaire
         {
             // Checked on the first frame of the coroutine, after InSpin has already updated
             // mState.
-            if ((mState & BillionaireBars.FREE) != 0) yield break;
+            if ((mState & BillionaireBars.StateFree) != 0) yield break;
             if (goWinWord != null && goWinWord.activeSelf)
             {
                 if (rollWinNum != null)

@@ -175,12 +175,12 @@ namespace Clone.Runtime.Billionaire
                 foreach (var g in goAllBtnArr) if (g != null) g.SetActive(false);
 
             // FREE is checked before AUTO, so free spins take priority even while auto is set.
-            if ((state & Clone.Core.Billionaire.BillionaireBars.FREE) != 0)
+            if ((state & Clone.Core.Billionaire.BillionaireBars.StateFree) != 0)
             {
                 if (goFreeTime != null) goFreeTime.SetActive(true);
                 if (goBtnStopAuto != null) goBtnStopAuto.SetActive(false);
             }
-            else if ((state & Clone.Core.Billionaire.BillionaireBars.AUTO) != 0)
+            else if ((state & Clone.Core.Billionaire.BillionaireBars.StateAuto) != 0)
             {
                 int autoTime = BillionaireGame.CurAutoTime;
                 HideEff();
@@ -202,7 +202,7 @@ namespace Clone.Runtime.Billionaire
                 if (goBtnAuto != null) goBtnAuto.SetActive(true);
             }
 
-            if ((state & Clone.Core.Billionaire.BillionaireBars.GOING) != 0)
+            if ((state & Clone.Core.Billionaire.BillionaireBars.StateSpin) != 0)
             {
                 // Spin in flight: show Stop; gray out auto outside free and auto play.
                 if (goBtnStop != null) goBtnStop.SetActive(true);
@@ -211,7 +211,7 @@ namespace Clone.Runtime.Billionaire
                 if (goBtnSpinGray != null) goBtnSpinGray.SetActive(!canQuickStop);
                 // Auto is grayed only in a manual spin; in free or auto play the auto button is
                 // already hidden.
-                if ((state & (Clone.Core.Billionaire.BillionaireBars.FREE | Clone.Core.Billionaire.BillionaireBars.AUTO)) == 0
+                if ((state & (Clone.Core.Billionaire.BillionaireBars.StateFree | Clone.Core.Billionaire.BillionaireBars.StateAuto)) == 0
                     && goBtnAutoGray != null)
                     goBtnAutoGray.SetActive(true);
             }
@@ -228,7 +228,7 @@ namespace Clone.Runtime.Billionaire
         public void SetCanQuickStop(int state, bool canQuickStop)
         {
             // Outside a spin the flag is ignored here; the panel keeps it for the next SetState.
-            if ((state & Clone.Core.Billionaire.BillionaireBars.GOING) != 0 && goBtnSpinGray != null)
+            if ((state & Clone.Core.Billionaire.BillionaireBars.StateSpin) != 0 && goBtnSpinGray != null)
                 goBtnSpinGray.SetActive(!canQuickStop);
         }
 

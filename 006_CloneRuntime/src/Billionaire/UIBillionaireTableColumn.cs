@@ -138,7 +138,7 @@ namespace Clone.Runtime.Billionaire
                 double pos;
                 if (mStopTime > 0f)
                 {
-                    double r = 0; pos = BillionaireSpinMotion.StopPos(now - mStopTime, mStopFrom, mStopTo, ref r);
+                    pos = BillionaireSpinMotion.StopPos(now - mStopTime, mStopFrom, mStopTo, out double r);
                     mCurPos = pos;
                     Layout(r);
                     // The last frame snaps exactly onto mStopTo, so the landing position carries

@@ -181,7 +181,7 @@ namespace Clone.Runtime.Lobby
                 var cmd = new Chat_CS_NeedAdvertisingRobot_Cmd
                 {
                     user_id = (int)ctx.Host.SelfUserId,
-                    adverstising_type = send == RobotChatSend.AdvertiseRobotChat ? 3 : 4,
+                    adverstising_type = send == RobotChatSend.Lose ? 3 : 4,
                 };
                 ctx.Socket.SendChatMsg(cmd);
             }

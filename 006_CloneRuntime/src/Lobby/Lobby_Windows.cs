@@ -302,7 +302,7 @@ namespace Clone.Runtime.Lobby
             }
             if (mDiamond != null)
             {
-                mDiamond.SetNum(CloneApp.WalletView.Diamond);
+                mDiamond.SetNum(CloneApp.WalletView.Diamond, false);
             }
             if (CloneApp.Session != null && CloneApp.Session.OpenDiamond && mDiamondGp != null)
             {
@@ -322,7 +322,7 @@ namespace Clone.Runtime.Lobby
 
             if (mJQ != null)
             {
-                mJQ.SetNum(CloneApp.WalletView.JQ);
+                mJQ.SetNum(CloneApp.WalletView.JQ, false);
             }
 
             RefreshUserInfo();

@@ -4,7 +4,6 @@ using Clone.Runtime.Windows;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Chat = Clone.Core.Chat.Client;
 
 namespace Clone.Runtime.Lobby
 {
@@ -74,8 +73,8 @@ namespace Clone.Runtime.Lobby
             SceneManager.activeSceneChanged -= OnSceneChanged;
             SceneManager.activeSceneChanged += OnSceneChanged;
             // idempotent rebind: a domain-free re-entry must not double-subscribe
-            Chat.ChatMsgHandler.ChannelNotice -= OnChannelNoticeContent;
-            Chat.ChatMsgHandler.ChannelNotice += OnChannelNoticeContent;
+            Clone.Core.Chat.Client.ChatMsgHandler.ChannelNotice -= OnChannelNoticeContent;
+            Clone.Core.Chat.Client.ChatMsgHandler.ChannelNotice += OnChannelNoticeContent;
         }
 
         // a game scene -> lobby is back-from-game.

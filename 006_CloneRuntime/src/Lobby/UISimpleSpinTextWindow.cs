@@ -210,7 +210,7 @@ namespace Clone.Runtime.Lobby
                 mAMatchGoldObjEff.SetActive(false);
             }
 
-            // Checked before the Kind test, so a LevelUp with this type shows nothing.
+            // Checked before the Kind test, so a BGame line with this type shows nothing.
             if (type == 10001) // Debug
             {
                 yield break;
@@ -223,7 +223,7 @@ namespace Clone.Runtime.Lobby
             {
                 yield break;
             }
-            else if (info.Kind == SpinTextKind.LevelUp || type == 2000)
+            else if (info.Kind == SpinTextKind.BGame || type == 2000)
             {
                 // Recorded before the visuals so the text counts as shown even if the method is
                 // stopped mid-animation.

@@ -229,7 +229,7 @@ public class Slot_SpeedButton: MonoBehaviour, IClickHandler
 	/// <summary>Back to normal speed at game start.</summary>
 	public static void ResetToNormal() {
 		SetSpeedCache(0);
-		Time.timeScale = ZeusSpeedLevels.TimeScale(0);
+		Time.timeScale = (float)ZeusSpeedLevels.TimeScale(0);
 		if (sOpenButton != null)
 			sOpenButton.SetSpeedBetImage(0);
 		// Marks the tip as already shown up to the end of this server day, so a fresh start
@@ -323,7 +323,7 @@ public class Slot_SpeedButton: MonoBehaviour, IClickHandler
 	}
 	void SetSpeedBet(int level) {
 		SetSpeedCache(level);
-		Time.timeScale = ZeusSpeedLevels.TimeScale(level);
+		Time.timeScale = (float)ZeusSpeedLevels.TimeScale(level);
 	}
 	void SetSpeedBetImage(int level) {
 		if (speedNumText != null)

@@ -127,7 +127,7 @@ namespace Clone.Runtime.Olympus
         {
             // No top-up flow starts while the game reports busy.
             if (Game.CheckGameBusy()) return;
-            Clone.Runtime.Slot.NeedMoreGoldFlow.NeedMoreGold(true);
+            Clone.Runtime.Slot.NeedMoreGoldFlow.NeedMoreGold(true, 0);
         }
 
         /// <summary>BtnMenu: toggles the menu view, unless the game is busy, and re-reads the sound

@@ -261,7 +261,7 @@ namespace Clone.Runtime.Olympus
 		{
 			switch (cmd.Kind)
 			{
-				case ZeusCmdKind.RoundInfo:
+				case ZeusCmdKind.GameInfo:
 					var r = cmd.Round;
 					CloneApp.Note(
 						$"zeus 0xA012 round {r.RoundNum} win {r.RoundWin} spinWin {r.SpinWin} x{r.SpinMultiple}");
@@ -280,7 +280,7 @@ namespace Clone.Runtime.Olympus
 				case ZeusCmdKind.PlayerInfo:
 					SyncJQ(cmd.PlayerJq);
 					return null;
-				case ZeusCmdKind.Sit:
+				case ZeusCmdKind.SitDown:
 					// A non-zero result opens an alert.
 					if (cmd.SitDownResult != 0)
 					{
@@ -293,7 +293,7 @@ namespace Clone.Runtime.Olympus
 						TableId = cmd.TableId;
 					}
 					return null;
-				case ZeusCmdKind.ForceJQ:
+				case ZeusCmdKind.RankInfo:
 					NeedMoreGoldFlow.ForceJq = cmd.ForceJq;
 					return null;
 			}
@@ -394,7 +394,7 @@ namespace Clone.Runtime.Olympus
 		private void ChangeBet(int type)
 		{
 			// Negative steps down, positive steps up, zero jumps to the maximum bet.
-			Info.Bet.Change(type < 0 ? ZeusBetChange.ReduceBet : (type > 0 ? ZeusBetChange.AddBet : ZeusBetChange.MaxBet));
+			Info.Bet.Change(type < 0 ? ZeusBetChange.Reduce : (type > 0 ? ZeusBetChange.Add : ZeusBetChange.Max));
 			Info.TotalBet = Info.Bet.TotalBet;
 		}
 
@@ -509,7 +509,7 @@ namespace Clone.Runtime.Olympus
 					}
 					break;
 				case ZeusEvt.MainGameOneMultipleFlyEnd:
-					Bottom.SetGoldRollTo(info.spinWin * msg);
+					Bottom.SetGoldRollTo(info.spinWin * msg, 1d);
 					break;
 				case ZeusEvt.FreeGameOneMultipleFlyEnd:
 					Main.SetFreeTotalMultiple(msg);
@@ -527,7 +527,7 @@ namespace Clone.Runtime.Olympus
 					Main.CloseEffTotalMultipleFly();
 					// The scatter win is left out here because AddScatterWin rolls it on
 					// afterwards.
-					Bottom.SetGoldRollTo(info.iFreeTotalWin - info.scatterWin);
+					Bottom.SetGoldRollTo(info.iFreeTotalWin - info.scatterWin, 1d);
 					break;
 				case ZeusEvt.AddScatterWin:
 					Bottom.SetGoldRollAdd(info.scatterWin, 1d);
@@ -657,9 +657,9 @@ namespace Clone.Runtime.Olympus
 				info.spinMultiple = notice.SpinMultiple;
 				info.freeGameMultiple = notice.FreeGameMultiple;
 				// One note per symbol: count and its win at the current bet.
-				var notes = new System.Collections.Generic.List<ZeusPrizeNote>();
+				var notes = new System.Collections.Generic.List<Clone.Core.Olympus.ZeusPrizeNote>();
 				foreach (var n in notice.PrizeNotes)
-					notes.Add(new ZeusPrizeNote(n.ItemId, n.Count,
+					notes.Add(new Clone.Core.Olympus.ZeusPrizeNote(n.ItemId, n.Count,
 						Pay.ItemPrize(n.ItemId, n.Count) * Table.BetScopes[info.Bet.BetIndex]));
 				info.listPrizeNote = notes;
 			}
@@ -673,7 +673,7 @@ namespace Clone.Runtime.Olympus
 				info.spinWin = 0;
 				info.spinMultiple = 0;
 				info.freeGameMultiple = 0;
-				info.listPrizeNote = new ZeusPrizeNote[0];
+				info.listPrizeNote = new Clone.Core.Olympus.ZeusPrizeNote[0];
 			}
 			if (info.spinWin > 0)
 			{

@@ -414,13 +414,13 @@ namespace Clone.Runtime.Olympus
             CloneApp.Note("zeus connection: " + error);
             switch (error.Action)
             {
-                case ServerAlertAction.Ignore:
+                case ServerAlertAction.None:
                     return;
-                case ServerAlertAction.ExitToMain:
+                case ServerAlertAction.ExitToLobby:
                     mNetErrorShown = true;
                     ExitToLobby();
                     return;
-                case ServerAlertAction.Reconnect:
+                case ServerAlertAction.ReconnectIo:
                     // A silent reconnect leaves mNetErrorShown false, so later errors are still
                     // handled.
                     plug.Open();
@@ -430,12 +430,12 @@ namespace Clone.Runtime.Olympus
             Debug.LogWarning(ConnectionLostLogPrefix + " (expected; the alert is shown): " + error);
             Action onOk = () =>
             {
-                switch (GameServerErrors.OnAlertOk(error.Code, hasToken: true))
+                switch (GameServerErrors.OnAlertOk(error.Code, spinResponseOk: true))
                 {
-                    case AlertOkAction.Reconnect:
+                    case AlertOkAction.ReconnectIo:
                         StartCoroutine(ReconnectAfterPlacement(plug));
                         break;
-                    case AlertOkAction.LoginLose:
+                    case AlertOkAction.ExitToLogin:
                         Time.timeScale = 1f;
                         SceneFlow.LoadLogin();
                         break;
@@ -479,21 +479,21 @@ namespace Clone.Runtime.Olympus
                     : got;
             }
             ReconnectStep step = SceneReconnect.Decide(placement);
-            if (step == ReconnectStep.ReconnectBehind)
+            if (step == ReconnectStep.AlertAgain)
             {
                 // Real time is used so a changed time scale does not stretch the wait.
                 yield return new WaitForSecondsRealtime(3f);
             }
             SceneReconnect.Apply(plug, placement);
-            // Relies on the enum order: steps up to ReconnectBehind count as success and allow
+            // Relies on the enum order: steps up to AlertAgain count as success and allow
             // errors to alert again.
-            if (step <= ReconnectStep.ReconnectBehind)
+            if (step <= ReconnectStep.AlertAgain)
             {
                 mNetErrorShown = false;
                 yield break;
             }
             Debug.LogWarning("[Clone zeus] the placement for the reconnect was refused: " + placement);
-            Action then = step == ReconnectStep.LoginFirst
+            Action then = step == ReconnectStep.ExitToLogin
                 ? (Action)(() => { Time.timeScale = 1f; SceneFlow.LoadLogin(); })
                 : ExitToLobby;
             // With no message, or if the alert cannot show, the follow-up runs at once.

@@ -538,7 +538,7 @@ namespace Clone.Runtime.Olympus
             var resting = origin;
             // The argument counts columns from the right, e.g. idx 7 is column 2 of 5 and gives
             // RestY(2).
-            resting.y = ZeusReelPhysics.RestY(4 - idx % 5);
+            resting.y = (float)ZeusReelPhysics.RestY(4 - idx % 5);
             tf.localPosition = resting;
             var at = tf.position;
             tf.localPosition = origin;

@@ -39,7 +39,7 @@ namespace Clone.Runtime.Olympus
         {
             if (mInited) return;
             mInited = true;
-            m_eBonusType = ZeusOrbColor.Default;
+            m_eBonusType = ZeusOrbColor.None;
             m_imgIcon = GetComponent<Image>();
             m_textImgText = GetComponentInChildren<Text>(true);
             m_tranReference = transform.Find("ScaleNode/Reference");
@@ -185,18 +185,18 @@ namespace Clone.Runtime.Olympus
             var trans = m_textImgText.transform;
             switch (m_eBonusType)
             {
-                case ZeusOrbColor.Color1:
+                case ZeusOrbColor.Green:
                     trans.localScale = new Vector3(0.9f, 0.9f, 1f);
                     trans.localPosition = new Vector3(-5, 18, 0);
                     if (m_tranReference != null) m_tranReference.localPosition = new Vector3(-5, 2.8f, 0);
                     break;
-                case ZeusOrbColor.Color2:
+                case ZeusOrbColor.Blue:
                     trans.localScale = new Vector3(0.86f, 0.86f, 1f);
                     trans.localPosition = new Vector3(-5, 18, 0);
                     if (m_tranReference != null) m_tranReference.localPosition = new Vector3(-5, 2.5f, 0);
                     break;
-                case ZeusOrbColor.Color3:
-                case ZeusOrbColor.Color4:
+                case ZeusOrbColor.Purple:
+                case ZeusOrbColor.Red:
                     trans.localScale = new Vector3(0.76f, 0.76f, 1f);
                     trans.localPosition = new Vector3(-5, 16, 0);
                     if (m_tranReference != null) m_tranReference.localPosition = new Vector3(-5, 1f, 0);

@@ -201,22 +201,22 @@ namespace Clone.Runtime.Olympus
             ZeusGame game = Game;
             switch (e.Kind)
             {
-                case ZeusReelEventKind.ROLLSTOP_JAN:
+                case ZeusReelEventKind.ReelStop:
                     Sound.Play("zeus_reel_stop");
                     break;
-                case ZeusReelEventKind.PlayThunderEarly:
+                case ZeusReelEventKind.ThunderEarly:
                     game.Invoke(ZeusEvt.PlayThunderEarly, 0);
                     break;
-                case ZeusReelEventKind.PlayThunder:
+                case ZeusReelEventKind.Thunder:
                     game.Invoke(ZeusEvt.PlayThunder, e.BoardIndex);
                     break;
-                case ZeusReelEventKind.PlayShock:
+                case ZeusReelEventKind.Shock:
                     game.Invoke(ZeusEvt.PlayShock, e.BoardIndex);
                     break;
-                case ZeusReelEventKind.PlayScatterAppear:
+                case ZeusReelEventKind.ScatterAppear:
                     game.Invoke(ZeusEvt.PlayScatterAppear, e.BoardIndex);
                     break;
-                case ZeusReelEventKind.PlayBonusAppear:
+                case ZeusReelEventKind.BonusAppear:
                     game.Invoke(ZeusEvt.PlayBonusAppear, e.BoardIndex);
                     break;
                 // Runs after the pose rebuild above.
@@ -245,7 +245,7 @@ namespace Clone.Runtime.Olympus
             {
                 // A negative column marks a CollapseStart with no specific reel, so nothing is
                 // un-hidden.
-                if (e.Kind != ZeusReelEventKind.CollapseStart || e.Col < 0) continue;
+                if (e.Kind != ZeusReelEventKind.ColumnStart || e.Col < 0) continue;
                 ZeusReelPhase phase = Stepper.Phase;
                 for (int row = 0; row < rows; row++)
                 {
@@ -254,7 +254,7 @@ namespace Clone.Runtime.Olympus
                     // During a fall only icons still above the bottom rest slot, plus one unit of
                     // margin, are re-shown, so icons already landed keep their visibility.
                     bool offStart = Stepper.IconY(e.Col, row) > ZeusReelPhysics.RestY(4) + 1;
-                    bool unhide = phase == ZeusReelPhase.NormalReel
+                    bool unhide = phase == ZeusReelPhase.FillDown || phase == ZeusReelPhase.FillOffset
                                   || (phase == ZeusReelPhase.FallDown && offStart);
                     if (unhide) { icon.gameObject.SetActive(true); mViewActive[e.Col * rows + iconId] = true; }
                 }

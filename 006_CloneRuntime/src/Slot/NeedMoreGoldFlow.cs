@@ -59,11 +59,11 @@ namespace Clone.Runtime.Slot
 
             switch (result.Step)
             {
-                case NeedMoreGoldStep.NoSessionInfo:
+                case NeedMoreGoldStep.FirstGiftShop:
                     ReliefChecker.DefaultNoRelief();
                     break;
 
-                case NeedMoreGoldStep.BoxGoldTip:
+                case NeedMoreGoldStep.SafeGoldTip:
                     // Gold is waiting in the safe box: point the player to it.
                     Toast.Show(Runtime.Windows.Lang.Tr(SafeGoldKey));
                     break;

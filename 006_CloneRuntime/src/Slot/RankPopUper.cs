@@ -169,11 +169,11 @@ namespace Clone.Runtime.Slot
             }
 
             // Nothing is stamped when the window did not open, so the next entry tries again.
-            if (stamp == RankPopRule.Stamp.Pop1)
+            if (stamp == RankPopRule.Stamp.Day)
             {
                 SetTodayEnterPopUp();
             }
-            else if (stamp == RankPopRule.Stamp.Pop24h)
+            else if (stamp == RankPopRule.Stamp.Day24h)
             {
                 SetTodayEnterPopUp24h();
             }
