@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+namespace Clone.Host
+{
+    /// <summary>
+    /// Boots the client and runs it until it quits or standard input ends. Each line of standard
+    /// input is the player's input (see <see cref="PlayerHost.Command"/>); the window stack and the
+    /// log go to the console. The command line is passed on unchanged: the client reads it.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var input = new BlockingCollection<string>();
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null) input.Add(line);
+                input.CompleteAdding();
+            }) { IsBackground = true };
+
+            PlayerHost.Prepare();
+            PlayerHost.Boot();
+            reader.Start();
+            string shown = null;
+            var clock = Stopwatch.StartNew();
+            double next = 0;
+            while (!Application.HasQuit && !input.IsCompleted)
+            {
+                if (input.TryTake(out string line))
+                {
+                    string error = PlayerHost.Command(line);
+                    if (error != null) Console.WriteLine("[host] " + error);
+                }
+                PlayerHost.Frame();
+                string stack = string.Join(" > ", PlayerHost.WindowStack().ConvertAll(w => w.WindowName));
+                if (stack != shown)
+                {
+                    shown = stack;
+                    Console.WriteLine("[windows] " + (stack.Length > 0 ? stack : "(none)"));
+                }
+                next += PlayerHost.FrameSeconds;
+                double wait = next - clock.Elapsed.TotalSeconds;
+                if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
+            }
+            return 0;
+        }
+    }
+}
