@@ -84,7 +84,7 @@ namespace Clone.Core.Billionaire
                     // The spin is opened anyway; the mismatch is only counted.
                     GameTypeMismatches++;
                 }
-                var debit = _wallet.TryDebit(WalletCurrency.Cash, bet, "billionaire spin bet");
+                var debit = _wallet.TryDebit(WalletCurrency.Gold, bet, "billionaire spin bet");
                 if (!debit.Ok)
                 {
                     Refused++;
@@ -99,7 +99,7 @@ namespace Clone.Core.Billionaire
                 }
                 catch
                 {
-                    _wallet.Credit(WalletCurrency.Cash, bet, "billionaire bet refund");
+                    _wallet.Credit(WalletCurrency.Gold, bet, "billionaire bet refund");
                     TotalDebited -= bet;
                     throw;
                 }
@@ -131,7 +131,7 @@ namespace Clone.Core.Billionaire
             if (round2.Credit > 0)
             {
                 var label = round2.Kind == BillionaireRoundKind.FreeEnd ? "billionaire free game win" : "billionaire spin win";
-                var credit = _wallet.Credit(WalletCurrency.Cash, round2.Credit, label);
+                var credit = _wallet.Credit(WalletCurrency.Gold, round2.Credit, label);
                 if (!credit.Ok)
                 {
                     // A refused credit throws after the round is already dequeued, so that round

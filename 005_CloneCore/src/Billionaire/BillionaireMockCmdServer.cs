@@ -91,7 +91,7 @@ namespace Clone.Core.Billionaire
             // and in this order.
             link.Push(new SitDownResDef
             {
-                cResult = (byte)SitDownResult.SitDownSuccess,
+                cResult = (sbyte)SitDownResult.SitDownSuccess,
                 lTableID = TempTableId,
             }, 0);
 

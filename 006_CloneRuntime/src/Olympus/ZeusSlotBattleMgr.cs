@@ -290,7 +290,7 @@ namespace Clone.Runtime.Olympus
                 // A replay with base info runs locally, so a connection opened above is closed.
                 Game.Plug.Close();
             }
-            ZeusBetConfig config = ZeusMockServer.BetConfigFrom(baseInfoNotice.BaseInfo);
+            ZeusBetConfig config = ZeusBetConfig.FromBaseInfo(baseInfoNotice.BaseInfo);
             int idlePreset = Game.IdlePreset();
             CloneApp.Note($"Olympus base info (replay): bet index {new ZeusBetState(config).BetIndex}, "
                           + $"idle preset {idlePreset}");

@@ -105,6 +105,24 @@ namespace Clone.Core.App.Backend
             20_000L, 10_000L, 50_000L,  5_000L, 10_000L, 20_000L,
         };
 
+        private MockActivityWindowEndpoints(FakeWallet wallet, Func<long> unixSeconds, int seed)
+        {
+            _wallet = wallet;
+            _unixSeconds = unixSeconds;
+            _random = new Random(seed);
+            OpenSupremeGift = MockActivityFlags.LiveOpenSupremeGift;
+            OpenUploadPartnerLocation = MockActivityFlags.LiveOpenUploadPartnerLocation;
+            PrivateCustomerServiceInfo = new JsonObject()
+                .Add("appName", TempPrivateAppName)
+                .Add("url", TempPrivateUrl);
+            PrivateSignSeconds = TempPrivateSignSeconds;
+            PartnerUserIds = new HashSet<long> { TempPartnerUserId };
+            PartnerUploads = new List<string>();
+            // Outside the table, so the wheel spins at random until a test picks a segment.
+            NextWheelIndex = -1;
+            VipLevelsAwarded = new HashSet<int>();
+        }
+
         public int CurLevel()
         {
             int level = 0;

@@ -348,7 +348,7 @@ public static class MockBindEndpoints {
             return;
         }
         // Credited directly to the wallet given at Register, not looked up per user.
-        wallet.Credit(WalletCurrency.gold, TempAwardGold, reason);
+        wallet.Credit(WalletCurrency.Gold, TempAwardGold, reason);
     }
 
     #endregion
