@@ -275,7 +275,7 @@ namespace Clone.Runtime.Chat
         /// online; the answer's `sendState` is logged.</summary>
         public void SendFriendOfflineMsg(long friendUserId, string sendFriendMsg, int msgType)
         {
-            var j = CloneApp.Send("friend/sendOfflineMsg.do", new() {
+            var j = CloneApp.Send("friend/sendOfflineMsg.do", new Dictionary<string, string> {
                 ["friendUserId"] = friendUserId.ToString(CultureInfo.InvariantCulture),
                 ["sendFriendMsg"] = sendFriendMsg,
                 ["msgType"] = msgType.ToString(CultureInfo.InvariantCulture),
@@ -286,7 +286,7 @@ namespace Clone.Runtime.Chat
 
         /// <summary>`report/reportBadContent` — reports a user's chat content.</summary>
         public void ReportBadContent(long reportUserId, string content, int reportType, int contentType) =>
-            CloneApp.Send("report/reportBadContent.do", new() {
+            CloneApp.Send("report/reportBadContent.do", new Dictionary<string, string> {
                 ["reportUserId"] = reportUserId.ToString(CultureInfo.InvariantCulture),
                 ["content"] = content,
                 ["reportType"] = reportType.ToString(CultureInfo.InvariantCulture),

@@ -161,7 +161,7 @@ namespace Clone.Runtime.Chat
             if (chatData != null)
             {
                 chatData.GetPrivateData().ClearCurPrivateId();
-                chatData.SetCurWindowChannel((int)Chat_EChatChannel.Chat_CHAT_CHANNEL_INVALID);
+                chatData.SetCurWindowChannel((int)Chat_EChatChannel.Invalid);
                 chatData.redpackMgr.onAddNotice.RemoveLuaCB(OnAddNotice);
                 mSubscribedNotice = false;
                 // Notices still queued when the chat closes go on in the standalone spin-text
@@ -201,7 +201,7 @@ namespace Clone.Runtime.Chat
         {
             // The input is kept when SendChatMsg returns false, so the player can retry without
             // retyping.
-            if (Ctx.ChatData.SendChatMsg(Chat_EChatMsgType.Chat_CHAT_MSG_TEXT, mInputContent.text))
+            if (Ctx.ChatData.SendChatMsg(Chat_EChatMsgType.Word, mInputContent.text))
                 ClearInputContent();
         }
 
@@ -226,7 +226,7 @@ namespace Clone.Runtime.Chat
             if (this == null) return;
             // INVALID is the channel OnHide sets, so a closing window leaves the button and layout
             // alone.
-            if (channel == (int)Chat_EChatChannel.Chat_CHAT_CHANNEL_INVALID) return;
+            if (channel == (int)Chat_EChatChannel.Invalid) return;
             EnsureInit();
             mGoBtnRedpack.SetActive(ChatWindowRules.RedpackButtonVisible(channel, CloneApp.IsLive));
             SwitchRecordState(false);

@@ -58,7 +58,7 @@ namespace Clone.Runtime.Chat
         {
             // Only world-channel messages reach the shared page handler, so other channels'
             // messages do not land in this list.
-            if (msg.channel != Chat_EChatChannel.Chat_CHAT_CHANNEL_WORLD) return;
+            if (msg.channel != Chat_EChatChannel.World) return;
             base.OnAddWorldChatEvent(msg, isHistory);
         }
 

@@ -128,8 +128,8 @@ namespace Clone.Runtime.Lobby
         public static readonly List<(string Speaker, Chat_EChatMsgType Msg, string Content)> PlaceholderChat =
             new List<(string, Chat_EChatMsgType, string)>
             {
-                (PlaceholderSpeaker, Chat_EChatMsgType.CEMT_Default, ""),
-                (PlaceholderSpeaker, Chat_EChatMsgType.CEMT_Default, ""),
+                (PlaceholderSpeaker, Chat_EChatMsgType.Word, ""),
+                (PlaceholderSpeaker, Chat_EChatMsgType.Word, ""),
             };
 
         // Provides live lines when the Chat module host is attached.

@@ -5,7 +5,7 @@ using Clone.Core.Chat;
 using Clone.Core.Chat.Client;
 using Clone.Core.Chat.Data;
 using Clone.Core.Chat.Messages;
-using Clone.Core.Chat.Wire;
+using Clone.Core.Chat.Mock;
 using Xunit;
 
 namespace Clone.Tests.Chat
@@ -15,101 +15,59 @@ namespace Clone.Tests.Chat
         [Fact]
         public void ClientExchangesKeysThenAuthenticates()
         {
-            var server = new FakeChatServer();
-            var ctx = Connect(server);
+            var checks = new List<(long, string)>();
+            var link = new ServerLink((id, token) => { checks.Add((id, token)); return token == "tok"; });
+            var ctx = Connect(link);
 
             Assert.True(ctx.Socket.IsOpenChat());
-            Assert.NotNull(server.Auth);
-            Assert.True(server.AuthSigned);
-            Assert.Equal(42, server.Auth.user_id);
-            Assert.Equal("tok", server.Auth.auth_token);
-            Assert.Contains(Chat_SC_VerifyAuth_Rst.LuaClass, server.ClientDispatched);
+            Assert.Equal(new[] { (42L, "tok") }, checks);
+            Assert.Equal(42, link.Server.Sessions[0].UserId);
+            Assert.Contains(Chat_SC_VerifyAuth_Rst.LuaClass, link.ClientDispatched);
+            Assert.Contains(Chat_SC_HeartBeat_Pong.LuaClass, link.ClientDispatched);
+            Assert.Contains(Chat_SC_NoticeChatConfig_Msg.LuaClass, link.ClientDispatched);
             Assert.False(ctx.Socket.ChatSock.Client.IsAuthorError());
         }
 
         [Fact]
         public void RefusedAuthClosesTheSessionAndIsNotRetried()
         {
-            var server = new FakeChatServer { Answer = Chat_EResponseCode.AuthPlayerFailed };
-            var ctx = Connect(server);
+            var link = new ServerLink((id, token) => false);
+            var ctx = Connect(link);
 
             Assert.False(ctx.Socket.IsOpenChat());
             Assert.True(ctx.Socket.ChatSock.Client.IsAuthorError());
             for (int i = 0; i < 30; i++) ctx.Tick(0.1);
-            Assert.Equal(1, server.Connections);
+            Assert.Single(link.Server.Sessions);
         }
 
-        static ChatContext Connect(FakeChatServer server)
+        static ChatContext Connect(ServerLink link)
         {
-            var ctx = new ChatContext(new FakeHost(), server, new Random(5), () => 1000L);
-            ctx.onDispatched = server.ClientDispatched.Add;
+            var ctx = new ChatContext(new FakeHost(), link, new Random(5), () => 1000L);
+            ctx.onDispatched = link.ClientDispatched.Add;
             ctx.Socket.TestOpenChat();
             for (int i = 0; i < 5; i++) ctx.Tick(0.1);
             return ctx;
         }
 
-        /// <summary>The server end: answers the key exchange and the auth with the project's own messages.</summary>
-        sealed class FakeChatServer : IChatTransportFactory
+        /// <summary>Connects each transport the client opens to a new session of the project's chat server.</summary>
+        sealed class ServerLink : IChatTransportFactory
         {
-            public Chat_EResponseCode Answer = Chat_EResponseCode.Success;
-            public Chat_CS_VerifyAuth_Cmd Auth;
-            public bool AuthSigned;
-            public int Connections;
+            public readonly MockChatServer Server;
             public readonly List<string> ClientDispatched = new List<string>();
-            MemoryTransport mLink;
-            string mClientKey = "", mServerKey;
-            long mSn;
 
-            public IChatTransport Create(string host, int port, string name)
-            {
-                Connections++;
-                mSn = 0;
-                return mLink = new MemoryTransport(this);
-            }
+            public ServerLink(Func<long, string, bool> checkToken) { Server = new MockChatServer(checkToken, new Random(7), () => 1000L); }
 
-            public void Recv(string text)
-            {
-                foreach (string raw in text.Split('\n', StringSplitOptions.RemoveEmptyEntries))
-                {
-                    int id = ChatWire.ExportMsgId(raw);
-                    string line = id > 255 ? ChatWire.CaesarDecrypt(raw, mClientKey) : raw;
-                    ChatMessage msg = Chat_MessageFactory.AllocateMessageById(id);
-                    Assert.True(msg.DecodeFromString(line), line);
-                    if (msg is Chat_CS_ExchangeSecretKey_Cmd ex)
-                    {
-                        mClientKey = ChatWire.Md5Hex(ex.data);
-                        var reply = new Chat_SC_ExchangeSecretKey_Msg { data = "ServerSecret0001" };
-                        Reply(reply);
-                        mServerKey = ChatWire.Md5Hex(reply.data);
-                    }
-                    else if (msg is Chat_CS_VerifyAuth_Cmd auth)
-                    {
-                        Auth = auth;
-                        AuthSigned = auth.VerifyMsgSign(mClientKey);
-                        var rst = new Chat_SC_VerifyAuth_Rst();
-                        rst.data.response_code = AuthSigned && auth.auth_token == "tok" ? Answer : Chat_EResponseCode.AuthPlayerFailed;
-                        Reply(rst);
-                    }
-                }
-            }
-
-            void Reply(ChatMessage msg)
-            {
-                msg.msg_sn = ++mSn;
-                if (mServerKey != null) msg.BuildMsgSign(mServerKey);
-                string text = msg.EncodeToString();
-                mLink.Deliver(msg.msg_id > 255 ? ChatWire.CaesarEncrypt(text, mServerKey) : text);
-            }
+            public IChatTransport Create(string host, int port, string name) { return new MemoryTransport(Server.Open()); }
         }
 
         /// <summary>The client end: events queue up and fire on Update, as the TCP transport's do.</summary>
         sealed class MemoryTransport : IChatTransport
         {
-            readonly FakeChatServer mServer;
+            readonly MockChatServer.Session mSession;
             readonly Queue<Action> mEvents = new Queue<Action>();
             bool mOpen, mDepraved;
 
-            public MemoryTransport(FakeChatServer server) { mServer = server; }
+            public MemoryTransport(MockChatServer.Session session) { mSession = session; }
 
             public Action onOpen { get; set; }
             public Action onClose { get; set; }
@@ -121,11 +79,11 @@ namespace Clone.Tests.Chat
             public bool Send(byte[] data)
             {
                 if (!IsAvailable()) return false;
-                mServer.Recv(Encoding.UTF8.GetString(data));
+                mSession.Receive(Encoding.UTF8.GetString(data));
+                string reply = mSession.TakeOutput();
+                if (reply.Length > 0) mEvents.Enqueue(() => onRecv?.Invoke(Encoding.UTF8.GetBytes(reply)));
                 return true;
             }
-
-            public void Deliver(string text) { mEvents.Enqueue(() => onRecv?.Invoke(Encoding.UTF8.GetBytes(text))); }
 
             public void Close()
             {
