@@ -44,6 +44,8 @@ namespace Clone.Runtime.Live
                 DeviceUniqueId = deviceId,
                 VersionNo = settings.VersionNo,
             });
+            // Chat dials the address the login answer names, with the same TLS as every other line.
+            ChatLiveHook.Factory = () => new TcpChatTransportFactory(settings.Tls);
         }
 
         /// <summary>Called by <see cref="LiveClientHook.Resolve"/> through reflection.</summary>
@@ -55,11 +57,6 @@ namespace Clone.Runtime.Live
                 string error;
                 return Create(args, out error) ?? new UnavailableLiveClient(error);
             };
-            ChatLiveHook.Register(() =>
-            {
-                ProductionSettings settings = ProductionSettings.Parse(Environment.GetCommandLineArgs());
-                return settings.Usable ? new TcpChatTransportFactory(settings.Tls) : null;
-            });
         }
 
         /// <summary>The live client of a command line, or null with the settings' error.</summary>
