@@ -283,14 +283,14 @@ namespace Clone.Runtime
                 };
                 JObject answer = Send("login/login.do", login);
                 // Apply decides from the transport result and "ret" whether the cached pair was
-                // accepted, belongs to someone else, or was refused; it may also queue edits into
-                // sGuestEdits.
+                // accepted, kept (no answer, or an error not about the credentials), or refused;
+                // it may also queue edits into sGuestEdits.
                 switch (CachedGuestLogin.Apply(answer != null, Ret(answer), sGuestEdits)) {
                     case CachedGuestVerdict.Accepted:
                         return FinishLogin(answer, account: "", out error);
-                    case CachedGuestVerdict.NotOwnCredentials:
-                        // For a pair that is not the player's own, the cache is kept and the error
-                        // is returned without registering a new guest.
+                    case CachedGuestVerdict.Keep:
+                        // A pair the server did not refuse is kept and the error is returned
+                        // without registering a new guest.
                         Note("cached guest " + id + " kept: login.do " + (answer == null
                             ? "gave no answer" : "answered " + Msg(answer)));
                         error = LoginError(answer);

@@ -35,7 +35,7 @@ namespace Clone.Runtime
             var system = WindowSystem.Current;
             if (system == null) return;
             // One toast is reused; a new Show restarts its timer and overwrites the text.
-            if (sCurrent == null) sCurrent = Build(system.Layer(Clone.Core.App.Windows.EWindowType.Tips));
+            if (sCurrent == null) sCurrent = Build(system.Layer(Clone.Core.App.Windows.EWindowType.Top));
             sCurrent.mText.text = text;
             sCurrent.mT = 0f;
             sCurrent.mGroup.alpha = 1f;

@@ -123,7 +123,7 @@ namespace Clone.Runtime.Windows
                 case "OnSendClick":
                     string remark = inputTxt != null ? inputTxt.text : "";
                     FriendMsgLayer.SendFriendOp(
-                        Chat_EFriendOperationMsgType.Chat_Friend_Ask,
+                        Chat_EFriendOperationMsgType.Apply,
                         mUid, remark);
                     Sent++;
                     Hide();

@@ -8,7 +8,7 @@ using RTLTMPro;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using CloneApp = global::Clone.Runtime.App;
+using CloneApp = global::Clone.Runtime.CloneApp;
 
 namespace Clone.Runtime.Windows
 {

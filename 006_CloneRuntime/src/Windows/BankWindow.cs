@@ -1,6 +1,6 @@
 using RTLTMPro;
 using UnityEngine;
-using CloneApp = global::Clone.Runtime.App;
+using CloneApp = global::Clone.Runtime.CloneApp;
 
 namespace Clone.Runtime.Windows
 {

@@ -42,7 +42,7 @@ namespace Clone.Runtime.Windows
             BackDecision d = Decide(android);
             switch (d.Action)
             {
-                case BackAction.Exit:
+                case BackAction.ExitConfirm:
                     QuitGuard.ExitGame();
                     break;
 
@@ -51,7 +51,7 @@ namespace Clone.Runtime.Windows
                     WindowSystem.Current.Hide(d.Window);
                     break;
 
-                case BackAction.GameMenu:
+                case BackAction.ToggleGameMenu:
                     // The menu opens only where a top panel exists in the scene; otherwise the
                     // press does nothing.
                     Runtime.Olympus.Y3_Base_TopPanel tp = FindObjectOfType<Runtime.Olympus.Y3_Base_TopPanel>();
@@ -68,7 +68,7 @@ namespace Clone.Runtime.Windows
             // Any scene name not listed here is treated as Other by the policy.
             BackScene at = scene == "Boot" ? BackScene.Boot
                 : scene == "LobbyScene" ? BackScene.Lobby
-                : scene == "ZeusSlotScene" ? BackScene.Slot : BackScene.Other;
+                : scene == "ZeusSlotScene" ? BackScene.Game : BackScene.Other;
             // Off Android the policy gets no window list and no transition flag, so the decision
             // rests on the scene and the alert state.
             if (!android) return BackPressPolicy.Decide(false, at, WindowApi.IsAlertActive, null, false, false);

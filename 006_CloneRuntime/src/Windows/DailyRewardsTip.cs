@@ -31,11 +31,11 @@ namespace Clone.Runtime.Windows
 
         public static void Show(DailyTask task)
         {
-            var ws = Clone.Runtime.Windows.WindowSystem.Current;
+            var ws = WindowSystem.Current;
             if (ws == null || task == null || !WindowRegistry.Has("DailyRewardsWindow")) return;
             // Only one tip is on screen at a time; a newer task replaces the current tip.
             if (sCurrent != null) Destroy(sCurrent.gameObject);
-            sCurrent = CreateIn(ws.Layer(Clone.Core.App.Windows.EWindowType.Tips), task);
+            sCurrent = CreateIn(ws.Layer(Clone.Core.App.Windows.EWindowType.Top), task);
             // AutoHide runs on CloneRunner rather than on this object, so it checks for
             // destruction itself.
             CloneRunner.Run(sCurrent.AutoHide());

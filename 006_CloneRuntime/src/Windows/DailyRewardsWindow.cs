@@ -251,7 +251,7 @@ namespace Clone.Runtime.Windows
                         d.State == "locked" ? "img_huiselibao" : "img_libao_7",
                         25f, 18f, 28f, 28f,
                         d.State == "claimed" ? DailyRewardsUi.Dim : Color.white,
-                        preserveAspect: false, raycast: false);
+                        sliced: false, raycast: false);
                     // Chest days show only the chest icon; the coin and amount below are drawn
                     // only for plain gold days.
                     continue;
@@ -288,7 +288,7 @@ namespace Clone.Runtime.Windows
                 DailyRewardsUi.Pic(card, "Icon", c.State == "locked" ? "img_huiselibao" : "img_libao_7",
                     92f, 6f, 40f, 40f,
                     c.State == "opened" ? DailyRewardsUi.Dim : Color.white,
-                    preserveAspect: false, raycast: false);
+                    sliced: false, raycast: false);
 
                 DailyRewardsUi.Label(card, "Day", string.Format("اليوم {0}", c.Day),
                     4f, 14f, 86f, 24f, 16f, DailyRewardsUi.Cream, TextAlignmentOptions.Right, font);
@@ -358,17 +358,17 @@ namespace Clone.Runtime.Windows
             {
                 switch (n.Kind)
                 {
-                    case DailyRewardsText.ClaimNoteKind.FinishTasks:
+                    case DailyRewardsText.ClaimNoteKind.FinishTasksFirst:
                         DailyRewardsUi.Label(mDynamic, "Warn", n.Text, 20f, y, 586f, 40f, 15f,
                             DailyRewardsUi.Warn, TextAlignmentOptions.Center, fontOutline != null ? fontOutline : font, true);
                         y += 40f;
                         break;
-                    case DailyRewardsText.ClaimNoteKind.Steadily:
+                    case DailyRewardsText.ClaimNoteKind.SavedByTasks:
                         DailyRewardsUi.Label(mDynamic, "Saved", n.Text, 20f, y, 586f, 28f, 15f,
                             DailyRewardsUi.Good, TextAlignmentOptions.Center, font, true);
                         y += 28f;
                         break;
-                    case DailyRewardsText.ClaimNoteKind.Dropped:
+                    case DailyRewardsText.ClaimNoteKind.DropTo:
                         DailyRewardsUi.Label(mDynamic, "Drop", n.Text, 20f, y, 586f, 22f, 14f,
                             DailyRewardsUi.Warn, TextAlignmentOptions.Center, font);
                         y += 22f;
@@ -487,7 +487,7 @@ namespace Clone.Runtime.Windows
                 DailyRewardsUi.Pic(card, "Icon", c.State == 0 ? "img_huiselibao" : "img_libao_7",
                     94f, 6f, 38f, 38f,
                     c.State == 2 ? DailyRewardsUi.Dim : Color.white,
-                    preserveAspect: false, raycast: false);
+                    sliced: false, raycast: false);
 
                 DailyRewardsUi.Label(card, "Pts", string.Format("{0} نقطة", c.Points),
                     4f, 14f, 88f, 22f, 15f, DailyRewardsUi.Cream, TextAlignmentOptions.Right, font);

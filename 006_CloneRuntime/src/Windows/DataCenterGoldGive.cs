@@ -431,7 +431,7 @@ namespace Clone.Runtime.Windows
                 return;
             // Req runs again after grouping, so the first detail page is asked for straight away.
             mIsAllIdsOk = true;
-            GoldGiveTodayRule.Group(MgrGoldGiveHistory.ParseRows(info?["data"] as JArray), ref mFullIds, ref mFullHistoryInfos);
+            GoldGiveTodayRule.Group(MgrGoldGiveHistory.ParseRows(info?["data"] as JArray), out mFullIds, out mFullHistoryInfos);
             mPager.SetIds(mFullIds);
             Req();
         }

@@ -105,9 +105,9 @@ namespace Clone.Runtime.Windows
         /// gravity-left list; a reversed list shifts the other way.</summary>
         static void CenterShortList(CloneListView osa)
         {
-            // Vertical lists, other gravities, empty lists or ones without a viewport are left as
-            // laid out.
-            if (osa.gravity != CloneListView.Gravity.Left || osa.Vertical || osa.Count == 0 ||
+            // Vertical lists, other gravities (1 is start, the left of a horizontal list), empty
+            // lists or ones without a viewport are left as laid out.
+            if (osa.gravity != 1 || osa.Vertical || osa.Count == 0 ||
                 osa.viewport == null) return;
             float w = ((RectTransform)osa.Items[0].transform).rect.width;
             // Content width: with pads 10+10, 3 items of 100 and spacing 20, width is 20+300+40 =
@@ -218,7 +218,7 @@ namespace Clone.Runtime.Windows
         /// <summary>GetAwardWindow.lua SetInfo: id/number lists pair by index; the cb, the
         /// autoCloseTime (0 = manual button) and the fly switch belong to it.</summary>
         public void SetInfo(IReadOnlyList<string> propIds, IReadOnlyList<string> propNums,
-            Action cb, double autoCloseTime, bool? needFly)
+            Action cb = null, double autoCloseTime = 0, bool? needFly = null)
         {
             var list = GetAwardList.FromInfo(propIds, propNums, needFly, PropConfig.Table);
             // A null list, from input FromInfo rejects, keeps the previous state, callback and
@@ -229,7 +229,7 @@ namespace Clone.Runtime.Windows
 
         /// <summary>The numeric overload of SetInfo: ids and numbers already parsed.</summary>
         public void SetInfo(IReadOnlyList<long> propIds, IReadOnlyList<long> propNums,
-            Action cb, double autoCloseTime, bool? needFly)
+            Action cb = null, double autoCloseTime = 0, bool? needFly = null)
         {
             var list = GetAwardList.FromInfo(propIds, propNums, needFly, PropConfig.Table);
             if (list == null) return;
@@ -267,7 +267,7 @@ namespace Clone.Runtime.Windows
 
         /// <summary>GetAwardWindow.lua SetKVInfo/KVParse (the .lua twice-misspells
         /// that token): table keys are the prop ids, values the numbers.</summary>
-        public void SetKVInfo(JObject table, Action cb, double autoCloseTime, bool? needFly)
+        public void SetKVInfo(JObject table, Action cb = null, double autoCloseTime = 0, bool? needFly = null)
         {
             var ids = new List<string>();
             var nums = new List<string>();

@@ -28,7 +28,7 @@ namespace Clone.Runtime.Windows
                 // Gold (id 0) uses the gold text's own formatting; other props show two decimals,
                 // e.g. 1500 formatted by Number2stringWithDecimal with 2 places.
                 if (propId == 0)
-                    propText.SetNum(propNum);
+                    propText.SetNum(propNum, false);
                 else
                     propText.SetText(NumberUtil.Number2stringWithDecimal(propNum, 2));
             }

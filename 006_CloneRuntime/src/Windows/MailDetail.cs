@@ -86,7 +86,7 @@ namespace Clone.Runtime.Windows
                     return;
                 }
                 mAwardList[i].SetActive(true);
-                mAwardList[i].GetComponent<MailAwardItem>()?.SetInfo(awards[i].propId, awards[i].tickets);
+                mAwardList[i].GetComponent<MailAwardItem>()?.SetInfo(awards[i].Kind, awards[i].Num);
             }
         }
 

@@ -233,7 +233,7 @@ namespace Clone.Runtime.Windows
                 ? (int?)noticeInfo["popControl"]
                 : null;
             string gnId = noticeInfo["gnId"]?.ToString() ?? "";
-            string prefsKey = Clone.Core.App.Notice.NoticePopRule.SaveKey(gnId);
+            string prefsKey = Clone.Core.App.Notice.NoticePopRule.PopSaveKey + gnId;
             // A missing session or flag counts as not the day's first login.
             bool dayFirstLogin = CloneApp.Session?.GameLogin?["dayFirstLogin"]?.Value<bool>() ?? false;
             var verdict = Clone.Core.App.Notice.NoticePopRule.Check(

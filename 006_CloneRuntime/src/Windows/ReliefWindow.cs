@@ -186,13 +186,13 @@ namespace Clone.Runtime.Windows
             var relief = GetSelfReliefInfo();
             switch (r.Outcome)
             {
-                case ReliefClaimOutcome.Applied:
+                case ReliefClaimOutcome.Paid:
                     if (relief != null) relief.ReceiveCount += 1;
                     var got = r.ReceiveJq > 0 ? r.ReceiveJq : (relief != null ? relief.ReceiveJq : 0L);
                     CloneApp.Note($"user/getRelief.do ok (order {r.OrderId} synced): +{got} raw, count {relief?.ReceiveCount}/{relief?.ReceiveMaxNum}");
                     GetReliefEvent?.Invoke(true, null, 0, got);
                     break;
-                case ReliefClaimOutcome.Rejected:
+                case ReliefClaimOutcome.Refused:
                     GetReliefEvent?.Invoke(false, r.Message, 0, 0);
                     break;
                 default:

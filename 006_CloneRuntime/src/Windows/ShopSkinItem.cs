@@ -33,10 +33,10 @@ namespace Clone.Runtime.Windows
             var awardIcon = h.Port<UIPropIcon>("awardIcon");
             awardIcon?.LoadPropIcon((int)info.PropId);
             var propInfo = PropConfig.Get(info.PropId);
-            if (propInfo == null) { Debug.LogWarning("[Clone shop] no local prop config for the skin (lua/ShopSkinItem.lua:22: Util.Log)"); mState = ShopSkinRules.ItemState(info, null); return; }
+            if (propInfo == null) { Debug.LogWarning("[Clone shop] no local prop config for the skin (lua/ShopSkinItem.lua:22: Util.Log)"); mState = ShopSkinRules.ItemState(info, null, false, null); return; }
             SetText(h, "propName", propInfo.Name);
             var activityActive = info.ActivityId != 0 && ActivityNowActive(info.ActivityId);
-            mState = ShopSkinRules.ItemState(info, propInfo, activityActive, mineGradeLevel: 0);
+            mState = ShopSkinRules.ItemState(info, propInfo, activityActive, selfGrade: 0);
             SetRarity(h, propInfo.Rarity);
             SetTimeText(h, info.ValidateTime);
             if (mState.AloneImage) awardIcon?.AloneLoadImage((int)info.PropId);

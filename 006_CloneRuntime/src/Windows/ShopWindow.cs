@@ -80,8 +80,8 @@ namespace Clone.Runtime.Windows
 
             long gold = CloneApp.WalletView != null ? CloneApp.WalletView.Gold : 0L;
             long diamond = CloneApp.WalletView != null ? CloneApp.WalletView.Diamond : 0L;
-            mGoldNum.SetNum(gold);
-            mDiamondNum.SetNum(diamond);
+            mGoldNum.SetNum(gold, false);
+            mDiamondNum.SetNum(diamond, false);
 
             mToggles[0].Unselect();
             // lobby.lua ChooseGold(true) — OnValueChange fires only on an edge.

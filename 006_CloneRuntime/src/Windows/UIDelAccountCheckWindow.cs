@@ -56,9 +56,9 @@ namespace Clone.Runtime.Windows
 
             switch (Clone.Core.App.Account.DelAccountRules.PageFor(bindAc, bindPhone))
             {
-                case Clone.Core.App.Account.DelAccountPage.Both: mCurPage = phonePwdPage; break;
-                case Clone.Core.App.Account.DelAccountPage.PasswordOnly: mCurPage = pwdPage; break;
-                case Clone.Core.App.Account.DelAccountPage.PhoneOnly: mCurPage = phonePage; break;
+                case Clone.Core.App.Account.DelAccountPage.PhonePwd: mCurPage = phonePwdPage; break;
+                case Clone.Core.App.Account.DelAccountPage.Pwd: mCurPage = pwdPage; break;
+                case Clone.Core.App.Account.DelAccountPage.Phone: mCurPage = phonePage; break;
             }
             mCurPage.InitInputText(bindPhone);
             mCurPage.gameObject.SetActive(true);

@@ -28,7 +28,7 @@ namespace Clone.Runtime.Windows
         protected override void Start()
         {
             EnsureInit();
-            slider.SetOnValueChanged(v => SetGiveNum(v));
+            slider.SetOnValueChanged(v => SetGiveNum(v, false));
         }
 
         /// <summary>

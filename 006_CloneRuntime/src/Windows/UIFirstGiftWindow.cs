@@ -98,7 +98,7 @@ namespace Clone.Runtime.Windows
 
             string awardStr = NumberUtil.GetCommaString(NumberUtil.GetDisplayJQ(curRaw, goldScale));
             if (realText != null) realText.text = NumberUtil.GetCommaString(NumberUtil.GetDisplayJQ(originRaw, goldScale));
-            if (awardText != null) awardText.text = awardStr.GetNumToSpriteStr();
+            if (awardText != null) awardText.text = NumberUtil.GetNumToSpriteStr(awardStr);
 
             mRateNum = originRaw != 0 ? (int)NumberUtil.NumToFixed(curRaw / (double)originRaw * 100, 0).ToDouble() : 0;
             // The rate sprite is looked up by name: THLB_zk_<rate>.

@@ -47,7 +47,7 @@ namespace Clone.Runtime.Windows
                 {
                     // The row is not removed here; the list redraws only when the requests manager
                     // raises its item event.
-                    FriendMsgLayer.SendFriendOp(Chat_EFriendOperationMsgType.Reject, mUid);
+                    FriendMsgLayer.SendFriendOp(Chat_EFriendOperationMsgType.Refuse, mUid);
                     break;
                 }
                 case "BtnAccept":

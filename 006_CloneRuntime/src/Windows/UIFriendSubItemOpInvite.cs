@@ -130,7 +130,7 @@ namespace Clone.Runtime.Windows
                 // A missing share param is sent as an empty string, not null.
                 var param = ctx.Friends.chatShareParam != null ? ctx.Friends.chatShareParam.ToString() : "";
                 isSuc = Clone.Core.Chat.Data.TxtPicShare.SendTxtPicShare(
-                    ctx, param, Clone.Core.Chat.Messages.Chat_EChatChannel.FriendName, mUid);
+                    ctx, param, Clone.Core.Chat.Messages.Chat_EChatChannel.Private, mUid);
             }
             var mgr = ctx.Friends.GetMgrInvite();
             if (isSuc)

@@ -249,14 +249,14 @@ namespace Clone.Runtime.Windows
             switch (GoldGiveSetupRule.CheckQuickBtn(num, (long)mThisWindowMaxCanGiveNum, GoldGiveAccount.Instance.Jq,
                         need => GoldGiveAccount.Instance.AllJq < need))
             {
-                case GoldGiveQuick.OverMax:
+                case GoldGiveQuick.OverDayLimit:
                     WindowApi.ShowTips(Lang.Tr("赠送超日上限"), 2);
                     return false;
-                case GoldGiveQuick.OverRemain:
+                case GoldGiveQuick.SafeGoldTip:
                     // CheckSafeJQ handles the case itself, so no tip is shown here.
                     GoldGiveAccount.CheckSafeJQ(num);
                     return false;
-                case GoldGiveQuick.NeedMore:
+                case GoldGiveQuick.NotEnoughGold:
                     WindowApi.ShowTips(Lang.Tr("当前金币不足"), 2);
                     return false;
                 default:

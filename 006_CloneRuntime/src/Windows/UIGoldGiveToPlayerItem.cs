@@ -141,13 +141,13 @@ namespace Clone.Runtime.Windows
                 need => GoldGiveAccount.Instance.AllJq < need);
             switch (check.Check)
             {
-                case GoldGiveCheck.OverMax:
+                case GoldGiveCheck.DayLimit:
                     WindowApi.ShowCloseAlert(Lang.Tr("今日金币给予已达上限，请明天再来！"), null, null);
                     return false;
-                case GoldGiveCheck.SafeOver:
+                case GoldGiveCheck.SafeGoldTip:
                     GoldGiveAccount.CheckSafeJQ(check.NeedJq);
                     return false;
-                case GoldGiveCheck.NeedMore:
+                case GoldGiveCheck.NotEnoughGold:
                     // NeedJq is in account units, so it is converted with Display before it
                     // appears in the tip.
                     string jqTxt = NumberUtil.Number2stringWithDecimal(GoldGiveAccount.Display(check.NeedJq));

@@ -127,7 +127,7 @@ public class UIGoldGiveWindowContent : UIFriendPageBase
     this.mOsa.Fill(rows.Count, (Action<UnityEngine.GameObject, int>) ((go, i) => {
       go.GetComponent<UIGoldGiveToPlayerItem>()?.UpdateFromModel(rows[i]);
     }));
-    UIFriendPageBase.WatchScroll(this.mOsa, new Action(this.OnScrolled));
+    this.WatchScroll(this.mOsa, new Action(this.OnScrolled));
     this.mOsa.content.anchoredPosition = UnityEngine.Vector2.zero;
   }
 

@@ -40,8 +40,8 @@ public class UIGuideAwardWindow : MonoBehaviour, IWindowEvents, IClickHandler
     long? card = Clone.Core.App.GuidePop.GuidePopRules.AmountOf(this.mAwards, PropPhoneCard);
     Clone.Runtime.Lobby.GoldTextComponent gommaGold = h.Port<Clone.Runtime.Lobby.GoldTextComponent>("giftGoldNum");
     Clone.Runtime.Lobby.PhoneTextComponent gommaCard = h.Port<Clone.Runtime.Lobby.PhoneTextComponent>("giftPhoneCardNum");
-    if ((UnityEngine.Object) gommaGold != (UnityEngine.Object) null && gold.HasValue) gommaGold.SetNum(gold.Value);
-    if ((UnityEngine.Object) gommaCard != (UnityEngine.Object) null && card.HasValue) gommaCard.SetNum(card.Value);
+    if ((UnityEngine.Object) gommaGold != (UnityEngine.Object) null && gold.HasValue) gommaGold.SetNum(gold.Value, false);
+    if ((UnityEngine.Object) gommaCard != (UnityEngine.Object) null && card.HasValue) gommaCard.SetNum(card.Value, false);
   }
 
   public void OnButtonClick(string clicked, LuaHost target)

@@ -121,10 +121,10 @@ namespace Clone.Runtime.Windows
             var curLv = PlayVipData.PlayVipLevelOfAccount;
             if (awardLv > 0 && curLv >= awardLv)
             {
-                mPager.Select(awardLv - 1, skipAnim: false);
+                mPager.Select(awardLv - 1, notScroll: false);
                 PullGetLevelAward(awardLv);
             }
-            else mPager.Select(StartPage(), skipAnim: false);
+            else mPager.Select(StartPage(), notScroll: false);
         }
 
         // POST playVip/gainLevelAward.do 领等级奖励

@@ -204,18 +204,18 @@ namespace Clone.Runtime.Windows
                         DataCenterRedeem.GetItemMinControl(mData.GetItemId()),
                         out var minBet))
             {
-                case RedeemPrecondition.ClosedMaintenance:
+                case RedeemPrecondition.NotOpen:
                     WindowApi.ShowAlert(Lang.Tr("正在接入中，请耐心等待"));
                     return false;
-                case RedeemPrecondition.InsufficientTicket:
+                case RedeemPrecondition.TicketsShort:
                     WindowApi.ShowTips(Lang.Tr("话费券不足"));
                     return false;
-                case RedeemPrecondition.TouristBettingLimit:
+                case RedeemPrecondition.NeedBind:
                     WindowApi.ShowAlert(
                         Lang.Tr("游客账号需要超过{1}才可以兑换话费哦", minBet),
                         () => OpenSafeCenter());
                     return false;
-                case RedeemPrecondition.TouristMinimum:
+                case RedeemPrecondition.BelowMinControl:
                     WindowApi.ShowAlert(Lang.Tr(
                         "话费券数量需要超过 {1} 才能发起兑换，请攒满后再来",
                         DataCenterRedeem.GetItemMinControl(
@@ -266,7 +266,7 @@ namespace Clone.Runtime.Windows
                                 .SetInfo(phone);
                     },
                     confirmCb = () => DataCenterRedeem.RedeemPhoneCard(
-                        data, ParsePhone(phone)),
+                        data, ParsePhone(phone), null, null),
                     cancelCb = () => UIRedeemRequestWindow.ShowFor(data, true),
                 });
                 return;

@@ -276,10 +276,10 @@ namespace Clone.Runtime.Windows
                 JObject me0 = SlotWinRankMock.MyEntry();
                 if (rankType != DayLucky && rankType != WeekLucky)
                 {
-                    mItemMe.SetView(me0, 1, blank: true, rankType, 100);
+                    mItemMe.SetView(me0, 1, isMe: true, rankType, 100);
                     mItemMe.gameObject.SetActive(true);
                 }
-                mItemNo1.SetView(me0, 1, blank: false, rankType, 100);
+                mItemNo1.SetView(me0, 1, isMe: false, rankType, 100);
                 mItemNo1.gameObject.SetActive(true);
                 return;
             }
@@ -294,7 +294,7 @@ namespace Clone.Runtime.Windows
             {
                 // Rank is the 1-based position in the list, or 0 if the player isn't on it.
                 int myRank = MyRankIn(entries);
-                mItemMe.SetView(SlotWinRankMock.MyEntry(), myRank, blank: true, rankType, limit);
+                mItemMe.SetView(SlotWinRankMock.MyEntry(), myRank, isMe: true, rankType, limit);
                 mItemMe.gameObject.SetActive(true);
             }
             // Restarting replaces any pending fill, so only the latest entries get drawn.
@@ -325,9 +325,9 @@ namespace Clone.Runtime.Windows
             // Stamped just before BindRows in the same frame, so IsOSASetTime(Time.time) there
             // reports true for this fill.
             mOSASetTime = Time.time;                         // Fill path: operated time recorded
-            mOsa.Fill(rest.Count);
+            mOsa.Fill(rest.Count, null);
             BindRows(rest, rankType, limit);
-            mItemNo1.SetView(entries[0], 1, blank: false, rankType, limit);
+            mItemNo1.SetView(entries[0], 1, isMe: false, rankType, limit);
             mItemNo1.gameObject.SetActive(true);
         }
 

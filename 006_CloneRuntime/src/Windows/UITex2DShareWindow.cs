@@ -345,7 +345,7 @@ namespace Clone.Runtime.Windows
                 return false;
             }
 
-            bool sendSuccess = TxtPicShare.SendTxtPicShare(chatContext, mChatShareParam.ToString(), Chat_EChatChannel.Chat_EChatChannel_World, 0L);
+            bool sendSuccess = TxtPicShare.SendTxtPicShare(chatContext, mChatShareParam.ToString(), Chat_EChatChannel.World, 0L);
             if (sendSuccess)
             {
                 mCooldown.Refresh(Time.realtimeSinceStartupAsDouble);

@@ -39,7 +39,7 @@ namespace Clone.Runtime.Windows
             if (Ctx == null) { Toast.Show("chat data not started: delete not sent"); return; }
             // Only the remove request is sent here; the friend list changes once the chat
             // subsystem handles it.
-            FriendMsgLayer.SendFriendOp(Ctx, Chat_EFriendOperationMsgType.RemoveFriend, userId);
+            FriendMsgLayer.SendFriendOp(Ctx, Chat_EFriendOperationMsgType.Delete, userId);
         }
 
         /// <summary>SayHello ⇒ open the 1:1 conversation. False when chat is

@@ -227,7 +227,7 @@ namespace Clone.Runtime.Windows
         // Send, read reply.data back, diff field by field into the same userData table,
         // then fire the observers.
 
-        public static void SendUpdateUserProfile(int? sexType, string userName, string iconUrl)
+        public static void SendUpdateUserProfile(int? sexType = null, string userName = null, string iconUrl = null)
         {
             // Nothing to change, so no request is sent.
             if (!sexType.HasValue && userName == null && iconUrl == null)

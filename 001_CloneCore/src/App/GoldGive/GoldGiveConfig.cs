@@ -165,9 +165,10 @@ namespace Clone.Core.App.GoldGive
             }
             else if (left <= 0L || left < ctl.minJQ + ctl.singleMinLimit)
             {
+                // As in CheckQuickBtn: checkSafeJq is true when even the safe gold is short.
                 result.Check = checkSafeJq(result.NeedJq)
-                    ? GoldGiveCheck.SafeGoldTip
-                    : GoldGiveCheck.NotEnoughGold;
+                    ? GoldGiveCheck.NotEnoughGold
+                    : GoldGiveCheck.SafeGoldTip;
             }
             return result;
         }
