@@ -64,9 +64,9 @@ namespace Clone.Runtime.Windows
             SetActive(goGoldInfos, mIsType == PropGold);
             SetActive(goDiamondInfos, mIsType == PropDiamond);
 
-            if (mIsType == PropGold) txtLastGiveNum?.SetNum(d.giveInfo.JQNum);
-            else if (mIsType == PropPhoneCard) txtLastGivePhoneNum?.SetNum(d.giveInfo.JQNum);
-            else if (mIsType == PropDiamond) txtLastGiveDiamondNum?.SetNum(d.giveInfo.JQNum);
+            if (mIsType == PropGold) txtLastGiveNum?.SetNum(d.giveInfo.JQNum, false);
+            else if (mIsType == PropPhoneCard) txtLastGivePhoneNum?.SetNum(d.giveInfo.JQNum, false);
+            else if (mIsType == PropDiamond) txtLastGiveDiamondNum?.SetNum(d.giveInfo.JQNum, false);
 
             baseInfo?.SetBasicInfo(d.basicInfo);
             // A missing userId becomes 0.
