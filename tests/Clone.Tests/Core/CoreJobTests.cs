@@ -6,6 +6,7 @@ using Clone.Core.Net.Live;
 using Clone.Core.Net.Messages;
 using Clone.Core.Net.Wire;
 using Clone.Core.Olympus;
+using Clone.Stubs.GameServer;
 using Xunit;
 
 namespace Clone.Tests.Core
@@ -36,21 +37,20 @@ namespace Clone.Tests.Core
         [Fact]
         public void TlsAcceptsAPinnedIssuingCaAndRefusesAPinnedLeaf()
         {
-            var certs = new TestCerts();
-            string other = TlsOptions.SpkiSha256(new TestCerts().Ca);
-            var caPinned = new TlsOptions("localhost", TlsOptions.SpkiSha256(certs.Ca), other);
-            var leafPinned = new TlsOptions("localhost", TlsOptions.SpkiSha256(certs.Leaf), other);
+            using var ca = new LocalCa();
+            var caPinned = new TlsOptions("localhost", ca.PrimaryPin, ca.BackupPin);
+            var leafPinned = new TlsOptions("localhost", TlsOptions.SpkiSha256(ca.Leaf), ca.BackupPin);
 
-            Assert.True(caPinned.Validate(certs.Leaf, certs.ChainOfLeaf(), SslPolicyErrors.RemoteCertificateChainErrors, out string why), why);
-            Assert.False(leafPinned.Validate(certs.Leaf, certs.ChainOfLeaf(), SslPolicyErrors.RemoteCertificateChainErrors, out why));
+            Assert.True(caPinned.Validate(ca.Leaf, TestCerts.ChainOfLeaf(ca), SslPolicyErrors.RemoteCertificateChainErrors, out string why), why);
+            Assert.False(leafPinned.Validate(ca.Leaf, TestCerts.ChainOfLeaf(ca), SslPolicyErrors.RemoteCertificateChainErrors, out why));
             Assert.Equal("no pinned CA in the certificate chain", why);
         }
 
         [Fact]
         public void ProductionSettingsTakeAFullOverrideAndRefuseAHostWithoutPins()
         {
-            string a = TlsOptions.SpkiSha256(new TestCerts().Ca), b = TlsOptions.SpkiSha256(new TestCerts().Ca);
-            var full = ProductionSettings.Parse(new[] { "-apiHost", "localhost", "-apiPort", "8443", "-pinPrimary", a, "-pinBackup", b });
+            using var ca = new LocalCa();
+            var full = ProductionSettings.Parse(new[] { "-apiHost", "localhost", "-apiPort", "8443", "-pinPrimary", ca.PrimaryPin, "-pinBackup", ca.BackupPin });
             Assert.True(full.Usable, full.Error);
             Assert.Equal("localhost", full.Host);
             Assert.Equal(8443, full.HttpPort);
