@@ -1,12 +1,25 @@
+using System;
+using System.IO;
+using System.Threading;
+using Clone.Host;
 using Clone.Runtime;
 using Clone.Runtime.Live;
+using UnityEngine;
 
 namespace Clone.Tests
 {
-    /// <summary>Starts the client the way host/ does, with the given command line.</summary>
+    /// <summary>Starts the client the way host/ does, with the given command line, and runs its frames.</summary>
     public static class Client
     {
+        /// <summary>The live client for this command line, through LiveClientHook, and a fresh CloneApp, on a new device (empty PlayerPrefs).</summary>
         public static void Start(params string[] args)
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "clone-tests", Guid.NewGuid().ToString("N"));
+            StartAgain(args);
+        }
+
+        /// <summary>As <see cref="Start"/>, on the same device: what the client saved is still there.</summary>
+        public static void StartAgain(params string[] args)
         {
             LiveClientHook.Factory = null;
             LiveClientHook.Production = null;
@@ -14,6 +27,44 @@ namespace Clone.Tests
             var production = LiveClientHook.Production;
             LiveClientHook.Production = _ => production(args);
             CloneApp.Reset();
+        }
+
+        /// <summary>The client started and booted as host/ boots it: the scenes, the hooks, the Boot scene.</summary>
+        public static void Boot(params string[] args)
+        {
+            Start(args);
+            PlayerHost.Prepare(ResourcesFolder());
+            PlayerHost.Boot();
+        }
+
+        /// <summary>As <see cref="Boot"/>, on the same device.</summary>
+        public static void BootAgain(params string[] args)
+        {
+            StartAgain(args);
+            PlayerHost.Prepare(ResourcesFolder());
+            PlayerHost.Boot();
+        }
+
+        /// <summary>Runs frames until the condition holds or the game time runs out; the network answers on other threads.</summary>
+        public static bool RunUntil(Func<bool> done, float gameSeconds)
+        {
+            for (float t = 0; t < gameSeconds; t += PlayerHost.FrameSeconds)
+            {
+                if (done()) return true;
+                PlayerHost.Frame();
+                Thread.Sleep(2);
+            }
+            return done();
+        }
+
+        static string ResourcesFolder()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string candidate = Path.Combine(dir.FullName, "006_CloneRuntime", "Resources");
+                if (Directory.Exists(candidate)) return candidate;
+            }
+            throw new DirectoryNotFoundException("006_CloneRuntime/Resources");
         }
     }
 }

@@ -195,10 +195,32 @@ internal static class Lifecycle
     return Attach(go, type);
   }
 
+  /// <summary>
+  /// What the engine's serializer gives a new script: a serialized field (public or [SerializeField])
+  /// left null becomes an empty array, an empty list, "" or a new instance of its [Serializable] class.
+  /// </summary>
+  static void SerializedDefaults(object o)
+  {
+    for (var t = o.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+      foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+      {
+        if (f.IsInitOnly || f.IsLiteral || f.GetValue(o) != null) continue;
+        if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+        Type ft = f.FieldType;
+        if (ft == typeof(string)) f.SetValue(o, "");
+        else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+        else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                 && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
+          f.SetValue(o, Activator.CreateInstance(ft));
+      }
+  }
+
   /// <summary>Makes the component and puts it on the object; a script is woken if the object is live and active.</summary>
   public static Component Attach(GameObject go, Type type)
   {
     var c = (Component)Activator.CreateInstance(type, true);
+    if (c is MonoBehaviour) SerializedDefaults(c);
     c.mGameObject = go;
     go.mComponents.Add(c);
     if (c is MonoBehaviour mb)
