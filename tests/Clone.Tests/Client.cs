@@ -4,7 +4,9 @@ using System.Threading;
 using Clone.Host;
 using Clone.Runtime;
 using Clone.Runtime.Live;
+using Clone.Stubs.GameServer;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Clone.Tests
 {
@@ -43,6 +45,17 @@ namespace Clone.Tests
             StartAgain(args);
             PlayerHost.Prepare(ResourcesFolder());
             PlayerHost.Boot();
+        }
+
+        /// <summary>
+        /// Boots against the stand-in and logs in as a new guest through the client's own guest flow,
+        /// up to the lobby scene. False when the lobby was not reached.
+        /// </summary>
+        public static bool EnterLobbyAsGuest(StandIn standIn)
+        {
+            Boot(standIn.ClientArgs);
+            Clone.Runtime.Login.LoginFlow.GuestLogin();
+            return RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby && CloneApp.Session != null, 20);
         }
 
         /// <summary>Runs frames until the condition holds or the game time runs out; the network answers on other threads.</summary>
