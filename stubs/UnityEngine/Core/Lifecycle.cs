@@ -211,7 +211,7 @@ internal static class Lifecycle
         else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
         else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
-                 && (ft.Attributes & TypeAttributes.Serializable) != 0 && ft.GetConstructor(Type.EmptyTypes) != null)
+                 && ft.GetCustomAttribute<SerializableAttribute>(false) != null && ft.GetConstructor(Type.EmptyTypes) != null)
           f.SetValue(o, Activator.CreateInstance(ft));
       }
   }
