@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Clone.Core.App.Windows;
 using Clone.Runtime;
@@ -43,7 +44,8 @@ namespace Clone.Host
 
         /// <summary>
         /// The scene's one root object: its script, with every prefab field filled from the asset
-        /// "<scene>/<field>" where there is one.
+        /// "<scene>/<field>" where there is one, and every prefab list field from the assets in
+        /// the folder "<scene>/<field>/", in name order.
         /// </summary>
         static void Build(string scene, Type root)
         {
@@ -51,6 +53,19 @@ namespace Clone.Host
             Component script = go.AddComponent(root);
             foreach (FieldInfo f in root.GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
+                if (f.FieldType == typeof(GameObject[]))
+                {
+                    string folder = Path.Combine(Resources.Root, scene, f.Name);
+                    if (!Directory.Exists(folder)) continue;
+                    var list = new List<GameObject>();
+                    foreach (string file in Directory.GetFiles(folder, "*.json").OrderBy(x => x, StringComparer.Ordinal))
+                    {
+                        var item = Resources.Load<GameObject>(scene + "/" + f.Name + "/" + Path.GetFileNameWithoutExtension(file));
+                        if (item != null) list.Add(item);
+                    }
+                    f.SetValue(script, list.ToArray());
+                    continue;
+                }
                 if (f.FieldType != typeof(GameObject)) continue;
                 var asset = Resources.Load<GameObject>(scene + "/" + f.Name);
                 if (asset != null) f.SetValue(script, asset);
@@ -106,12 +121,21 @@ namespace Clone.Host
             }
         }
 
-        /// <summary>Invokes the onClick of the button named so, searched from the front window back.</summary>
+        /// <summary>
+        /// Invokes the onClick of the button named so, searched from the front window back; with no
+        /// such button, clicks the toggle named so.
+        /// </summary>
         public static bool Click(string name)
         {
             Button b = FindInFront<Button>(name);
-            if (b == null) return false;
-            b.onClick.Invoke();
+            if (b != null)
+            {
+                b.onClick.Invoke();
+                return true;
+            }
+            Toggle t = FindInFront<Toggle>(name);
+            if (t == null) return false;
+            t.OnPointerClick(null);
             return true;
         }
 
