@@ -16,7 +16,8 @@ public static class ChangeUserIconUpload
 {
     // ---- PICK --------------------------------------------------------------------------------
 
-    public static bool CanPick => true;
+    /// <summary>The chooser is the Windows one (Comdlg32); a player on another system has none.</summary>
+    public static bool CanPick => OperatingSystem.IsWindows();
 
     /// <summary>Shows the system open-file dialog over the active window and returns the
     /// chosen path, or <c>""</c> when the picker is cancelled.</summary>

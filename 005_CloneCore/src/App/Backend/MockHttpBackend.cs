@@ -394,6 +394,69 @@ namespace Clone.Core.App.Backend
             public string Token;      // the last login's; null before any
             public bool GameLoggedIn;
         }
+
+        #region issue 10 lobby
+
+        /// <summary>The handler serving a path, or null; a stand-in wraps it to add to its answer.</summary>
+        public Func<HttpRequest, object> EndpointOf(string path)
+        {
+            lock (_gate)
+            {
+                Func<HttpRequest, object> handler;
+                return path != null && _endpoints.TryGetValue(path, out handler) ? handler : null;
+            }
+        }
+
+        /// <summary>The user a request is signed in as (its userId with that user's userToken), or null.</summary>
+        public long? UserOf(HttpRequest r)
+        {
+            lock (_gate)
+            {
+                Account a = SessionOf(r);
+                return a != null ? a.UserId : (long?)null;
+            }
+        }
+
+        public bool HasUser(long userId)
+        {
+            lock (_gate) { return _accounts.ContainsKey(userId); }
+        }
+
+        /// <summary>The name the hall data gives a user: the account name, or guest_ and the id.</summary>
+        public string UserNameOf(long userId)
+        {
+            lock (_gate)
+            {
+                Account a;
+                if (!_accounts.TryGetValue(userId, out a)) return null;
+                return a.Name ?? "guest_" + a.UserId.ToString(CultureInfo.InvariantCulture);
+            }
+        }
+
+        /// <summary>The bank password the bank-password set keeps, which a withdrawal is checked against.</summary>
+        public MockBankPasswordEndpoints BankPassword { get { return _bankPassword; } }
+
+        /// <summary>Moves raw gold from the wallet into the safe, or back.</summary>
+        public WalletResult MoveGold(bool toSafe, long raw, string reason)
+        {
+            return toSafe
+                ? Wallet.Transfer(WalletCurrency.Gold, WalletCurrency.SafeGold, raw, reason)
+                : Wallet.Transfer(WalletCurrency.SafeGold, WalletCurrency.Gold, raw, reason);
+        }
+
+        /// <summary>Credits an award (gold or diamond) to the wallet.</summary>
+        public WalletResult Credit(WalletCurrency currency, long amount, string reason)
+        {
+            return Wallet.Credit(currency, amount, reason);
+        }
+
+        /// <summary>Debits diamonds for a paid profile change.</summary>
+        public WalletResult DebitDiamond(long amount, string reason)
+        {
+            return Wallet.TryDebit(WalletCurrency.Diamond, amount, reason);
+        }
+
+        #endregion
     }
 
     /// <summary>The phone-card quota the redeem window reads and writes.</summary>
