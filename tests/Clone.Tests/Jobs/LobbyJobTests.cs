@@ -31,14 +31,23 @@ namespace Clone.Tests.Jobs
             Assert.True(PlayerHost.Click(name), "no button " + name);
         }
 
+        /// <summary>Clicks the button of that name inside one list row (rows share their button names).</summary>
+        static void ClickIn(Component row, string name)
+        {
+            row.GetComponentsInChildren<UnityEngine.UI.Button>().Single(b => b.gameObject.name == name).onClick.Invoke();
+        }
+
         static void Type(string name, string text)
         {
             Assert.True(PlayerHost.Type(name, text), "no input field " + name);
         }
 
+        /// <summary>Runs frames until the condition holds, and one more (a player sees a window before clicking in it).</summary>
         static bool Until(System.Func<bool> done)
         {
-            return Client.RunUntil(done, 5);
+            bool ok = Client.RunUntil(done, 5);
+            PlayerHost.Frame();
+            return ok;
         }
 
         [Fact]
@@ -150,6 +159,132 @@ namespace Clone.Tests.Jobs
             var head = WindowSystem.Current.Find("LobbyWindow").transform.Find("top/BtnHead/myHead/imgAvatar").GetComponent<UnityEngine.UI.RawImage>();
             Assert.True(Until(() => head.texture != null && head.texture.width == 64));
             Assert.Equal(Clone.Core.App.Backend.MockStartBalance.StartDiamond - LobbyEndpoints.AvatarSelfPrice, s.Backend.Wallet.Diamond);
+        }
+    
+        [Fact]
+        public async Task AnotherPlayersInfoShowsTheirCard()
+        {
+            await using var s = await StandIn.StartAsync();
+            long other = s.Backend.AddAccount("omar77", "secret");
+            Assert.True(EnterLobby(s));
+
+            // The lobby's own windows lead here from rank rows, chat and the marquee; the test opens it as they do.
+            Assert.True(UserInfoWindow.ShowUserInfoWindow(other));
+            Assert.True(Until(() => Text("UserInfoWindow", "root/Scale/infoPage/otherInfo/txtNickName") == "omar77"));
+            Assert.Equal("ID:" + other, Text("UserInfoWindow", "root/Scale/textId"));
+            Assert.False(WindowSystem.Current.Find("UserInfoWindow").transform.Find("root/Scale/infoPage/selfInfo").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public async Task GoldIsDepositedAndWithdrawnWithTheBankPasswordAndAWrongOneIsRefused()
+        {
+            await using var s = await StandIn.StartAsync();
+            s.Backend.BankPassword.SetPasswordForTest("246810");
+            Assert.True(EnterLobby(s));
+            long gold = s.Backend.Wallet.Gold;
+
+            Click("BtnBank");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "BankWindow"));
+            Click("BtnDeposit");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "DepositAndWithdrawWindow"));
+            Click("BtnMax");
+            Click("BtnConfirm");
+            Assert.True(Until(() => s.Backend.Wallet.SafeGold == gold));
+            Assert.Equal(0, s.Backend.Wallet.Gold);
+            Assert.True(Until(() => Text("BankWindow", "JQ").StartsWith(NumberUtil.GetCommaString(NumberUtil.GetDisplayJQ(gold, CloneApp.Session.GoldScale)))));
+            Click("BtnClose");
+
+            Click("BtnWithdraw");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankInputPwdWindow"));
+            Type("inputPwd", "135790");
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "AlertWindow"));
+            Click("BtnOk");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankInputPwdWindow"));
+
+            Type("inputPwd", "246810");
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "DepositAndWithdrawWindow"));
+            Click("BtnSmall");
+            Click("BtnConfirm");
+            Assert.True(Until(() => s.Backend.Wallet.Gold > 0));
+            Assert.Equal(gold, s.Backend.Wallet.Gold + s.Backend.Wallet.SafeGold);
+            Assert.Equal(s.Backend.Wallet.Gold, CloneApp.WalletView.Gold);
+        }
+    
+        [Fact]
+        public async Task ASkinIsBoughtWithDiamondsAndAnUnaffordableOneIsRefused()
+        {
+            await using var s = await StandIn.StartAsync();
+            Assert.True(EnterLobby(s));
+            Click("BtnShop");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "ShopWindow"));
+            Click("BtnSkin");
+            var skins = WindowSystem.Current.Find("ShopWindow").GetComponentInChildren<ShopSkin>();
+            Assert.True(Until(() => skins.Shown.Count > 0));
+            ShopSkinItem Skin(long propId) => skins.GetComponentsInChildren<ShopSkinItem>().Single(i => i.Info.PropId == propId);
+
+            ClickIn(Skin(6007), "BtnBuy");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "AlertWindow"));
+            Click("BtnOk");
+            Assert.Equal(0, MgrShopSkinAward.Buys);
+
+            ClickIn(Skin(4211), "BtnBuy");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "AlertWindow"));
+            Click("BtnConfirm");
+            Assert.True(Until(() => s.Backend.Wallet.Diamond == Clone.Core.App.Backend.MockStartBalance.StartDiamond - 30));
+            Assert.True(Until(() => CloneApp.WalletView.Diamond == s.Backend.Wallet.Diamond));
+        }
+    
+        [Fact]
+        public async Task APropInTheBagIsPutToUse()
+        {
+            await using var s = await StandIn.StartAsync();
+            Clone.Core.App.Backend.MockBagEndpoints.Add(s.Backend, 4211);
+            Assert.True(EnterLobby(s));
+            Click("BtnHead");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UserInfoWindow"));
+            Click("bagToggle");
+            var bag = WindowSystem.Current.Find("UserInfoWindow").GetComponentInChildren<BagWindow>();
+            Assert.True(Until(() => bag.Grid.Count > 0));
+
+            ClickIn(bag.Grid.Items.Single(i => i.name == "4211").GetComponent<BagItem>(), "OnClickBtn");
+            Click("OnClickBtnUse");
+            Assert.True(Until(() => BagWindowData.GetPropInfoByPropId(4211).isUsed == 1));
+            Assert.Equal(0, BagWindowData.GetPropInfoByPropId(4200).isUsed);
+            Assert.True(CloneApp.RefreshLiveHall());
+            Assert.Contains(4211L, CloneApp.Session.Hall["userData"]["propUsingList"].Select(t => (long)t));
+        }
+    
+        [Fact]
+        public async Task MailIsReadClaimedIntoTheWalletAndDeleted()
+        {
+            await using var s = await StandIn.StartAsync();
+            s.Backend.AddMockMail(1, "0", "500", "a gift", 1000, false);
+            s.Backend.AddMockMail(1, "", "", "a note", 1000, false);
+            Assert.True(Client.EnterLobbyAsGuest(s));
+            long gold = s.Backend.Wallet.Gold;
+
+            // Unread mail lights the mail button and pops the mail window on entering the lobby.
+            Assert.True(WindowSystem.Current.Find("LobbyWindow").transform.Find("BottomNavBar/HLayout/HLayout/BtnMail/redDot/dot").gameObject.activeSelf);
+            Assert.True(Until(() => PlayerHost.FrontWindow == "MailWindow"));
+            var list = WindowSystem.Current.Find("MailWindow").transform.Find("mailOSA").GetComponent<CloneListView>();
+            Assert.True(Until(() => list.Count == 2));
+            MailWindowItem Row(string content) => list.Items.Select(i => i.GetComponent<MailWindowItem>())
+                .Single(i => i.transform.Find("contextText").GetComponent<TMP_Text>().text == content);
+
+            ClickIn(Row("a note"), "ClickOpenInfo");
+            Assert.True(Until(() => s.Backend.Mails.Single(m => m.Content == "a note").Read));
+            Assert.Equal("a note", Text("MailWindow", "mailDetail/contextTxt"));
+            Click("BtnClose");
+
+            ClickIn(Row("a gift"), "BtnGetAward");
+            Assert.True(Until(() => s.Backend.Wallet.Gold == gold + 500));
+            Assert.True(Until(() => CloneApp.WalletView.Gold == gold + 500));
+
+            Click("BtnClearAll");
+            Assert.True(Until(() => list.Count == 0));
+            Assert.True(WindowSystem.Current.Find("MailWindow").transform.Find("noMail").gameObject.activeSelf);
         }
     }
 }
