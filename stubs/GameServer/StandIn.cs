@@ -25,6 +25,7 @@ namespace Clone.Stubs.GameServer
             Backend = new MockHttpBackend();
             Sessions = new DeviceSessions(Backend);
             Https = new HttpsFront(Sessions, Ca, httpPort);
+            EntryEndpoints.Register(this);
         }
 
         public static async Task<StandIn> StartAsync(int httpPort = 0)

@@ -194,6 +194,8 @@ public static class MockBindEndpoints {
     public static void Overlay(MockHttpBackend backend, long userId, bool isGuest, string accountName, JsonObject gameLogin) {
         if (backend == null || gameLogin == null) return;
         var store = StoreOf(backend);
+        // Read before the state is made: the account store defers to a state once there is one.
+        var filedMobile = backend.Accounts != null ? backend.Accounts.GetBoundMobile(userId) : null;
         var s = StateOf(store, userId, isGuest, accountName);
         // The bindings the account delete store kept win over the ones the sign-in captured.
         if (backend.AccountDelete != null && backend.AccountDelete.HasBind(userId)) {
@@ -202,7 +204,7 @@ public static class MockBindEndpoints {
         }
         // A number bound elsewhere is in the account store; overlaying the captured body would drop it.
         else if (backend.Accounts != null) {
-            var mobile = backend.Accounts.GetBoundMobile(userId);
+            var mobile = filedMobile;
             // Bit 3 is set only when the number differs, so an unchanged number leaves BindValue
             // as it is.
             if (!string.IsNullOrEmpty(mobile) && mobile != s.BindMobile) {

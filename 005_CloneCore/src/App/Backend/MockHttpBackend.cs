@@ -394,6 +394,16 @@ namespace Clone.Core.App.Backend
             public string Token;      // the last login's; null before any
             public bool GameLoggedIn;
         }
+
+        #region issue 9
+
+        /// <summary>The server clock's Unix seconds, as login/gameLogin.do stamps them.</summary>
+        public long UnixSeconds
+        {
+            get { return _unixSeconds(); }
+        }
+
+        #endregion
     }
 
     /// <summary>The phone-card quota the redeem window reads and writes.</summary>
