@@ -171,6 +171,17 @@ namespace Clone.Runtime.Windows
         // cache/red-dot refresh when a fresh pull lands (NoticeWindow.lua NoticeData:addEventListener).
         public static event Action InfoChanged;
 
+        /// <summary>A new play session starts with no notices pulled and no notice window shown.</summary>
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.SubsystemRegistration)]
+        private static void ResetStatics()
+        {
+            sJsonData = null;
+            sShowNoticeIndex = 0;
+            sIsNoticeDataReady = false;
+            sIsNoticeWindowShowed = false;
+            InfoChanged = null;
+        }
+
         public static bool IsNoticeDataReady() => sIsNoticeDataReady;
 
         public static int GetShowNoticeIndex() => sShowNoticeIndex;

@@ -286,5 +286,111 @@ namespace Clone.Tests.Jobs
             Assert.True(Until(() => list.Count == 0));
             Assert.True(WindowSystem.Current.Find("MailWindow").transform.Find("noMail").gameObject.activeSelf);
         }
+    
+        [Fact]
+        public async Task TheNoticesOpenFromTheSettingsAndANoticeShowsItsPicture()
+        {
+            await using var s = await StandIn.StartAsync();
+            Assert.True(EnterLobby(s));
+            Click("BtnSetting");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "SettingWindow"));
+            Click("OnClickNotice");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "NoticeWindow"));
+
+            var window = WindowSystem.Current.Find("NoticeWindow").GetComponent<NoticeWindow>();
+            var rows = window.GetComponentsInChildren<NoticeWindowItem>();
+            Assert.Equal(new[] { "حدث 1", "حدث 2", "حدث 3" }, rows.Select(r => r.transform.Find("textBtn").GetComponent<TMP_Text>().text));
+            ClickIn(rows[1], "BtnSelect");
+            Assert.Equal((string)NoticeWindowData.GetNowSceneNoticeInfo()[1]["imgUrl"], window.LastImageUrl);
+        }
+
+        [Fact]
+        public async Task SettingsAreKeptInThePlayerPrefs()
+        {
+            await using var s = await StandIn.StartAsync();
+            Assert.True(EnterLobby(s));
+            Click("BtnSetting");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "SettingWindow"));
+            Click("OnMusicOff");
+            Click("OnSoundOff");
+            Click("OnHigh");
+            Click("BtnClose");
+            Assert.True(Until(() => PlayerHost.FrontWindow != "SettingWindow"));
+
+            Assert.Equal("0", PlayerPrefs.GetString(PlayerSettingInfo.MusicKey));
+            Assert.Equal("0", PlayerPrefs.GetString(PlayerSettingInfo.SoundKey));
+            Assert.Equal(PlayerSettingInfo.QualityHigh, PlayerPrefs.GetInt(PlayerSettingInfo.QualityKey));
+
+            // Shown again, the window reads them back.
+            Click("BtnSetting");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "SettingWindow"));
+            var settings = WindowSystem.Current.Find("SettingWindow").transform;
+            foreach (string on in new[] { "musicBtns/OnMusicOff", "soundBtns/OnSoundOff", "qualityBtns/OnHigh" })
+                Assert.True(settings.Find(on + "/on").gameObject.activeSelf, on);
+            Assert.False(settings.Find("musicBtns/OnMusicOn/on").gameObject.activeSelf);
+        }
+    
+        /// <summary>Whether that password passes the stand-in's withdrawal check.</summary>
+        static bool BankPasswordIs(StandIn s, string pwd)
+        {
+            string key = Clone.Core.App.Backend.PasswordCodec.MakeRandomKey(1700000000);
+            var query = new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["password"] = Clone.Core.App.Backend.PasswordCodec.Encrypt(pwd, key),
+                ["randomKey"] = key,
+            };
+            return s.Backend.BankPassword.WithdrawGuard(new Clone.Core.App.Backend.HttpRequest("user/withdrawSafeJQ.do", query)) == null;
+        }
+
+        /// <summary>The bank's password button leads to the safe centre: its bank password row.</summary>
+        static UISafeCenterItem BankPasswordRow()
+        {
+            Click("BtnBank");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "BankWindow"));
+            Click("BtnSetPassword");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+            return WindowSystem.Current.Find("UISafeCenterWindow").GetComponent<UISafeCenterWindow>().Items[Clone.Core.App.Account.ELoginType.DepositPassword];
+        }
+
+        [Fact]
+        public async Task TheBankPasswordIsSetByPhoneCaptchaAndChanged()
+        {
+            await using var s = await StandIn.StartAsync();
+            long id = s.Backend.AddAccount("player02", "secret99");
+            s.Backend.Accounts.SetBoundMobile(id, "1001234567");
+            Client.Boot(s.ClientArgs);
+            // The login buttons show once the login types are in.
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnAccount"), 10));
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIAccountLoginWindow"));
+            Type("inputAccount", "player02");
+            Type("inputPwd", "secret99");
+            Click("OnClickConfirm");
+            Assert.True(Client.RunUntil(() => Showing("LobbyWindow"), 20));
+            if (Until(() => Showing("UIBottomActivityWindow"))) Click("BtnClose");
+
+            ClickIn(BankPasswordRow(), "OnClickBind");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankPwdCaptchaWindow"));
+            Click("OnClickSend");
+            Type("inputCaptcha", Clone.Core.App.Backend.MockBankPasswordEndpoints.TempCaptcha);
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankSetPwdWindow"));
+            Type("inputNewPassword", "112233");
+            Type("inputNewPasswordAgain", "112233");
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+            Assert.True(BankPasswordIs(s, "112233"));
+
+            // Opened again, the safe centre offers the change.
+            Click("BtnClose");
+            ClickIn(BankPasswordRow(), "OnClickChange");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankChangePwdWindow"));
+            Type("inputOldPassword", "112233");
+            Type("inputNewPassword", "445566");
+            Type("inputNewPasswordAgain", "445566");
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+            Assert.True(BankPasswordIs(s, "445566"));
+            Assert.False(BankPasswordIs(s, "112233"));
+        }
     }
 }
