@@ -61,8 +61,8 @@ namespace Clone.Stubs.GameServer
             Wrap(backend, MockHttpBackend.GameLoginPath, (r, data) => OverlayGameLogin(data));
             Wrap(backend, MockHttpBackend.HallDataPath, (r, data) => OverlayHall(backend, state, r, data));
 
-            backend.RegisterEndpoint("gameNotice/getNoticeList.do", r => NoticeList());
-            backend.RegisterEndpoint("gameNotice/getHallNoticeList.do", r => new JsonObject().Add("100", new JsonArray()));
+            backend.RegisterEndpoint("gameNotice/getNoticeList.do", r => NoticeList(backend));
+            backend.RegisterEndpoint("gameNotice/getHallNoticeList.do", r => HallNoticeList());
 
             backend.RegisterEndpoint("user/updateUserProfile.do", r => UpdateProfile(backend, state, r));
             backend.RegisterEndpoint("user/updateDeclaration.do", r => UpdateDeclaration(backend, state, r));
@@ -160,10 +160,10 @@ namespace Clone.Stubs.GameServer
         /// One notice per current activity, in the hall's order: the activity's name and picture,
         /// and the activity the notice leads to. The first pops once (popControl 1).
         /// </summary>
-        static JsonArray NoticeList()
+        static JsonArray NoticeList(MockHttpBackend backend)
         {
             var list = new JsonArray();
-            foreach (object row in MockActivities.Build(true, DateTimeOffset.UtcNow.ToUnixTimeSeconds()))
+            foreach (object row in MockActivities.Build(true, backend.UnixSeconds))
             {
                 object cfg;
                 if (!((JsonObject)row).TryGet("baseConfig", out cfg)) continue;
@@ -181,6 +181,15 @@ namespace Clone.Stubs.GameServer
                 list.Add(notice);
             }
             return list;
+        }
+
+        /// <summary>
+        /// The hall's redeem notices (key 100): one per phone-card redemption taken. The client never
+        /// sends a redemption (the redeem request stays off), so the list is empty.
+        /// </summary>
+        static JsonObject HallNoticeList()
+        {
+            return new JsonObject().Add("100", new JsonArray());
         }
 
         #endregion

@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Clone.Core.App.Account;
+using Clone.Core.App.Backend;
 using Clone.Core.App.Numbers;
 using Clone.Host;
 using Clone.Runtime;
@@ -50,6 +52,47 @@ namespace Clone.Tests.Jobs
             return ok;
         }
 
+        /// <summary>Enters the lobby and closes the activity window the notice pops.</summary>
+        static bool EnterLobby(StandIn s)
+        {
+            if (!Client.EnterLobbyAsGuest(s)) return false;
+            if (Until(() => Showing("UIBottomActivityWindow"))) Click("BtnClose");
+            return Until(() => PlayerHost.FrontWindow == "UISpinTextWindow");
+        }
+
+        /// <summary>A PNG header of the given size: what the avatar checks read of a picture.</summary>
+        static string PictureFile(int side)
+        {
+            var png = new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R',
+                0, 0, 0, (byte)side, 0, 0, 0, (byte)side, 8, 6, 0, 0, 0 };
+            string path = System.IO.Path.Combine(Application.persistentDataPath, "avatar.png");
+            System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+            System.IO.File.WriteAllBytes(path, png);
+            return path;
+        }
+
+        /// <summary>Whether that password passes the stand-in's withdrawal check.</summary>
+        static bool BankPasswordIs(StandIn s, string pwd)
+        {
+            string key = PasswordCodec.MakeRandomKey(1700000000);
+            var query = new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["password"] = PasswordCodec.Encrypt(pwd, key),
+                ["randomKey"] = key,
+            };
+            return s.Backend.BankPassword.WithdrawGuard(new HttpRequest("user/withdrawSafeJQ.do", query)) == null;
+        }
+
+        /// <summary>The bank's password button leads to the safe centre: its bank password row.</summary>
+        static UISafeCenterItem BankPasswordRow()
+        {
+            Click("BtnBank");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "BankWindow"));
+            Click("BtnSetPassword");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+            return WindowSystem.Current.Find("UISafeCenterWindow").GetComponent<UISafeCenterWindow>().Items[ELoginType.DepositPassword];
+        }
+
         [Fact]
         public async Task EnteringTheLobbyShowsTheBalancesFromTheHallData()
         {
@@ -76,6 +119,23 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
+        public async Task TheNoticesOpenFromTheSettingsAndANoticeShowsItsPicture()
+        {
+            await using var s = await StandIn.StartAsync();
+            Assert.True(EnterLobby(s));
+            Click("BtnSetting");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "SettingWindow"));
+            Click("OnClickNotice");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "NoticeWindow"));
+
+            var window = WindowSystem.Current.Find("NoticeWindow").GetComponent<NoticeWindow>();
+            var rows = window.GetComponentsInChildren<NoticeWindowItem>();
+            Assert.Equal(new[] { "حدث 1", "حدث 2", "حدث 3" }, rows.Select(r => r.transform.Find("textBtn").GetComponent<TMP_Text>().text));
+            ClickIn(rows[1], "BtnSelect");
+            Assert.Equal((string)NoticeWindowData.GetNowSceneNoticeInfo()[1]["imgUrl"], window.LastImageUrl);
+        }
+
+        [Fact]
         public async Task TheActivityButtonListsTheHallsActivitiesAndATabShowsItsPage()
         {
             await using var s = await StandIn.StartAsync();
@@ -93,13 +153,31 @@ namespace Clone.Tests.Jobs
             Assert.True(Until(() => tabs[2].Selected));
             Assert.Contains(window.Content.Items, p => p.GetComponent<AcitivityDetailItem>().ActivityId == tabs[2].Id);
         }
-    
-        /// <summary>Enters the lobby and closes the activity window the notice pops.</summary>
-        static bool EnterLobby(StandIn s)
+
+        [Fact]
+        public async Task SettingsAreKeptInThePlayerPrefs()
         {
-            if (!Client.EnterLobbyAsGuest(s)) return false;
-            if (Until(() => Showing("UIBottomActivityWindow"))) Click("BtnClose");
-            return Until(() => PlayerHost.FrontWindow == "UISpinTextWindow");
+            await using var s = await StandIn.StartAsync();
+            Assert.True(EnterLobby(s));
+            Click("BtnSetting");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "SettingWindow"));
+            Click("OnMusicOff");
+            Click("OnSoundOff");
+            Click("OnHigh");
+            Click("BtnClose");
+            Assert.True(Until(() => PlayerHost.FrontWindow != "SettingWindow"));
+
+            Assert.Equal("0", PlayerPrefs.GetString(PlayerSettingInfo.MusicKey));
+            Assert.Equal("0", PlayerPrefs.GetString(PlayerSettingInfo.SoundKey));
+            Assert.Equal(PlayerSettingInfo.QualityHigh, PlayerPrefs.GetInt(PlayerSettingInfo.QualityKey));
+
+            // Shown again, the window reads them back.
+            Click("BtnSetting");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "SettingWindow"));
+            var settings = WindowSystem.Current.Find("SettingWindow").transform;
+            foreach (string on in new[] { "musicBtns/OnMusicOff", "soundBtns/OnSoundOff", "qualityBtns/OnHigh" })
+                Assert.True(settings.Find(on + "/on").gameObject.activeSelf, on);
+            Assert.False(settings.Find("musicBtns/OnMusicOn/on").gameObject.activeSelf);
         }
 
         [Fact]
@@ -127,17 +205,6 @@ namespace Clone.Tests.Jobs
             Assert.Equal("Nadia", (string)CloneApp.Session.Hall["userData"]["userName"]);
             Assert.Equal("hello from the lobby", (string)CloneApp.Session.Hall["userData"]["declaration"]);
         }
-    
-        /// <summary>A PNG header of the given size: what the avatar checks read of a picture.</summary>
-        static string PictureFile(int side)
-        {
-            var png = new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R',
-                0, 0, 0, (byte)side, 0, 0, 0, (byte)side, 8, 6, 0, 0, 0 };
-            string path = System.IO.Path.Combine(Application.persistentDataPath, "avatar.png");
-            System.IO.Directory.CreateDirectory(Application.persistentDataPath);
-            System.IO.File.WriteAllBytes(path, png);
-            return path;
-        }
 
         [Fact]
         public async Task AnUploadedAvatarIsKeptByTheServerAndShownInTheLobby()
@@ -151,16 +218,16 @@ namespace Clone.Tests.Jobs
             // This player has no file chooser (the picker cell is not offered), so the test does
             // what the cell does with a picked file: encode, upload, set the uploaded picture.
             byte[] jpeg = ChangeUserIconUpload.EncodeJpeg(PictureFile(64));
-            Clone.Core.App.Account.AvatarUploadResult result = null;
+            AvatarUploadResult result = null;
             CloneRunner.Run(ChangeUserIconUpload.Post(jpeg, r => result = r));
             Assert.True(Until(() => result != null) && result.Ok);
-            UserProfileData.SendUpdateUserProfile(iconUrl: Clone.Core.App.Account.AvatarUpload.IconUrl(result.FileUrl, CloneApp.Clock.Now));
+            UserProfileData.SendUpdateUserProfile(iconUrl: AvatarUpload.IconUrl(result.FileUrl, CloneApp.Clock.Now));
 
             var head = WindowSystem.Current.Find("LobbyWindow").transform.Find("top/BtnHead/myHead/imgAvatar").GetComponent<UnityEngine.UI.RawImage>();
             Assert.True(Until(() => head.texture != null && head.texture.width == 64));
-            Assert.Equal(Clone.Core.App.Backend.MockStartBalance.StartDiamond - LobbyEndpoints.AvatarSelfPrice, s.Backend.Wallet.Diamond);
+            Assert.Equal(MockStartBalance.StartDiamond - LobbyEndpoints.AvatarSelfPrice, s.Backend.Wallet.Diamond);
         }
-    
+
         [Fact]
         public async Task AnotherPlayersInfoShowsTheirCard()
         {
@@ -211,7 +278,48 @@ namespace Clone.Tests.Jobs
             Assert.Equal(gold, s.Backend.Wallet.Gold + s.Backend.Wallet.SafeGold);
             Assert.Equal(s.Backend.Wallet.Gold, CloneApp.WalletView.Gold);
         }
-    
+
+        [Fact]
+        public async Task TheBankPasswordIsSetByPhoneCaptchaAndChanged()
+        {
+            await using var s = await StandIn.StartAsync();
+            long id = s.Backend.AddAccount("player02", "secret99");
+            s.Backend.Accounts.SetBoundMobile(id, "1001234567");
+            Client.Boot(s.ClientArgs);
+            // The login buttons show once the login types are in.
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnAccount"), 10));
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIAccountLoginWindow"));
+            Type("inputAccount", "player02");
+            Type("inputPwd", "secret99");
+            Click("OnClickConfirm");
+            Assert.True(Client.RunUntil(() => Showing("LobbyWindow"), 20));
+            if (Until(() => Showing("UIBottomActivityWindow"))) Click("BtnClose");
+
+            ClickIn(BankPasswordRow(), "OnClickBind");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankPwdCaptchaWindow"));
+            Click("OnClickSend");
+            Type("inputCaptcha", MockBankPasswordEndpoints.TempCaptcha);
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankSetPwdWindow"));
+            Type("inputNewPassword", "112233");
+            Type("inputNewPasswordAgain", "112233");
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+            Assert.True(BankPasswordIs(s, "112233"));
+
+            // Opened again, the safe centre offers the change.
+            Click("BtnClose");
+            ClickIn(BankPasswordRow(), "OnClickChange");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankChangePwdWindow"));
+            Type("inputOldPassword", "112233");
+            Type("inputNewPassword", "445566");
+            Type("inputNewPasswordAgain", "445566");
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+            Assert.True(BankPasswordIs(s, "445566"));
+            Assert.False(BankPasswordIs(s, "112233"));
+        }
+
         [Fact]
         public async Task ASkinIsBoughtWithDiamondsAndAnUnaffordableOneIsRefused()
         {
@@ -232,15 +340,15 @@ namespace Clone.Tests.Jobs
             ClickIn(Skin(4211), "BtnBuy");
             Assert.True(Until(() => PlayerHost.FrontWindow == "AlertWindow"));
             Click("BtnConfirm");
-            Assert.True(Until(() => s.Backend.Wallet.Diamond == Clone.Core.App.Backend.MockStartBalance.StartDiamond - 30));
+            Assert.True(Until(() => s.Backend.Wallet.Diamond == MockStartBalance.StartDiamond - 30));
             Assert.True(Until(() => CloneApp.WalletView.Diamond == s.Backend.Wallet.Diamond));
         }
-    
+
         [Fact]
         public async Task APropInTheBagIsPutToUse()
         {
             await using var s = await StandIn.StartAsync();
-            Clone.Core.App.Backend.MockBagEndpoints.Add(s.Backend, 4211);
+            MockBagEndpoints.Add(s.Backend, 4211);
             Assert.True(EnterLobby(s));
             Click("BtnHead");
             Assert.True(Until(() => PlayerHost.FrontWindow == "UserInfoWindow"));
@@ -255,7 +363,7 @@ namespace Clone.Tests.Jobs
             Assert.True(CloneApp.RefreshLiveHall());
             Assert.Contains(4211L, CloneApp.Session.Hall["userData"]["propUsingList"].Select(t => (long)t));
         }
-    
+
         [Fact]
         public async Task MailIsReadClaimedIntoTheWalletAndDeleted()
         {
@@ -286,111 +394,6 @@ namespace Clone.Tests.Jobs
             Assert.True(Until(() => list.Count == 0));
             Assert.True(WindowSystem.Current.Find("MailWindow").transform.Find("noMail").gameObject.activeSelf);
         }
-    
-        [Fact]
-        public async Task TheNoticesOpenFromTheSettingsAndANoticeShowsItsPicture()
-        {
-            await using var s = await StandIn.StartAsync();
-            Assert.True(EnterLobby(s));
-            Click("BtnSetting");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "SettingWindow"));
-            Click("OnClickNotice");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "NoticeWindow"));
 
-            var window = WindowSystem.Current.Find("NoticeWindow").GetComponent<NoticeWindow>();
-            var rows = window.GetComponentsInChildren<NoticeWindowItem>();
-            Assert.Equal(new[] { "حدث 1", "حدث 2", "حدث 3" }, rows.Select(r => r.transform.Find("textBtn").GetComponent<TMP_Text>().text));
-            ClickIn(rows[1], "BtnSelect");
-            Assert.Equal((string)NoticeWindowData.GetNowSceneNoticeInfo()[1]["imgUrl"], window.LastImageUrl);
-        }
-
-        [Fact]
-        public async Task SettingsAreKeptInThePlayerPrefs()
-        {
-            await using var s = await StandIn.StartAsync();
-            Assert.True(EnterLobby(s));
-            Click("BtnSetting");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "SettingWindow"));
-            Click("OnMusicOff");
-            Click("OnSoundOff");
-            Click("OnHigh");
-            Click("BtnClose");
-            Assert.True(Until(() => PlayerHost.FrontWindow != "SettingWindow"));
-
-            Assert.Equal("0", PlayerPrefs.GetString(PlayerSettingInfo.MusicKey));
-            Assert.Equal("0", PlayerPrefs.GetString(PlayerSettingInfo.SoundKey));
-            Assert.Equal(PlayerSettingInfo.QualityHigh, PlayerPrefs.GetInt(PlayerSettingInfo.QualityKey));
-
-            // Shown again, the window reads them back.
-            Click("BtnSetting");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "SettingWindow"));
-            var settings = WindowSystem.Current.Find("SettingWindow").transform;
-            foreach (string on in new[] { "musicBtns/OnMusicOff", "soundBtns/OnSoundOff", "qualityBtns/OnHigh" })
-                Assert.True(settings.Find(on + "/on").gameObject.activeSelf, on);
-            Assert.False(settings.Find("musicBtns/OnMusicOn/on").gameObject.activeSelf);
-        }
-    
-        /// <summary>Whether that password passes the stand-in's withdrawal check.</summary>
-        static bool BankPasswordIs(StandIn s, string pwd)
-        {
-            string key = Clone.Core.App.Backend.PasswordCodec.MakeRandomKey(1700000000);
-            var query = new System.Collections.Generic.Dictionary<string, string>
-            {
-                ["password"] = Clone.Core.App.Backend.PasswordCodec.Encrypt(pwd, key),
-                ["randomKey"] = key,
-            };
-            return s.Backend.BankPassword.WithdrawGuard(new Clone.Core.App.Backend.HttpRequest("user/withdrawSafeJQ.do", query)) == null;
-        }
-
-        /// <summary>The bank's password button leads to the safe centre: its bank password row.</summary>
-        static UISafeCenterItem BankPasswordRow()
-        {
-            Click("BtnBank");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "BankWindow"));
-            Click("BtnSetPassword");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
-            return WindowSystem.Current.Find("UISafeCenterWindow").GetComponent<UISafeCenterWindow>().Items[Clone.Core.App.Account.ELoginType.DepositPassword];
-        }
-
-        [Fact]
-        public async Task TheBankPasswordIsSetByPhoneCaptchaAndChanged()
-        {
-            await using var s = await StandIn.StartAsync();
-            long id = s.Backend.AddAccount("player02", "secret99");
-            s.Backend.Accounts.SetBoundMobile(id, "1001234567");
-            Client.Boot(s.ClientArgs);
-            // The login buttons show once the login types are in.
-            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnAccount"), 10));
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIAccountLoginWindow"));
-            Type("inputAccount", "player02");
-            Type("inputPwd", "secret99");
-            Click("OnClickConfirm");
-            Assert.True(Client.RunUntil(() => Showing("LobbyWindow"), 20));
-            if (Until(() => Showing("UIBottomActivityWindow"))) Click("BtnClose");
-
-            ClickIn(BankPasswordRow(), "OnClickBind");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankPwdCaptchaWindow"));
-            Click("OnClickSend");
-            Type("inputCaptcha", Clone.Core.App.Backend.MockBankPasswordEndpoints.TempCaptcha);
-            Click("OnClickConfirm");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankSetPwdWindow"));
-            Type("inputNewPassword", "112233");
-            Type("inputNewPasswordAgain", "112233");
-            Click("OnClickConfirm");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
-            Assert.True(BankPasswordIs(s, "112233"));
-
-            // Opened again, the safe centre offers the change.
-            Click("BtnClose");
-            ClickIn(BankPasswordRow(), "OnClickChange");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankChangePwdWindow"));
-            Type("inputOldPassword", "112233");
-            Type("inputNewPassword", "445566");
-            Type("inputNewPasswordAgain", "445566");
-            Click("OnClickConfirm");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
-            Assert.True(BankPasswordIs(s, "445566"));
-            Assert.False(BankPasswordIs(s, "112233"));
-        }
     }
 }
