@@ -18,6 +18,7 @@ namespace Clone.Stubs.GameServer
         public MockHttpBackend Backend { get; }
         public HttpsFront Https { get; }
         public DeviceSessions Sessions { get; }
+        public ChatServer Chat { get; private set; }
 
         StandIn(int httpPort)
         {
@@ -31,6 +32,7 @@ namespace Clone.Stubs.GameServer
         {
             var s = new StandIn(httpPort);
             await s.Https.StartAsync();
+            s.Chat = ChatServer.Start(s);
             return s;
         }
 
@@ -51,6 +53,7 @@ namespace Clone.Stubs.GameServer
 
         public async ValueTask DisposeAsync()
         {
+            await Chat.DisposeAsync();
             await Https.DisposeAsync();
             Ca.Dispose();
         }

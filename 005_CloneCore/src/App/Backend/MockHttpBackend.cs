@@ -281,8 +281,9 @@ namespace Clone.Core.App.Backend
             }
 
             _tokenCounter++;
-            a.Token = "MOCK-TOKEN-" + a.UserId.ToString(CultureInfo.InvariantCulture) + "-"
-                    + _tokenCounter.ToString("D4", CultureInfo.InvariantCulture);
+            // Sixteen characters: the chat server's auth (Chat_CS_VerifyAuth_Cmd.auth_token) carries no more.
+            a.Token = "M" + a.UserId.ToString(CultureInfo.InvariantCulture) + "-"
+                    + _tokenCounter.ToString("D5", CultureInfo.InvariantCulture);
             var data = new JsonObject()
                 .Add("userId", a.UserId)
                 .Add("userToken", a.Token)
@@ -331,7 +332,8 @@ namespace Clone.Core.App.Backend
                     .Add("showOfficialLoginAward", MockGuidePopFlags.LiveShowOfficialLoginAward)
                     .Add("openLowBattery", MockServerFlags.LiveOpenLowBattery)
                     .Add("openContactsAward", MockServerFlags.LiveOpenContactsAward)
-                    .Add("canDeleteJQGiveRecord", MockServerFlags.LiveCanDeleteJQGiveRecord))
+                    .Add("canDeleteJQGiveRecord", MockServerFlags.LiveCanDeleteJQGiveRecord)
+                    .Add("openWorldChat", OpenWorldChat))
                 .Add("inviteInfo", new JsonObject().Add("canBind", MockServerFlags.LiveInviteCanBind))
                 .Add("roomInfoConfigs", new JsonArray { new JsonObject().Add("gameMode", GameCatalog.Olympus.GameMode).Add("roomType", room) })
                 .Add("roomLimitConfigs", new JsonArray { new JsonObject().Add("roomType", room).Add("minLimitLevel", 0) })
@@ -381,6 +383,34 @@ namespace Clone.Core.App.Backend
                         .Add("id", 1)
                         .Add("imgUrl", MockSocialPage.TempImgUrl)
                         .Add("linkUrl", MockSocialPage.TempLinkUrl) }));
+        }
+
+        #endregion
+
+        #region issue 12
+
+        /// <summary>Whether gameLogin.do opens world chat (gameControlParams.openWorldChat): a chat server is running.</summary>
+        public bool OpenWorldChat { get; set; }
+
+        /// <summary>Whether the token is the one the user's last login handed out (the chat server's auth check).</summary>
+        public bool TokenIs(long userId, string token)
+        {
+            lock (_gate)
+            {
+                Account a;
+                return _accounts.TryGetValue(userId, out a) && a.Token != null && a.Token == token;
+            }
+        }
+
+        /// <summary>The name the hall data shows for the user; null for no such user.</summary>
+        public string UserNameOf(long userId)
+        {
+            lock (_gate)
+            {
+                Account a;
+                if (!_accounts.TryGetValue(userId, out a)) return null;
+                return a.Name ?? "guest_" + a.UserId.ToString(CultureInfo.InvariantCulture);
+            }
         }
 
         #endregion
