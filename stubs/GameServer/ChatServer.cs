@@ -76,6 +76,20 @@ namespace Clone.Stubs.GameServer
             return new ChatServer(standIn);
         }
 
+        /// <summary>
+        /// A player sends a red packet (the client's send window is not built): it is announced in world
+        /// chat and listed in the red-packet history. Returns its id.
+        /// </summary>
+        public string OpenRedpack(long senderUserId, string text)
+        {
+            lock (_gate)
+            {
+                string id = Chat.OpenRedpack(senderUserId, text);
+                Flush();
+                return id;
+            }
+        }
+
         /// <summary>The reports received (report/reportBadContent.do), oldest first.</summary>
         public IReadOnlyList<HttpRequest> Reports
         {
