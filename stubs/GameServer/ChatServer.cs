@@ -11,6 +11,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Clone.Core.App.Backend;
+using Clone.Core.App.Wallet;
 using Clone.Core.Chat.Mock;
 
 namespace Clone.Stubs.GameServer
@@ -48,13 +49,29 @@ namespace Clone.Stubs.GameServer
         ChatServer(StandIn standIn)
         {
             MockHttpBackend backend = standIn.Backend;
-            Chat = new MockChatServer(backend.TokenIs) { NickNameOf = backend.UserNameOf, AgentId = ClientAgentId };
+            Chat = new MockChatServer(backend.TokenIs)
+            {
+                NickNameOf = backend.UserNameOf,
+                AgentId = ClientAgentId,
+                GoldClaimed = (userId, jq) => backend.Credit(WalletCurrency.Gold, jq, "friend gifts"),
+            };
             _certificate = SslStreamCertificateContext.Create(standIn.Ca.Leaf, new X509Certificate2Collection(standIn.Ca.Ca), offline: true);
             _listener.Start();
             Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
             backend.ChatServerHost = "127.0.0.1";
             backend.ChatServerPort = Port;
-            backend.OpenWorldChat = true;
+            // With a chat server running, world chat is open (gameControlParams.openWorldChat).
+            Func<HttpRequest, object> gameLogin = backend.EndpointOf(MockHttpBackend.GameLoginPath);
+            backend.RegisterEndpoint(MockHttpBackend.GameLoginPath, r =>
+            {
+                object answer = gameLogin(r);
+                object control;
+                if (answer is JsonObject data && data.TryGet("gameControlParams", out control) && control is JsonObject controls)
+                {
+                    controls.Add("openWorldChat", true);
+                }
+                return answer;
+            });
             backend.RegisterEndpoint("server/getChatReconnectServer.do", r => new JsonObject()
                 .Add("ip", backend.ChatServerHost)
                 .Add("port", backend.ChatServerPort));

@@ -88,6 +88,9 @@ namespace Clone.Core.Chat.Mock
         /// <summary>The agent the players come in through; the client skips a player card without one.</summary>
         public int AgentId { get; set; }
 
+        /// <summary>(user id, JQ): a player claimed friend gifts holding this much gold.</summary>
+        public Action<long, long> GoldClaimed { get; set; }
+
         /// <summary>The sessions opened so far, closed ones included.</summary>
         public IReadOnlyList<Session> Sessions { get { return mSessions; } }
 
@@ -621,7 +624,7 @@ namespace Clone.Core.Chat.Mock
                 Send(rst);
             }
 
-            /// <summary>Claims the gifts of these friends, as many as today's claims allow; jq is the gold they hold.</summary>
+            /// <summary>Claims the gifts of these friends, as many as today's claims allow; the gold they hold goes to the player.</summary>
             private Chat_EResponseCode Claim(List<long> from, Chat_IntArray claimed, out int jq)
             {
                 jq = 0;
@@ -636,6 +639,7 @@ namespace Clone.Core.Chat.Mock
                 }
                 Me.ClaimedToday += claimed.data_array.Count;
                 jq = claimed.data_array.Count * mServer.Limits.gift_JQ;
+                mServer.GoldClaimed?.Invoke(UserId, jq);
                 return Chat_EResponseCode.Success;
             }
 
