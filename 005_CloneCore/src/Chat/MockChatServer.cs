@@ -48,7 +48,7 @@ namespace Clone.Core.Chat.Mock
 
         /// <param name="checkToken">(user id, auth token) → whether the token is that player's.</param>
         /// <param name="rng">Draws the server's exchange text.</param>
-        /// <param name="nowMs">Unix milliseconds, for the server time in the heartbeat answer.</param>
+        /// <param name="nowMs">Unix milliseconds: the server time in the heartbeat answer, the times of messages and the gift day.</param>
         public MockChatServer(Func<long, string, bool> checkToken, Random rng = null, Func<long> nowMs = null)
         {
             mCheckToken = checkToken ?? throw new ArgumentNullException(nameof(checkToken));

@@ -6,12 +6,12 @@ using Clone.Core.App.Backend;
 using Clone.Core.Chat;
 using Clone.Core.Chat.Data;
 using Clone.Core.Chat.Live;
+using Clone.Core.Chat.Messages;
 using Clone.Core.Net.Live;
 using Clone.Host;
 using Clone.Runtime;
-using Clone.Stubs.GameServer;
-using Clone.Core.Chat.Messages;
 using Clone.Runtime.Chat;
+using Clone.Stubs.GameServer;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -203,6 +203,7 @@ namespace Clone.Tests.Jobs
             var intruder = new Player(s, token: "M000000000-00000");
 
             Assert.True(Until(() => intruder.Ctx.Socket.ChatSock.Client.IsAuthorError(), intruder));
+            // Time for the reconnect timer, which an auth error stops.
             Until(() => false, intruder);
             Assert.False(intruder.Ctx.Socket.IsOpenChat());
             Assert.Equal(0, intruder.Ctx.Socket.ChatSock.RetryCount);
@@ -290,7 +291,7 @@ namespace Clone.Tests.Jobs
         /// Another player: a guest the API server logs in, with the project's core chat (ChatContext,
         /// ChatClient) over the TLS transport with the stand-in's pins.
         /// </summary>
-        internal sealed class Player : IChatHost
+        sealed class Player : IChatHost
         {
             public readonly ChatContext Ctx;
             public readonly List<string> Tips = new List<string>();
