@@ -18,8 +18,8 @@ namespace Clone.Stubs.GameServer
 {
     /// <summary>
     /// The chat server: plain TLS on loopback, with the stand-in's certificate, speaking the chat wire
-    /// through the project's <see cref="MockChatServer"/>, one for every connection, whose auth is
-    /// checked against the API server's sessions. After each piece of text a client sends (and when
+    /// through the project's <see cref="MockChatServer"/> (one for all connections, a session of it for
+    /// each), whose auth is checked against the API server's sessions. After each piece of text a client sends (and when
     /// one goes), every connection's queued lines are written, so what one player does reaches the
     /// others at once. It names itself in login/gameLogin.do (serverBaseInfoMap.chat) and answers the
     /// chat's HTTPS requests: the reconnect address, offline messages, reports and the chat-ban
