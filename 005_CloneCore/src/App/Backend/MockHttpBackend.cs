@@ -281,8 +281,9 @@ namespace Clone.Core.App.Backend
             }
 
             _tokenCounter++;
-            a.Token = "MOCK-TOKEN-" + a.UserId.ToString(CultureInfo.InvariantCulture) + "-"
-                    + _tokenCounter.ToString("D4", CultureInfo.InvariantCulture);
+            // Sixteen characters: the chat server's auth (Chat_CS_VerifyAuth_Cmd.auth_token) carries no more.
+            a.Token = "M" + a.UserId.ToString(CultureInfo.InvariantCulture) + "-"
+                    + _tokenCounter.ToString("D5", CultureInfo.InvariantCulture);
             var data = new JsonObject()
                 .Add("userId", a.UserId)
                 .Add("userToken", a.Token)
@@ -464,6 +465,20 @@ namespace Clone.Core.App.Backend
         public WalletResult DebitDiamond(long amount, string reason)
         {
             return Wallet.TryDebit(WalletCurrency.Diamond, amount, reason);
+        }
+
+        #endregion
+
+        #region issue 12
+
+        /// <summary>Whether the token is the one the user's last login handed out (the chat server's auth check).</summary>
+        public bool TokenIs(long userId, string token)
+        {
+            lock (_gate)
+            {
+                Account a;
+                return _accounts.TryGetValue(userId, out a) && a.Token != null && a.Token == token;
+            }
         }
 
         #endregion
