@@ -219,6 +219,8 @@ namespace Clone.Tests.Jobs
         static Player EnterLobbyWithAnother(StandIn s)
         {
             Assert.True(Client.EnterLobbyAsGuest(s));
+            // The activity the first notice pops on entering the lobby is closed first.
+            if (Client.RunUntil(() => PlayerHost.FrontWindow == "UIBottomActivityWindow", 3)) PlayerHost.Click("BtnClose");
             var other = new Player(s);
             Assert.True(Until(() => ChatContext.Current != null && ChatContext.Current.Socket.IsOpenChat() && other.Ctx.Socket.IsOpenChat(), other));
             return other;
