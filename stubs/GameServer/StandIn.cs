@@ -24,6 +24,7 @@ namespace Clone.Stubs.GameServer
             Ca = new LocalCa();
             Backend = new MockHttpBackend();
             Sessions = new DeviceSessions(Backend);
+            RewardEndpoints.Register(this);
             Https = new HttpsFront(Sessions, Ca, httpPort);
         }
 

@@ -146,7 +146,7 @@ namespace Clone.Runtime.Windows
         #region phone-card quota
         public static long PhoneCardNum => CloneApp.MockBackend?.Redeem != null
             ? CloneApp.MockBackend.Redeem.PhoneCardNum
-            : 0;
+            : BagWindowData.GetPhoneCardNum();
 
         public static void SetPhoneCardNum(long n)
         {
@@ -163,18 +163,18 @@ namespace Clone.Runtime.Windows
 
         #region pull-all orchestration
         /// <summary>
-        /// Lazy, session-cached load off the mock backend. One reset per backend instance, so
+        /// Lazy, session-cached load off the backend. One reset per backend instance, so
         /// a new backend instance re-pulls.
         /// </summary>
         public static void EnsureLoaded()
         {
-            if (CloneApp.MockBackend == null)
+            if (CloneApp.Backend == null)
             {
-                return; // no mock backend: nothing to load
+                return; // no backend: nothing to load
             }
             // Compares by reference. A different backend instance wipes the cache, which also
             // clears sLoaded, so the lines below pull again.
-            if (sBackend != CloneApp.MockBackend)
+            if (sBackend != CloneApp.Backend)
             {
                 Reset();
             }
@@ -182,7 +182,7 @@ namespace Clone.Runtime.Windows
             {
                 return;
             }
-            sBackend = CloneApp.MockBackend;
+            sBackend = CloneApp.Backend;
             // The flag is set before the pull, so a failing or switched-off pull still counts as
             // loaded and is not retried until the backend changes.
             sLoaded = true;

@@ -67,7 +67,8 @@ namespace Clone.Core.App.Backend
 
         public FakeWallet Wallet { get; }
 
-        public long PlayVipExp { get; }
+        // Play exp grows with play; a game server or a test sets it.
+        public long PlayVipExp { get; set; }
 
         public MockRedeem Redeem { get; }
 
@@ -325,7 +326,7 @@ namespace Clone.Core.App.Backend
                     .Add("open_gold_give_level", MockServerFlags.LiveOpenGoldGiveLevel))
                 .Add("gameControlParams", new JsonObject()
                     .Add("openSupremeGift", _activityWindows.OpenSupremeGift)
-                    .Add("openPartnerApply", _activityWindows.OpenUploadPartnerLocation)
+                    .Add("openUploadPartnerLocation", _activityWindows.OpenUploadPartnerLocation)
                     .Add("privateCustomerServiceInfo", _activityWindows.PrivateCustomerServiceInfo)
                     .Add("depositInfo", _bankPassword.DepositInfo())
                     .Add("showOfficialLoginAward", MockGuidePopFlags.LiveShowOfficialLoginAward)
@@ -394,6 +395,44 @@ namespace Clone.Core.App.Backend
             public string Token;      // the last login's; null before any
             public bool GameLoggedIn;
         }
+
+        #region issue 10 rewards
+
+        /// <summary>The handler a path is served by, or null; a server part may wrap it.</summary>
+        public Func<HttpRequest, object> EndpointOf(string path)
+        {
+            lock (_gate)
+            {
+                Func<HttpRequest, object> handler;
+                return path != null && _endpoints.TryGetValue(path, out handler) ? handler : null;
+            }
+        }
+
+        /// <summary>The name the hall shows for a user, or null when there is no such user.</summary>
+        public string UserNameOf(long userId)
+        {
+            lock (_gate)
+            {
+                Account a;
+                if (!_accounts.TryGetValue(userId, out a)) return null;
+                return a.Name ?? "guest_" + userId.ToString(CultureInfo.InvariantCulture);
+            }
+        }
+
+        /// <summary>Every user id, oldest first.</summary>
+        public IReadOnlyList<long> UserIds()
+        {
+            lock (_gate)
+            {
+                var ids = new List<long>(_accounts.Keys);
+                ids.Sort();
+                return ids;
+            }
+        }
+
+        public MockActivityWindowEndpoints ActivityWindows { get { return _activityWindows; } }
+
+        #endregion
     }
 
     /// <summary>The phone-card quota the redeem window reads and writes.</summary>
