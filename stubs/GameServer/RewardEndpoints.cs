@@ -178,7 +178,7 @@ namespace Clone.Stubs.GameServer
             JsonObject game = Obj(data, "gameControlParams");
             game.Add("openGoldGive", true)
                 .Add("canDeleteJQGiveRecord", true)
-                .Add("showOfficialLoginAward", !_officialAwarded.Contains(user))
+                .Add("showOfficialLoginAward", OfficialLoginAwardOpen && !_officialAwarded.Contains(user))
                 .Add("officialLoginAward", new JsonObject().Add("ids", "0").Add("nums", OfficialAwardGold.ToString(CultureInfo.InvariantCulture)));
             Obj(data, "backControlParams")
                 .Add("open_game_JQ_rank", true)
@@ -945,13 +945,16 @@ namespace Clone.Stubs.GameServer
 
         public const long OfficialAwardGold = 100_000;
 
+        /// <summary>Whether the official-login award is offered (once per account); off as on the live server.</summary>
+        public bool OfficialLoginAwardOpen { get; set; } = MockGuidePopFlags.LiveShowOfficialLoginAward;
+
         readonly HashSet<long> _officialAwarded = new HashSet<long>();
 
         object OfficialLoginAward(HttpRequest r)
         {
             long user = UserOf(r);
             if (user == 0) return LogInFirst();
-            if (!_officialAwarded.Add(user))
+            if (!OfficialLoginAwardOpen || !_officialAwarded.Add(user))
                 return new MockEndpointError(MockGuidePopCodes.OfficialAwardClosed, "[stand-in] the award was taken");
             if (!_backend.Wallet.Credit(WalletCurrency.Gold, OfficialAwardGold, "official login award").Ok)
             {

@@ -26,6 +26,7 @@ namespace Clone.Stubs.GameServer
             Sessions = new DeviceSessions(Backend);
             RewardEndpoints.Register(this);
             Https = new HttpsFront(Sessions, Ca, httpPort);
+            LobbyEndpoints.Register(this);
         }
 
         public static async Task<StandIn> StartAsync(int httpPort = 0)

@@ -396,9 +396,9 @@ namespace Clone.Core.App.Backend
             public bool GameLoggedIn;
         }
 
-        #region issue 10 rewards
+        #region issue 10 lobby
 
-        /// <summary>The handler a path is served by, or null; a server part may wrap it.</summary>
+        /// <summary>The handler serving a path, or null; a stand-in wraps it to add to its answer.</summary>
         public Func<HttpRequest, object> EndpointOf(string path)
         {
             lock (_gate)
@@ -408,16 +408,58 @@ namespace Clone.Core.App.Backend
             }
         }
 
-        /// <summary>The name the hall shows for a user, or null when there is no such user.</summary>
+        /// <summary>The user a request is signed in as (its userId with that user's userToken), or null.</summary>
+        public long? UserOf(HttpRequest r)
+        {
+            lock (_gate)
+            {
+                Account a = SessionOf(r);
+                return a != null ? a.UserId : (long?)null;
+            }
+        }
+
+        public bool HasUser(long userId)
+        {
+            lock (_gate) { return _accounts.ContainsKey(userId); }
+        }
+
+        /// <summary>The name the hall data gives a user: the account name, or guest_ and the id.</summary>
         public string UserNameOf(long userId)
         {
             lock (_gate)
             {
                 Account a;
                 if (!_accounts.TryGetValue(userId, out a)) return null;
-                return a.Name ?? "guest_" + userId.ToString(CultureInfo.InvariantCulture);
+                return a.Name ?? "guest_" + a.UserId.ToString(CultureInfo.InvariantCulture);
             }
         }
+
+        /// <summary>The bank password the bank-password set keeps, which a withdrawal is checked against.</summary>
+        public MockBankPasswordEndpoints BankPassword { get { return _bankPassword; } }
+
+        /// <summary>Moves raw gold from the wallet into the safe, or back.</summary>
+        public WalletResult MoveGold(bool toSafe, long raw, string reason)
+        {
+            return toSafe
+                ? Wallet.Transfer(WalletCurrency.Gold, WalletCurrency.SafeGold, raw, reason)
+                : Wallet.Transfer(WalletCurrency.SafeGold, WalletCurrency.Gold, raw, reason);
+        }
+
+        /// <summary>Credits an award (gold or diamond) to the wallet.</summary>
+        public WalletResult Credit(WalletCurrency currency, long amount, string reason)
+        {
+            return Wallet.Credit(currency, amount, reason);
+        }
+
+        /// <summary>Debits diamonds for a paid profile change.</summary>
+        public WalletResult DebitDiamond(long amount, string reason)
+        {
+            return Wallet.TryDebit(WalletCurrency.Diamond, amount, reason);
+        }
+
+        #endregion
+
+        #region issue 10 rewards
 
         /// <summary>Every user id, oldest first.</summary>
         public IReadOnlyList<long> UserIds()
@@ -430,6 +472,7 @@ namespace Clone.Core.App.Backend
             }
         }
 
+        /// <summary>The activity windows' set: supreme-gift top-up, the play VIP levels already paid.</summary>
         public MockActivityWindowEndpoints ActivityWindows { get { return _activityWindows; } }
 
         #endregion
