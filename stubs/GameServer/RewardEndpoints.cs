@@ -945,7 +945,10 @@ namespace Clone.Stubs.GameServer
 
         public const long OfficialAwardGold = 100_000;
 
-        /// <summary>Whether the official-login award is offered (once per account); off as on the live server.</summary>
+        /// <summary>
+        /// Whether the official-login award is offered (once per account). Off, as on the live
+        /// server: once on, it pops in front of every account's first lobby entry.
+        /// </summary>
         public bool OfficialLoginAwardOpen { get; set; } = MockGuidePopFlags.LiveShowOfficialLoginAward;
 
         readonly HashSet<long> _officialAwarded = new HashSet<long>();

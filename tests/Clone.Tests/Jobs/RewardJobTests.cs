@@ -315,6 +315,23 @@ namespace Clone.Tests.Jobs
             Assert.Equal(CloneApp.Session.UserId.ToString(), Text("UIInviteWindow", "textUserId"));
         }
 
+        // ---- B25 official-login award --------------------------------------------------------------
+
+        [Fact]
+        public async Task OfficialLoginAwardPopsOnEntryAndPaysOnce()
+        {
+            await using var s = await StandIn.StartAsync();
+            RewardEndpoints.Of(s.Backend).OfficialLoginAwardOpen = true;
+            long before = s.Backend.Wallet.Gold;
+            Assert.True(Client.EnterLobbyAsGuest(s));
+
+            Assert.True(Front("UIGuideAwardWindow"));
+            Click("BtnReceive");
+            Assert.True(Front("GetAwardWindow"));
+            Assert.Equal(before + RewardEndpoints.OfficialAwardGold, s.Backend.Wallet.Gold);
+            Assert.False(GuidePopData.IsShowOfficialLoginAward);
+        }
+
         // ---- B24 relief ------------------------------------------------------------------------------
 
         [Fact]
