@@ -185,21 +185,24 @@ namespace Clone.Tests.Jobs
             Assert.True(Client.EnterLobbyAsGuest(s));
 
             FromLobby("BtnGoldRank", "UIRankWindow");
-            Assert.Equal(2, Rows<UINewRankWindowGoldItem>());
+            Assert.Equal(2, Rows<UIRankPageGold, UINewRankWindowGoldItem>());
             Click("TabCZ");
-            Assert.Equal(2, Rows<UINewRankWindowCZItem>());
+            Assert.Equal(2, Rows<UIRankPageCZ, UINewRankWindowCZItem>());
             Click("TabGive");
-            Assert.Equal(0, Rows<UINewRankWindowGiveItem>());
+            Assert.Equal(0, Rows<UIRankPageGive, UINewRankWindowGiveItem>());
             Click("TabBGame");
-            Assert.Equal(1, Rows<UINewRankWindowGoldItem>());
+            Assert.Equal(1, Rows<UIRankPageBGameScore, UINewRankWindowGoldItem>());
             Click("TabLucky");
             Assert.Equal("friend", Text("UIRankWindow", "userName"));
         }
 
         /// <summary>The rows of the showing rank page: its list and its top three.</summary>
-        static int Rows<T>() where T : RankItemBase
+        static int Rows<TPage, TItem>() where TPage : UIRankPageBase where TItem : RankItemBase
         {
-            return Showing<T>("UIRankWindow").Count(r => r.gameObject.name != "myInfoItem" && r.rowUserId != 0);
+            TPage page = Showing<TPage>("UIRankWindow").Single();
+            // The board came back: the page left its wait view.
+            Assert.False(LuaHost.Of(page).Go("waitObj").activeSelf);
+            return page.GetComponentsInChildren<TItem>(false).Count(r => r.gameObject.name != "myInfoItem" && r.rowUserId != 0);
         }
 
         // ---- B18 play VIP ---------------------------------------------------------------------------
