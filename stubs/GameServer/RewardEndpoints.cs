@@ -48,7 +48,7 @@ namespace Clone.Stubs.GameServer
             b.ActivityWindows.OpenUploadPartnerLocation = true;
             Wrap(b, MockHttpBackend.GameLoginPath, s.OverlayGameLogin);
             Wrap(b, MockHttpBackend.HallDataPath, s.OverlayHall);
-            Wrap(b, HallConfigsPath, s.OverlayHallConfigs);
+            Wrap(b, EntryEndpoints.HallConfigsPath, s.OverlayHallConfigs);
 
             b.RegisterEndpoint("friend/searchFriend.do", s.SearchFriend);
             b.RegisterEndpoint("vip/searchReceiveId.do", s.SearchReceiveId);
@@ -103,19 +103,20 @@ namespace Clone.Stubs.GameServer
 
         // ---- shared ---------------------------------------------------------------------
 
-        public const string HallConfigsPath = "config/refreshHallConfigs.do";
-
         const int PropGold = 0;
         const int PropDiamond = 1;
         const int PropPhoneCard = 7000;
 
-        static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+        // Days and stamps follow the backend's clock (UTC).
+        DateTime Clock() { return DateTimeOffset.FromUnixTimeSeconds(_backend.UnixSeconds).UtcDateTime; }
 
-        static string Today() { return DateTime.UtcNow.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); }
+        long Now() { return _backend.UnixSeconds; }
 
-        static string Stamp() { return DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
+        string Today() { return Clock().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); }
 
-        static long NextMidnight() { return new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeSeconds(); }
+        string Stamp() { return Clock().ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
+
+        long NextMidnight() { return new DateTimeOffset(Clock().Date.AddDays(1), TimeSpan.Zero).ToUnixTimeSeconds(); }
 
         static long Long(HttpRequest r, string key, long fallback = 0)
         {
@@ -206,6 +207,7 @@ namespace Clone.Stubs.GameServer
             Obj(data, "liveData").Add("openLiveSubmit", true);
         }
 
+        /// <summary>The give rules, and the play VIP table with each level's rewards and privileges.</summary>
         void OverlayHallConfigs(HttpRequest r, JsonObject data)
         {
             data.Add("vip", VipConfig());
@@ -686,7 +688,7 @@ namespace Clone.Stubs.GameServer
         object PlayVipMain(HttpRequest r)
         {
             if (UserOf(r) == 0) return LogInFirst();
-            DateTime today = DateTime.UtcNow.Date;
+            DateTime today = Clock().Date;
             return new JsonObject()
                 .Add("vipExp", _backend.PlayVipExp)
                 .Add("todayPlay", TodayPlay)

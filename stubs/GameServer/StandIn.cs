@@ -24,9 +24,10 @@ namespace Clone.Stubs.GameServer
             Ca = new LocalCa();
             Backend = new MockHttpBackend();
             Sessions = new DeviceSessions(Backend);
-            RewardEndpoints.Register(this);
             Https = new HttpsFront(Sessions, Ca, httpPort);
+            EntryEndpoints.Register(this);
             LobbyEndpoints.Register(this);
+            RewardEndpoints.Register(this);
         }
 
         public static async Task<StandIn> StartAsync(int httpPort = 0)

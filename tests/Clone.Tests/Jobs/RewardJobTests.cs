@@ -34,14 +34,6 @@ namespace Clone.Tests.Jobs
             Settle();
         }
 
-        static void Open(string window)
-        {
-            Assert.True(Client.RunUntil(() => PlayerHost.WindowStack().Any(w => w.WindowName == "LobbyWindow"), 5), "no lobby window");
-            WindowSystem.Current.Show(window);
-            Assert.True(Client.RunUntil(() => PlayerHost.WindowStack().Any(w => w.WindowName == window), 5), window + " did not open");
-            Settle();
-        }
-
         static bool Front(string window)
         {
             bool front = Client.RunUntil(() => PlayerHost.FrontWindow == window, 5);
@@ -158,7 +150,9 @@ namespace Clone.Tests.Jobs
             long before = CloneApp.WalletView.Gold;
             long pays = RewardEndpoints.Of(s.Backend).ExchangeCodes["WELCOME50K"];
 
-            Open("ExchangeCodeWindow");
+            FromLobby("BtnSetting", "SettingWindow");
+            Click("OnExchange");
+            Assert.True(Front("ExchangeCodeWindow"));
             Type("inputCode", "WELCOME50K");
             Click("btnConfirm");
             Assert.True(Front("GetAwardWindow"));
@@ -166,7 +160,7 @@ namespace Clone.Tests.Jobs
             Click("OnClickBtnGet");
             Assert.True(Client.RunUntil(() => CloneApp.WalletView.Gold == before + pays, 5));
 
-            Open("ExchangeCodeWindow");
+            Assert.True(Front("ExchangeCodeWindow"));
             Type("inputCode", "WELCOME50K");
             Click("btnConfirm");
             Assert.True(Front("AlertWindow"));
@@ -258,7 +252,9 @@ namespace Clone.Tests.Jobs
             Assert.True(Client.EnterLobbyAsGuest(s));
             var rewards = RewardEndpoints.Of(s.Backend);
 
-            Open("UILiveURLSubmit");
+            FromLobby("BtnSetting", "SettingWindow");
+            Click("OnLiveUrl");
+            Assert.True(Front("UILiveURLSubmit"));
             Type("inputContent", "https://live.example/stream");
             Click("SendUrlClick");
             Assert.Equal("https://live.example/stream", rewards.LiveUrls[CloneApp.Session.UserId]);

@@ -396,6 +396,16 @@ namespace Clone.Core.App.Backend
             public bool GameLoggedIn;
         }
 
+        #region issue 9
+
+        /// <summary>The server clock's Unix seconds, as login/gameLogin.do stamps them.</summary>
+        public long UnixSeconds
+        {
+            get { return _unixSeconds(); }
+        }
+
+        #endregion
+
         #region issue 10 lobby
 
         /// <summary>The handler serving a path, or null; a stand-in wraps it to add to its answer.</summary>
