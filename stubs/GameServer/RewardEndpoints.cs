@@ -132,8 +132,7 @@ namespace Clone.Stubs.GameServer
         /// <summary>The user a request speaks for (the front fills it in for a device's session), or 0.</summary>
         long UserOf(HttpRequest r)
         {
-            long id = Long(r, "userId");
-            return _backend.UserNameOf(id) != null ? id : 0;
+            return _backend.UserOf(r) ?? 0;
         }
 
         static JsonObject Obj(JsonObject parent, string key)
@@ -300,7 +299,7 @@ namespace Clone.Stubs.GameServer
             if (UserOf(r) == 0) return LogInFirst();
             var cards = new JsonArray();
             foreach (long id in Ids(r.Get("friendUserIds")))
-                if (_backend.UserNameOf(id) != null) cards.Add(Card(id));
+                if (_backend.HasUser(id)) cards.Add(Card(id));
             return cards;
         }
 
@@ -310,7 +309,7 @@ namespace Clone.Stubs.GameServer
             long giver = UserOf(r);
             if (giver == 0) return LogInFirst();
             long receiver = Long(r, "receiveUserId");
-            if (receiver == giver || _backend.UserNameOf(receiver) == null)
+            if (receiver == giver || !_backend.HasUser(receiver))
                 return new MockEndpointError(MockGiveCodes.ReceiverInvalid, "[stand-in] no such player");
             var last = new Dictionary<int, long> { { PropGold, 0 }, { PropDiamond, 0 }, { PropPhoneCard, 0 } };
             foreach (GiveRecord g in _gives)
@@ -342,7 +341,7 @@ namespace Clone.Stubs.GameServer
 
         object GiveOnce(long giver, long receiver, int propId, long num)
         {
-            if (receiver == giver || _backend.UserNameOf(receiver) == null)
+            if (receiver == giver || !_backend.HasUser(receiver))
                 return new MockEndpointError(MockGiveCodes.ReceiverInvalid, "[stand-in] no such player");
             if (num <= 0) return new MockEndpointError(MockGiveCodes.BadRequest, "[stand-in] nothing to give");
 
@@ -603,7 +602,7 @@ namespace Clone.Stubs.GameServer
                 wins.Sort((a, b) => b.Score.CompareTo(a.Score));
                 foreach (BigWin w in wins)
                 {
-                    if (_backend.UserNameOf(w.UserId) == null) continue;
+                    if (!_backend.HasUser(w.UserId)) continue;
                     rows.Add(new JsonObject()
                         .Add("baseInfo", Card(w.UserId))
                         .Add("winnerInfo", new JsonObject()
@@ -620,7 +619,7 @@ namespace Clone.Stubs.GameServer
             if (UserOf(r) == 0) return LogInFirst();
             var cards = new JsonArray();
             foreach (long id in Ids(r.Get("otherUserIds")))
-                if (_backend.UserNameOf(id) != null) cards.Add(Card(id));
+                if (_backend.HasUser(id)) cards.Add(Card(id));
             return cards;
         }
 
@@ -902,7 +901,7 @@ namespace Clone.Stubs.GameServer
             long inviter = Long(r, "inviteUserId");
             if (_inviters.ContainsKey(user))
                 return new MockEndpointError(MockInviteCodes.BindNotAllowed, "[stand-in] already bound");
-            if (inviter == user || _backend.UserNameOf(inviter) == null)
+            if (inviter == user || !_backend.HasUser(inviter))
                 return new MockEndpointError(MockInviteCodes.BindNotAllowed, "[stand-in] no such inviter");
             if (!_backend.Wallet.Credit(WalletCurrency.Gold, InviteBindGold, "invite bind award").Ok)
                 return new MockEndpointError(MockInviteCodes.BindNotAllowed, "[stand-in] the balance cannot hold the award");
