@@ -28,6 +28,7 @@ namespace Clone.Stubs.GameServer
             Https = new HttpsFront(Sessions, Ca, httpPort);
             EntryEndpoints.Register(this);
             LobbyEndpoints.Register(this);
+            RewardEndpoints.Register(this);
         }
 
         public static async Task<StandIn> StartAsync(int httpPort = 0)

@@ -67,7 +67,8 @@ namespace Clone.Core.App.Backend
 
         public FakeWallet Wallet { get; }
 
-        public long PlayVipExp { get; }
+        // Play exp grows with play; a game server or a test sets it.
+        public long PlayVipExp { get; set; }
 
         public MockRedeem Redeem { get; }
 
@@ -326,7 +327,7 @@ namespace Clone.Core.App.Backend
                     .Add("open_gold_give_level", MockServerFlags.LiveOpenGoldGiveLevel))
                 .Add("gameControlParams", new JsonObject()
                     .Add("openSupremeGift", _activityWindows.OpenSupremeGift)
-                    .Add("openPartnerApply", _activityWindows.OpenUploadPartnerLocation)
+                    .Add("openUploadPartnerLocation", _activityWindows.OpenUploadPartnerLocation)
                     .Add("privateCustomerServiceInfo", _activityWindows.PrivateCustomerServiceInfo)
                     .Add("depositInfo", _bankPassword.DepositInfo())
                     .Add("showOfficialLoginAward", MockGuidePopFlags.LiveShowOfficialLoginAward)
@@ -480,6 +481,24 @@ namespace Clone.Core.App.Backend
                 return _accounts.TryGetValue(userId, out a) && a.Token != null && a.Token == token;
             }
         }
+
+        #endregion
+
+        #region issue 10 rewards
+
+        /// <summary>Every user id, oldest first.</summary>
+        public IReadOnlyList<long> UserIds()
+        {
+            lock (_gate)
+            {
+                var ids = new List<long>(_accounts.Keys);
+                ids.Sort();
+                return ids;
+            }
+        }
+
+        /// <summary>The activity windows' set: supreme-gift top-up, the play VIP levels already paid.</summary>
+        public MockActivityWindowEndpoints ActivityWindows { get { return _activityWindows; } }
 
         #endregion
     }
