@@ -177,7 +177,7 @@ namespace Clone.Host
             return null;
         }
 
-        /// <summary>One line of player input: "click NAME", "type NAME TEXT", "wait SECONDS".</summary>
+        /// <summary>One line of player input: "click NAME" or "type NAME TEXT"; null when done, else what went wrong.</summary>
         public static string Command(string line)
         {
             string[] parts = (line ?? "").Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -188,9 +188,6 @@ namespace Clone.Host
                     return parts.Length > 1 && Click(parts[1]) ? null : "no button '" + (parts.Length > 1 ? parts[1] : "") + "' is showing";
                 case "type":
                     return parts.Length > 1 && Type(parts[1], parts.Length > 2 ? parts[2] : "") ? null : "no input field '" + (parts.Length > 1 ? parts[1] : "") + "' is showing";
-                case "wait":
-                    Run(parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float s) ? s : 1f);
-                    return null;
                 default:
                     return "commands: click NAME | type NAME TEXT | wait SECONDS";
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.Threading;
 using UnityEngine;
 
@@ -8,8 +9,8 @@ namespace Clone.Host
 {
     /// <summary>
     /// Boots the client and runs it until it quits or standard input ends. Each line of standard
-    /// input is the player's input (see <see cref="PlayerHost.Command"/>); the window stack and the
-    /// log go to the console. The command line is passed on unchanged: the client reads it.
+    /// input is the player's input (see <see cref="PlayerHost.Command"/>, and "wait SECONDS"); the
+    /// window stack and the log go to the console. The command line is passed on unchanged: the client reads it.
     /// </summary>
     public static class Program
     {
@@ -28,13 +29,23 @@ namespace Clone.Host
             reader.Start();
             string shown = null;
             var clock = Stopwatch.StartNew();
-            double next = 0;
-            while (!Application.HasQuit && !input.IsCompleted)
+            double next = 0, resumeAt = 0;
+            // "wait SECONDS" lets the game run that long (in real time, so answers arrive) before the next line.
+            while (!Application.HasQuit && !(input.IsCompleted && clock.Elapsed.TotalSeconds >= resumeAt))
             {
-                if (input.TryTake(out string line))
+                if (clock.Elapsed.TotalSeconds >= resumeAt && input.TryTake(out string line))
                 {
-                    string error = PlayerHost.Command(line);
-                    if (error != null) Console.WriteLine("[host] " + error);
+                    string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (words.Length == 2 && words[0] == "wait"
+                        && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
+                    {
+                        resumeAt = clock.Elapsed.TotalSeconds + seconds;
+                    }
+                    else
+                    {
+                        string error = PlayerHost.Command(line);
+                        if (error != null) Console.WriteLine("[host] " + error);
+                    }
                 }
                 PlayerHost.Frame();
                 string stack = string.Join(" > ", PlayerHost.WindowStack().ConvertAll(w => w.WindowName));

@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the console program that starts them.
 using System;
 using System.Globalization;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -8,7 +9,7 @@ namespace Clone.Stubs.GameServer
 {
     /// <summary>
     /// Starts the stand-in on loopback (HTTPS at the port given as the first argument, or a free
-    /// one), prints the client's command line and runs until Ctrl+C.
+    /// one), prints the client's command line and runs until Ctrl+C or SIGTERM.
     /// </summary>
     public static class Program
     {
@@ -25,6 +26,7 @@ namespace Clone.Stubs.GameServer
             Console.WriteLine("  dotnet run --project host -- " + string.Join(" ", standIn.ClientArgs));
             var stop = new TaskCompletionSource();
             Console.CancelKeyPress += (_, e) => { e.Cancel = true; stop.TrySetResult(); };
+            using var term = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => { c.Cancel = true; stop.TrySetResult(); });
             await stop.Task;
             return 0;
         }
