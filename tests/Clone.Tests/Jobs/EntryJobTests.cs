@@ -99,7 +99,7 @@ namespace Clone.Tests.Jobs
         }
 
         /// <summary>A new guest in the lobby.</summary>
-        static void EnterLobbyAsGuest(StandIn s)
+        static void GuestToLobby(StandIn s)
         {
             Client.Boot(s.ClientArgs);
             Click("BtnGuest");
@@ -252,7 +252,7 @@ namespace Clone.Tests.Jobs
         public async Task GuestIsBoundToAnAccountNameAndPassword()
         {
             await using var s = await StandIn.StartAsync();
-            EnterLobbyAsGuest(s);
+            GuestToLobby(s);
             long guest = CloneApp.Session.UserId;
             ClickIn(SafeCenterRow(ELoginType.Account), "OnClickBind");
             WaitFor("UIBindAccountWindow");
@@ -316,7 +316,7 @@ namespace Clone.Tests.Jobs
         public async Task LogOutReturnsToTheLoginWindow()
         {
             await using var s = await StandIn.StartAsync();
-            EnterLobbyAsGuest(s);
+            GuestToLobby(s);
             OpenSettings();
             Click("OnLogOut");
 
