@@ -33,7 +33,8 @@ namespace Clone.Stubs.GameServer
 
         public HttpsFront(IHttpBackend backend, LocalCa ca, int port)
         {
-            var builder = WebApplication.CreateSlimBuilder();
+            // No configuration file watcher: it would keep the process alive after Main returns.
+            var builder = WebApplication.CreateSlimBuilder(new[] { "--hostBuilder:reloadConfigOnChange=false" });
             builder.Logging.ClearProviders();
             builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port, listen =>
                 listen.UseHttps(new HttpsConnectionAdapterOptions

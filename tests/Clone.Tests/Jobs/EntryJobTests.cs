@@ -88,13 +88,10 @@ namespace Clone.Tests.Jobs
             return WindowSystem.Current.Find("UISafeCenterWindow").GetComponent<UISafeCenterWindow>().Items[bindType].gameObject;
         }
 
-        /// <summary>
-        /// The settings window, as the lobby's bottom bar opens it (BottomNavBar "BtnSetting"; the
-        /// lobby window's own layout belongs to the lobby jobs).
-        /// </summary>
+        /// <summary>The settings window, from the lobby's bottom bar.</summary>
         static void OpenSettings()
         {
-            WindowSystem.Current.Show("SettingWindow");
+            Click("BtnSetting");
             WaitFor("SettingWindow");
         }
 
