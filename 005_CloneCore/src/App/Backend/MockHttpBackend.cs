@@ -397,7 +397,7 @@ namespace Clone.Core.App.Backend
             public bool GameLoggedIn;
         }
 
-        #region issue 9
+        #region clock
 
         /// <summary>The server clock's Unix seconds, as login/gameLogin.do stamps them.</summary>
         public long UnixSeconds
@@ -407,7 +407,7 @@ namespace Clone.Core.App.Backend
 
         #endregion
 
-        #region issue 10 lobby
+        #region for handlers in front of this backend
 
         /// <summary>The handler serving a path, or null; a stand-in wraps it to add to its answer.</summary>
         public Func<HttpRequest, object> EndpointOf(string path)
@@ -470,7 +470,7 @@ namespace Clone.Core.App.Backend
 
         #endregion
 
-        #region issue 12
+        #region sessions
 
         /// <summary>Whether the token is the one the user's last login handed out (the chat server's auth check).</summary>
         public bool TokenIs(long userId, string token)
@@ -484,7 +484,7 @@ namespace Clone.Core.App.Backend
 
         #endregion
 
-        #region issue 10 rewards
+        #region users
 
         /// <summary>Every user id, oldest first.</summary>
         public IReadOnlyList<long> UserIds()
