@@ -8,6 +8,7 @@ using Clone.Runtime.Lobby;
 using Clone.Runtime.Olympus;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -43,7 +44,8 @@ namespace Clone.Host
 
         /// <summary>
         /// The scene's one root object: its script, with every prefab field filled from the asset
-        /// "<scene>/<field>" where there is one.
+        /// "<scene>/<field>" where there is one, and every prefab list from the assets in the
+        /// folder "<scene>/<field>/".
         /// </summary>
         static void Build(string scene, Type root)
         {
@@ -51,6 +53,16 @@ namespace Clone.Host
             Component script = go.AddComponent(root);
             foreach (FieldInfo f in root.GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
+                if (f.FieldType == typeof(List<GameObject>))
+                {
+                    string folder = Path.Combine(Resources.Root, scene, f.Name);
+                    if (!Directory.Exists(folder)) continue;
+                    var list = new List<GameObject>();
+                    foreach (string file in Directory.GetFiles(folder, "*.json"))
+                        list.Add(Resources.Load<GameObject>(scene + "/" + f.Name + "/" + Path.GetFileNameWithoutExtension(file)));
+                    f.SetValue(script, list);
+                    continue;
+                }
                 if (f.FieldType != typeof(GameObject)) continue;
                 var asset = Resources.Load<GameObject>(scene + "/" + f.Name);
                 if (asset != null) f.SetValue(script, asset);
@@ -106,12 +118,27 @@ namespace Clone.Host
             }
         }
 
-        /// <summary>Invokes the onClick of the button named so, searched from the front window back.</summary>
+        /// <summary>
+        /// Clicks the button named so, searched from the front window back: a press, a release and
+        /// the click on it, as the engine's event system delivers them (its onClick and any pointer
+        /// handlers on it).
+        /// </summary>
         public static bool Click(string name)
         {
             Button b = FindInFront<Button>(name);
             if (b == null) return false;
-            b.onClick.Invoke();
+            PointerEvents.Click(b.gameObject);
+            return true;
+        }
+
+        /// <summary>Holds the pointer down on the button named so for this many seconds of frames, then releases it.</summary>
+        public static bool Press(string name, float seconds)
+        {
+            Button b = FindInFront<Button>(name);
+            if (b == null) return false;
+            PointerEvents.Send(b.gameObject, EventTriggerType.PointerDown);
+            Run(seconds);
+            PointerEvents.Send(b.gameObject, EventTriggerType.PointerUp);
             return true;
         }
 
@@ -153,7 +180,7 @@ namespace Clone.Host
             return null;
         }
 
-        /// <summary>One line of player input: "click NAME", "type NAME TEXT", "wait SECONDS".</summary>
+        /// <summary>One line of player input: "click NAME", "press NAME SECONDS", "type NAME TEXT", "wait SECONDS".</summary>
         public static string Command(string line)
         {
             string[] parts = (line ?? "").Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -162,13 +189,17 @@ namespace Clone.Host
             {
                 case "click":
                     return parts.Length > 1 && Click(parts[1]) ? null : "no button '" + (parts.Length > 1 ? parts[1] : "") + "' is showing";
+                case "press":
+                    string[] held = parts.Length > 2 ? parts[2].Split(' ') : new string[0];
+                    float hold = held.Length > 0 && float.TryParse(held[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float h) ? h : 1f;
+                    return parts.Length > 1 && Press(parts[1], hold) ? null : "no button '" + (parts.Length > 1 ? parts[1] : "") + "' is showing";
                 case "type":
                     return parts.Length > 1 && Type(parts[1], parts.Length > 2 ? parts[2] : "") ? null : "no input field '" + (parts.Length > 1 ? parts[1] : "") + "' is showing";
                 case "wait":
                     Run(parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float s) ? s : 1f);
                     return null;
                 default:
-                    return "commands: click NAME | type NAME TEXT | wait SECONDS";
+                    return "commands: click NAME | press NAME SECONDS | type NAME TEXT | wait SECONDS";
             }
         }
     }

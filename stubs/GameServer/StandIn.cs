@@ -31,6 +31,7 @@ namespace Clone.Stubs.GameServer
         {
             var s = new StandIn(httpPort);
             await s.Https.StartAsync();
+            GameServers.Start(s);
             return s;
         }
 
@@ -51,6 +52,7 @@ namespace Clone.Stubs.GameServer
 
         public async ValueTask DisposeAsync()
         {
+            GameServers.Stop(this);
             await Https.DisposeAsync();
             Ca.Dispose();
         }

@@ -394,6 +394,20 @@ namespace Clone.Core.App.Backend
             public string Token;      // the last login's; null before any
             public bool GameLoggedIn;
         }
+
+        #region issue 11
+
+        /// <summary>Whether the token is the one the user's last login was given: the game servers' login check.</summary>
+        public bool SessionIs(long userId, string userToken)
+        {
+            lock (_gate)
+            {
+                Account a;
+                return _accounts.TryGetValue(userId, out a) && a.Token != null && a.Token == userToken;
+            }
+        }
+
+        #endregion
     }
 
     /// <summary>The phone-card quota the redeem window reads and writes.</summary>

@@ -1,0 +1,416 @@
+// Stand-in for the game's servers: the Olympus Center and game server.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using System.Threading.Tasks;
+using Clone.Core.App.Backend;
+using Clone.Core.Net.CmdIO;
+using Clone.Core.Net.Live;
+using Clone.Core.Net.Messages;
+using Clone.Core.Net.Olympus;
+using Clone.Core.Net.Wire;
+using Clone.Core.Olympus;
+
+namespace Clone.Stubs.GameServer
+{
+    /// <summary>
+    /// The Olympus servers on loopback, over TLS with the stand-in's `localhost` certificate: the
+    /// Center, which answers a login with the game server's address, and the game server, which
+    /// logs the player in, keeps the line alive and serves the table through the project's
+    /// <see cref="ZeusMockCmdServer"/>, one per player, its wallet the backend's. The API server's
+    /// placement, re-entry and replay paths answer with these addresses and the free games played.
+    /// </summary>
+    public sealed class GameServers : IDisposable
+    {
+        public const string LoopbackIp = "127.0.0.1";
+        public const string CenterRoomPath = "room/getCenterRoomInfo.do";
+        public const string GameServerDataPath = "user/getGameServerData.do";
+        public const string UserTotalInfoPath = "friend/getUserTotalInfo.do";
+
+        static readonly Dictionary<StandIn, GameServers> sRunning = new Dictionary<StandIn, GameServers>();
+
+        /// <summary>The requests the game server answers itself; the table's go to its ZeusMockCmdServer.</summary>
+        static readonly MsgClassMap sOwn = new MsgClassMap("stand-in game server")
+            .Add<AuthenReqDef>()
+            .Add<CommonKeepAliveMsgDef>()
+            .Add<NetworkTestReqDef>()
+            .Add<SynAccountReqDef>()
+            .Add<SyncPlayVipReqDef>();
+
+        readonly MockHttpBackend _backend;
+        readonly SslStreamCertificateContext _certificate;
+        readonly TcpListener _center = new TcpListener(IPAddress.Loopback, 0);
+        readonly TcpListener _game = new TcpListener(IPAddress.Loopback, 0);
+        readonly CancellationTokenSource _stop = new CancellationTokenSource();
+        readonly Dictionary<long, Seat> _tables = new Dictionary<long, Seat>();
+        readonly List<Line> _lines = new List<Line>();
+        readonly List<KeyValuePair<long, long>> _awards = new List<KeyValuePair<long, long>>();
+        readonly Stopwatch _clock = Stopwatch.StartNew();
+
+        GameServers(StandIn standIn)
+        {
+            _backend = standIn.Backend;
+            _certificate = SslStreamCertificateContext.Create(standIn.Ca.Leaf,
+                new X509Certificate2Collection(standIn.Ca.Ca), offline: true);
+            _center.Start();
+            _game.Start();
+            CenterPort = ((IPEndPoint)_center.LocalEndpoint).Port;
+            GamePort = ((IPEndPoint)_game.LocalEndpoint).Port;
+            Replays = MockReplayEndpoints.Register(_backend);
+            _backend.RegisterEndpoint(CenterRoomPath, CenterRoom);
+            _backend.RegisterEndpoint(GameServerDataPath, GameServerData);
+            // The replay asks who played the record; a fuller answer registered for the lobby wins.
+            _backend.RegisterEndpoint(UserTotalInfoPath, UserTotalInfo, overwrite: false);
+            _ = Accept(_center, false);
+            _ = Accept(_game, true);
+        }
+
+        /// <summary>Starts the Center and the game server of a stand-in and registers their paths.</summary>
+        public static GameServers Start(StandIn standIn)
+        {
+            var servers = new GameServers(standIn);
+            lock (sRunning) sRunning[standIn] = servers;
+            return servers;
+        }
+
+        /// <summary>The game servers a stand-in started, or null.</summary>
+        public static GameServers Of(StandIn standIn)
+        {
+            lock (sRunning) return sRunning.TryGetValue(standIn, out var s) ? s : null;
+        }
+
+        public static void Stop(StandIn standIn)
+        {
+            GameServers servers;
+            lock (sRunning)
+            {
+                if (!sRunning.Remove(standIn, out servers)) return;
+            }
+            servers.Dispose();
+        }
+
+        public int CenterPort { get; }
+        public int GamePort { get; }
+
+        /// <summary>The replay records record/getGameWinnerData.do serves: every free game played here.</summary>
+        public MockReplayData Replays { get; }
+
+        /// <summary>The free games played so far, oldest first: the player and the score their record is kept under.</summary>
+        public IReadOnlyList<KeyValuePair<long, long>> Awards
+        {
+            get { lock (_awards) return _awards.ToArray(); }
+        }
+
+        /// <summary>The player's table: the Olympus mock server that deals their spins, made on first use.</summary>
+        public ZeusMockServer Table(long userId)
+        {
+            return SeatOf(userId).Cmd.Server;
+        }
+
+        Seat SeatOf(long userId)
+        {
+            lock (_tables)
+            {
+                if (!_tables.TryGetValue(userId, out Seat t))
+                {
+                    t = new Seat(new ZeusMockCmdServer(new ZeusMockServer(_backend.Wallet, (ulong)userId)));
+                    _tables[userId] = t;
+                }
+                return t;
+            }
+        }
+
+        /// <summary>Closes every open game server line, as a lost connection does; how many were open.</summary>
+        public int DropGameLines()
+        {
+            List<Line> lines;
+            lock (_lines) lines = _lines.FindAll(l => l.Game);
+            foreach (Line l in lines) l.Close();
+            return lines.Count;
+        }
+
+        public void Dispose()
+        {
+            _stop.Cancel();
+            _center.Stop();
+            _game.Stop();
+            List<Line> lines;
+            lock (_lines) lines = new List<Line>(_lines);
+            foreach (Line l in lines) l.Close();
+        }
+
+        // ------------------------------------------------------------------ API paths
+
+        /// <summary>room/getCenterRoomInfo.do: the Center of the room type asked for.</summary>
+        object CenterRoom(HttpRequest r)
+        {
+            if (!int.TryParse(r.Get("roomType"), NumberStyles.Integer, CultureInfo.InvariantCulture, out int roomType)
+                || roomType != GameCatalog.Olympus.RoomType)
+                return new MockEndpointError(ServerReturnCode.MockEndpointNotImplemented,
+                    "[stand-in] no Center serves room type " + r.Get("roomType"));
+            return new JsonObject().Add("serverIp", LoopbackIp).Add("serverPort", CenterPort);
+        }
+
+        /// <summary>
+        /// user/getGameServerData.do: where the player's open round is (a spin not dealt out, or
+        /// free spins left); a bare success when there is none.
+        /// </summary>
+        object GameServerData(HttpRequest r)
+        {
+            long.TryParse(r.Get("userId"), NumberStyles.Integer, CultureInfo.InvariantCulture, out long userId);
+            Seat t;
+            lock (_tables) _tables.TryGetValue(userId, out t);
+            if (t == null) return null;
+            lock (t)
+            {
+                if (!t.Cmd.Server.SpinOpen && t.Cmd.Server.FreeTimes <= 0) return null;
+            }
+            return new JsonObject()
+                .Add("centerIp", LoopbackIp).Add("centerPort", CenterPort)
+                .Add("gameIp", LoopbackIp).Add("gamePort", GamePort)
+                .Add("roomType", GameCatalog.Olympus.RoomType);
+        }
+
+        /// <summary>friend/getUserTotalInfo.do: the player of a replay record, known by the free games played here.</summary>
+        object UserTotalInfo(HttpRequest r)
+        {
+            long.TryParse(r.Get("friendUserId"), NumberStyles.Integer, CultureInfo.InvariantCulture, out long userId);
+            lock (_awards)
+            {
+                if (!_awards.Exists(w => w.Key == userId))
+                    return new MockEndpointError(MockReplayCodes.RecordNotFound, "[stand-in] no such player");
+            }
+            return new JsonObject().Add("baseInfo", new JsonObject().Add("userId", userId));
+        }
+
+        /// <summary>
+        /// A free game, once its last round is dealt, is kept as one replay record: the rounds of
+        /// the main spin that opened it and of every free spin, under the whole session's win.
+        /// </summary>
+        void RecordFreeGame(long userId, ZeusMockServer server)
+        {
+            ZeusRoundInfo last = server.LastRound;
+            if (server.SpinOpen || last == null || last.GameType != ZeusWinRule.FreeGame || last.FreeTimes != 0) return;
+            int first = server.History.Count - 1;
+            while (first > 0 && server.History[first].GameType == ZeusWinRule.FreeGame) first--;
+            var rounds = new List<ZeusRoundInfo>();
+            for (int i = first; i < server.History.Count; i++) rounds.AddRange(server.History[i].Rounds);
+            ZeusRoundInfo opening = server.History[first].Last;
+            long score = ZeusBigWin.AmountTested(opening.GameType, opening.SpinWin, opening.SpinMultiple, 0)
+                + opening.ScatterWin + last.FreeTotalWin;
+            int[] grades = server.Config.BigWinGrades;
+            Replays.Add(GameCatalog.Olympus.GameId, userId, score, new ZeusReplayRecord(
+                new[] { grades[0], grades[1], grades[2] }, grades[3], server.TotalBetAt(server.SelectedBetIndex), rounds).Encode());
+            lock (_awards) _awards.Add(new KeyValuePair<long, long>(userId, score));
+        }
+
+        // ------------------------------------------------------------------ lines
+
+        async Task Accept(TcpListener listener, bool game)
+        {
+            while (!_stop.IsCancellationRequested)
+            {
+                TcpClient client;
+                try { client = await listener.AcceptTcpClientAsync(_stop.Token); }
+                catch (Exception) { return; }
+                _ = Serve(client, game);
+            }
+        }
+
+        async Task Serve(TcpClient client, bool game)
+        {
+            Line line = null;
+            try
+            {
+                var tls = new SslStream(client.GetStream(), false);
+                await tls.AuthenticateAsServerAsync(new SslServerAuthenticationOptions
+                {
+                    ServerCertificateContext = _certificate,
+                }, _stop.Token);
+                line = new Line(this, client, tls, game);
+                lock (_lines) _lines.Add(line);
+                var buffer = new byte[65536];
+                var frames = new List<byte[]>();
+                while (true)
+                {
+                    int n = await tls.ReadAsync(buffer, 0, buffer.Length, _stop.Token);
+                    if (n <= 0) break;
+                    frames.Clear();
+                    FrameFault fault = line.Splitter.TryPush(buffer, 0, n, frames);
+                    foreach (byte[] frame in frames) line.OnFrame(frame);
+                    if (fault != FrameFault.None) break;
+                }
+            }
+            catch (Exception)
+            {
+                // A line closed by either side, or a failed handshake, ends here.
+            }
+            finally
+            {
+                if (line != null)
+                {
+                    lock (_lines) _lines.Remove(line);
+                    line.Close();
+                }
+                client.Dispose();
+            }
+        }
+
+        /// <summary>One player's seat: the table's cmd server and, through it, the mock server that deals the spins.</summary>
+        sealed class Seat
+        {
+            public Seat(ZeusMockCmdServer cmd) { Cmd = cmd; }
+            public ZeusMockCmdServer Cmd { get; }
+        }
+
+        /// <summary>
+        /// One client connection, Center or game. On the game server it is the table's link: the
+        /// table's pushes become frames written in order, each after its delay.
+        /// </summary>
+        sealed class Line : IMockServerLink
+        {
+            readonly GameServers _owner;
+            readonly TcpClient _client;
+            readonly Stream _stream;
+            readonly object _gate = new object();
+            Task _tail = Task.CompletedTask;
+            Seat _table;
+
+            public Line(GameServers owner, TcpClient client, Stream stream, bool game)
+            {
+                _owner = owner;
+                _client = client;
+                _stream = stream;
+                Game = game;
+            }
+
+            public bool Game { get; }
+            public FrameSplitter Splitter { get; } = new FrameSplitter();
+            public int UserId { get; private set; }
+            public double Now { get { return _owner._clock.Elapsed.TotalSeconds; } }
+
+            public void Push(NetMsg msg, double delaySeconds = 0d)
+            {
+                byte[] frame = GameWire.Frame(msg);
+                double due = Now + Math.Max(0d, delaySeconds);
+                lock (_gate) _tail = _tail.ContinueWith(_ => Write(frame, due)).Unwrap();
+            }
+
+            async Task Write(byte[] frame, double due)
+            {
+                double wait = due - Now;
+                if (wait > 0) await Task.Delay(TimeSpan.FromSeconds(wait));
+                try { await _stream.WriteAsync(frame, 0, frame.Length); }
+                catch (Exception) { Close(); }
+            }
+
+            public void Close()
+            {
+                try { _stream.Dispose(); } catch (Exception) { }
+                try { _client.Close(); } catch (Exception) { }
+            }
+
+            public void OnFrame(byte[] frame)
+            {
+                ushort id = FrameSplitter.PeekMsgId(frame);
+                NetMsg msg;
+                try
+                {
+                    if (sOwn.Create(id) != null) msg = GameWire.DecodeFrame(frame, sOwn);
+                    else if (_table != null) msg = GameWire.DecodeFrame(frame, _table.Cmd.Requests);
+                    else return;
+                }
+                catch (WireFormatException e)
+                {
+                    Console.Error.WriteLine("[stand-in game] message " + id + " dropped: " + e.Message);
+                    return;
+                }
+                if (msg is AuthenReqDef auth)
+                {
+                    if (Game) Login(auth);
+                    else RoomList();
+                    return;
+                }
+                // Before the login nothing else is served.
+                if (_table == null) return;
+                switch (msg)
+                {
+                    case CommonKeepAliveMsgDef _:
+                        return;
+                    case NetworkTestReqDef _:
+                        Push(new NetworkTestResDef());
+                        return;
+                    case SynAccountReqDef _:
+                        // The order is confirmed and the account's balance sent as it now stands.
+                        Push(new SynAccountResDef { cResult = 0 });
+                        Push(new ClientPlayerInfoDef { iUserID = UserId, iJQ = _owner._backend.Wallet.Gold });
+                        return;
+                    case SyncPlayVipReqDef _:
+                        Push(new SyncPlayVipResDef { cSuccess = 0 });
+                        Push(new PlayVipDataNoticeDef { llExp = _owner._backend.PlayVipExp });
+                        return;
+                }
+                lock (_table)
+                {
+                    try
+                    {
+                        _table.Cmd.OnRequest(msg, this);
+                    }
+                    catch (InvalidOperationException e)
+                    {
+                        Console.Error.WriteLine("[stand-in game] " + e.Message);
+                        return;
+                    }
+                    if (msg is SlotGameStartReqDef) _owner.RecordFreeGame(UserId, _table.Cmd.Server);
+                }
+                // Leaving the table sends the player back to the lobby.
+                if (msg is BGameExitMsgDef)
+                    Push(new CommonClientResDef { iErrorID = GameServerErrors.GameEndBackToLobby });
+            }
+
+            /// <summary>The Center's answer: one room, the game server, its IPv4 address little-endian (octet 0 lowest).</summary>
+            void RoomList()
+            {
+                byte[] ip = IPAddress.Parse(LoopbackIp).GetAddressBytes();
+                var writer = new WireWriter();
+                writer.Pack(new CenterServerResDef { iNum = 1 });
+                writer.Pack(new ClientServerInfoDef
+                {
+                    iIP = (uint)(ip[0] | ip[1] << 8 | ip[2] << 16 | ip[3] << 24),
+                    iPort = _owner.GamePort,
+                });
+                byte[] frame = GameWire.FrameBody(writer.ToArray());
+                lock (_gate) _tail = _tail.ContinueWith(_ => Write(frame, 0d)).Unwrap();
+            }
+
+            /// <summary>The game login: the token must be the user's last login's; the answer asks for the sit-down.</summary>
+            void Login(AuthenReqDef auth)
+            {
+                if (!_owner._backend.SessionIs(auth.iUserID, auth.szUserToken))
+                {
+                    // Code 7: this login is no longer valid.
+                    Push(new AuthenResDef { cError = 7, iUserID = auth.iUserID });
+                    return;
+                }
+                UserId = auth.iUserID;
+                _table = _owner.SeatOf(UserId);
+                Push(new AuthenResDef
+                {
+                    cError = 0,
+                    iUserID = UserId,
+                    iGameID = GameCatalog.Olympus.GameId,
+                    iServerTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                });
+                Push(new LoginResDef { cNeedSitDown = 1, iJQ = _owner._backend.Wallet.Gold });
+                lock (_table) _table.Cmd.OnOpen(this);
+            }
+        }
+    }
+}
