@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Clone.Core.App.Windows;
 using Clone.Runtime;
@@ -44,8 +45,8 @@ namespace Clone.Host
 
         /// <summary>
         /// The scene's one root object: its script, with every prefab field filled from the asset
-        /// "<scene>/<field>" where there is one, and every prefab list from the assets in the
-        /// folder "<scene>/<field>/".
+        /// "<scene>/<field>" where there is one, and every prefab list or array field from the
+        /// assets in the folder "<scene>/<field>/", in name order.
         /// </summary>
         static void Build(string scene, Type root)
         {
@@ -53,14 +54,17 @@ namespace Clone.Host
             Component script = go.AddComponent(root);
             foreach (FieldInfo f in root.GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
-                if (f.FieldType == typeof(List<GameObject>))
+                if (f.FieldType == typeof(GameObject[]) || f.FieldType == typeof(List<GameObject>))
                 {
                     string folder = Path.Combine(Resources.Root, scene, f.Name);
                     if (!Directory.Exists(folder)) continue;
                     var list = new List<GameObject>();
-                    foreach (string file in Directory.GetFiles(folder, "*.json"))
-                        list.Add(Resources.Load<GameObject>(scene + "/" + f.Name + "/" + Path.GetFileNameWithoutExtension(file)));
-                    f.SetValue(script, list);
+                    foreach (string file in Directory.GetFiles(folder, "*.json").OrderBy(x => x, StringComparer.Ordinal))
+                    {
+                        var item = Resources.Load<GameObject>(scene + "/" + f.Name + "/" + Path.GetFileNameWithoutExtension(file));
+                        if (item != null) list.Add(item);
+                    }
+                    f.SetValue(script, f.FieldType.IsArray ? list.ToArray() : (object)list);
                     continue;
                 }
                 if (f.FieldType != typeof(GameObject)) continue;
@@ -121,13 +125,19 @@ namespace Clone.Host
         /// <summary>
         /// Clicks the button named so, searched from the front window back: a press, a release and
         /// the click on it, as the engine's event system delivers them (its onClick and any pointer
-        /// handlers on it).
+        /// handlers on it); with no such button, clicks the toggle named so.
         /// </summary>
         public static bool Click(string name)
         {
             Button b = FindInFront<Button>(name);
-            if (b == null) return false;
-            PointerEvents.Click(b.gameObject);
+            if (b != null)
+            {
+                PointerEvents.Click(b.gameObject);
+                return true;
+            }
+            Toggle t = FindInFront<Toggle>(name);
+            if (t == null) return false;
+            t.OnPointerClick(null);
             return true;
         }
 

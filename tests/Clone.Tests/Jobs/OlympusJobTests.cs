@@ -19,11 +19,17 @@ namespace Clone.Tests.Jobs
     /// <summary>The Olympus slot jobs C1-C11, against the stand-in's Center and game server.</summary>
     public class OlympusJobTests
     {
-        /// <summary>Logs in as a guest and enters Olympus the way the lobby tile does; the game once seated.</summary>
+        /// <summary>Logs in as a guest and enters Olympus by the lobby tile; the game once seated.</summary>
         static ZeusGame Enter(StandIn s)
         {
             Assert.True(Client.EnterLobbyAsGuest(s), "the lobby was not reached");
-            SceneFlow.LoadOlympus();
+            // The notice the lobby pops up on entry is closed first, then the Olympus tile is clicked.
+            if (Client.RunUntil(() => Showing("UIBottomActivityWindow"), 5))
+            {
+                Assert.True(PlayerHost.Click("BtnClose"));
+                Assert.True(Client.RunUntil(() => !Showing("UIBottomActivityWindow"), 5));
+            }
+            Assert.True(PlayerHost.Click("OnClick"));
             Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current.EnteredAt >= 0, 30),
                 "the table was not reached: " + string.Join(" | ", CloneApp.Log.TakeLast(8)));
             return ZeusGame.Current;
@@ -210,6 +216,11 @@ namespace Clone.Tests.Jobs
             Assert.True(PlayerHost.Click("BtnSpin"));
             Assert.True(Client.RunUntil(() => table.History.Count > 1 && table.FreeTimes == 0 && !table.SpinOpen && game.Bottom.SpinShown, 900),
                 "the free game did not end: " + string.Join(" | ", CloneApp.Log.TakeLast(6)));
+        }
+
+        static bool Showing(string window)
+        {
+            return PlayerHost.WindowStack().Any(w => w.WindowName == window);
         }
 
         static string Text(Component panel, string name)
