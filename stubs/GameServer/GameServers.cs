@@ -32,7 +32,6 @@ namespace Clone.Stubs.GameServer
         public const string LoopbackIp = "127.0.0.1";
         public const string CenterRoomPath = "room/getCenterRoomInfo.do";
         public const string GameServerDataPath = "user/getGameServerData.do";
-        public const string UserTotalInfoPath = "friend/getUserTotalInfo.do";
 
         static readonly Dictionary<StandIn, GameServers> sRunning = new Dictionary<StandIn, GameServers>();
 
@@ -66,8 +65,14 @@ namespace Clone.Stubs.GameServer
             Replays = MockReplayEndpoints.Register(_backend);
             _backend.RegisterEndpoint(CenterRoomPath, CenterRoom);
             _backend.RegisterEndpoint(GameServerDataPath, GameServerData);
-            // The replay asks who played the record; a fuller answer registered for the lobby wins.
-            _backend.RegisterEndpoint(UserTotalInfoPath, UserTotalInfo, overwrite: false);
+            // A login while the player's round is open sends them straight back into it.
+            Func<HttpRequest, object> gameLogin = _backend.EndpointOf(MockHttpBackend.GameLoginPath);
+            _backend.RegisterEndpoint(MockHttpBackend.GameLoginPath, r =>
+            {
+                object answer = gameLogin(r);
+                if (answer is JsonObject data && RoundOpen(r)) data.Add("needReconnect", true);
+                return answer;
+            });
             _ = Accept(_center, false);
             _ = Accept(_game, true);
         }
@@ -159,35 +164,26 @@ namespace Clone.Stubs.GameServer
         }
 
         /// <summary>
-        /// user/getGameServerData.do: where the player's open round is (a spin not dealt out, or
-        /// free spins left); a bare success when there is none.
+        /// user/getGameServerData.do: where the player's open round is; a bare success when there
+        /// is none.
         /// </summary>
         object GameServerData(HttpRequest r)
         {
-            long.TryParse(r.Get("userId"), NumberStyles.Integer, CultureInfo.InvariantCulture, out long userId);
-            Seat t;
-            lock (_tables) _tables.TryGetValue(userId, out t);
-            if (t == null) return null;
-            lock (t)
-            {
-                if (!t.Cmd.Server.SpinOpen && t.Cmd.Server.FreeTimes <= 0) return null;
-            }
+            if (!RoundOpen(r)) return null;
             return new JsonObject()
                 .Add("centerIp", LoopbackIp).Add("centerPort", CenterPort)
                 .Add("gameIp", LoopbackIp).Add("gamePort", GamePort)
                 .Add("roomType", GameCatalog.Olympus.RoomType);
         }
 
-        /// <summary>friend/getUserTotalInfo.do: the player of a replay record, known by the free games played here.</summary>
-        object UserTotalInfo(HttpRequest r)
+        /// <summary>Whether the request's user has a round open: a spin not dealt out, or free spins left.</summary>
+        bool RoundOpen(HttpRequest r)
         {
-            long.TryParse(r.Get("friendUserId"), NumberStyles.Integer, CultureInfo.InvariantCulture, out long userId);
-            lock (_awards)
-            {
-                if (!_awards.Exists(w => w.Key == userId))
-                    return new MockEndpointError(MockReplayCodes.RecordNotFound, "[stand-in] no such player");
-            }
-            return new JsonObject().Add("baseInfo", new JsonObject().Add("userId", userId));
+            long.TryParse(r.Get("userId"), NumberStyles.Integer, CultureInfo.InvariantCulture, out long userId);
+            Seat t;
+            lock (_tables) _tables.TryGetValue(userId, out t);
+            if (t == null) return false;
+            lock (t) return t.Cmd.Server.SpinOpen || t.Cmd.Server.FreeTimes > 0;
         }
 
         /// <summary>

@@ -185,6 +185,28 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
+        public async Task LoggingInAgainDuringAFreeGameGoesStraightBackToItsOpenRound()
+        {
+            await using var s = await StandIn.StartAsync();
+            ZeusGame game = Enter(s);
+            ZeusMockServer table = TableOf(s);
+            table.NextForce = ZeusMockForceKind.FreeSpins;
+            Assert.True(PlayerHost.Click("BtnSpin"));
+            Assert.True(Client.RunUntil(() => table.History.Count == 3, 300));
+
+            // The client is started again on the same device and the guest logs in again.
+            Client.BootAgain(s.ClientArgs);
+            Clone.Runtime.Login.LoginFlow.GuestLogin();
+            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current.EnteredAt >= 0, 30));
+            Assert.Equal(ZeusGame.FreeGameUnfinishedKey, ZeusGame.Current.ContinueAlertKey);
+            Assert.True(PlayerHost.Click("BtnOk"));
+            Assert.True(Client.RunUntil(() => table.FreeTimes == 0 && !table.SpinOpen && ZeusGame.Current.Bottom.SpinShown, 900));
+
+            Assert.Equal(table.History[table.History.Count - 1].Last.FreeTotalRound, table.History.Count - 1);
+            Assert.Equal(s.Backend.Wallet.Gold, ZeusGame.Current.JQ);
+        }
+
+        [Fact]
         public async Task AReplayRecordPlaysBackItsRounds()
         {
             await using var s = await StandIn.StartAsync();
