@@ -50,7 +50,6 @@ namespace Clone.Stubs.GameServer
         readonly CancellationTokenSource _stop = new CancellationTokenSource();
         readonly Dictionary<long, Seat> _tables = new Dictionary<long, Seat>();
         readonly List<Line> _lines = new List<Line>();
-        readonly List<KeyValuePair<long, long>> _awards = new List<KeyValuePair<long, long>>();
         readonly Stopwatch _clock = Stopwatch.StartNew();
 
         GameServers(StandIn standIn)
@@ -106,12 +105,6 @@ namespace Clone.Stubs.GameServer
 
         /// <summary>The replay records record/getGameWinnerData.do serves: every free game played here.</summary>
         public MockReplayData Replays { get; }
-
-        /// <summary>The free games played so far, oldest first: the player and the score their record is kept under.</summary>
-        public IReadOnlyList<KeyValuePair<long, long>> Awards
-        {
-            get { lock (_awards) return _awards.ToArray(); }
-        }
 
         /// <summary>The player's table: the Olympus mock server that deals their spins, made on first use.</summary>
         public ZeusMockServer Table(long userId)
@@ -187,13 +180,28 @@ namespace Clone.Stubs.GameServer
         }
 
         /// <summary>
-        /// A free game, once its last round is dealt, is kept as one replay record: the rounds of
-        /// the main spin that opened it and of every free spin, under the whole session's win.
+        /// A spin dealt out is reported to the lobby's boards: its bet counts as the day's play, a
+        /// main spin's big win lists among the lucky winners, and a free game, once its last round
+        /// is dealt, is kept as one replay record (the rounds of the main spin that opened it and of
+        /// every free spin) and lists under the whole session's win.
         /// </summary>
-        void RecordFreeGame(long userId, ZeusMockServer server)
+        void OnSpinDealt(long userId, ZeusMockServer server)
         {
             ZeusRoundInfo last = server.LastRound;
-            if (server.SpinOpen || last == null || last.GameType != ZeusWinRule.FreeGame || last.FreeTimes != 0) return;
+            if (server.SpinOpen || last == null) return;
+            RewardEndpoints boards = RewardEndpoints.Of(_backend);
+            int[] grades = server.Config.BigWinGrades;
+            long bet = server.TotalBetAt(server.SelectedBetIndex);
+            if (last.GameType == ZeusWinRule.MainGame)
+            {
+                if (boards == null) return;
+                boards.TodayPlay += bet;
+                long win = ZeusBigWin.AmountTested(last.GameType, last.SpinWin, last.SpinMultiple, 0) + last.ScatterWin;
+                if (last.FreeTimes == 0 && ZeusBigWin.Classify(win, bet, grades) != ZeusBigWinTier.None)
+                    boards.AddBigWin(GameCatalog.Olympus.GameId, userId, win, false);
+                return;
+            }
+            if (last.FreeTimes != 0) return;
             int first = server.History.Count - 1;
             while (first > 0 && server.History[first].GameType == ZeusWinRule.FreeGame) first--;
             var rounds = new List<ZeusRoundInfo>();
@@ -201,10 +209,9 @@ namespace Clone.Stubs.GameServer
             ZeusRoundInfo opening = server.History[first].Last;
             long score = ZeusBigWin.AmountTested(opening.GameType, opening.SpinWin, opening.SpinMultiple, 0)
                 + opening.ScatterWin + last.FreeTotalWin;
-            int[] grades = server.Config.BigWinGrades;
             Replays.Add(GameCatalog.Olympus.GameId, userId, score, new ZeusReplayRecord(
-                new[] { grades[0], grades[1], grades[2] }, grades[3], server.TotalBetAt(server.SelectedBetIndex), rounds).Encode());
-            lock (_awards) _awards.Add(new KeyValuePair<long, long>(userId, score));
+                new[] { grades[0], grades[1], grades[2] }, grades[3], bet, rounds).Encode());
+            if (boards != null) boards.AddBigWin(GameCatalog.Olympus.GameId, userId, score, true);
         }
 
         // ------------------------------------------------------------------ lines
@@ -364,7 +371,7 @@ namespace Clone.Stubs.GameServer
                         Console.Error.WriteLine("[stand-in game] " + e.Message);
                         return;
                     }
-                    if (msg is SlotGameStartReqDef) _owner.RecordFreeGame(UserId, _table.Cmd.Server);
+                    if (msg is SlotGameStartReqDef) _owner.OnSpinDealt(UserId, _table.Cmd.Server);
                 }
                 // Leaving the table sends the player back to the lobby.
                 if (msg is BGameExitMsgDef)

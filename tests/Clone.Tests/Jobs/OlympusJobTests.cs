@@ -8,6 +8,7 @@ using Clone.Host;
 using Clone.Runtime;
 using Clone.Runtime.Olympus;
 using Clone.Runtime.Slot;
+using Clone.Runtime.Windows;
 using Clone.Stubs.GameServer;
 using TMPro;
 using UnityEngine;
@@ -213,13 +214,16 @@ namespace Clone.Tests.Jobs
             ZeusGame game = Enter(s);
             ZeusMockServer table = TableOf(s);
             PlayFreeGame(game, table);
-            KeyValuePair<long, long> award = GameServers.Of(s).Awards.Single();
-            Assert.True(PlayerHost.Click("BtnExit"));
-            Assert.True(Client.RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby, 20));
             long gold = s.Backend.Wallet.Gold;
 
-            // As a lucky-winner row's replay button starts it.
-            GameReplayFlow.Replay(GameReplayFlow.EEnterReason.DTRank, false, ZeusGame.GameId, award.Value, award.Key);
+            Assert.True(PlayerHost.Click("BtnExit"));
+            Assert.True(Client.RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby, 20));
+
+            // The lucky winners, as the lobby's lucky-winner page opens them (this lobby shows no
+            // button for it): the free game heads the list and its replay button replays it.
+            LuckyWinnerWindow.ShowDragonTiger(null);
+            Assert.True(Client.RunUntil(() => Showing("LuckyWinnerWindow"), 10));
+            Assert.True(PlayerHost.Click("BtnReplay"));
             Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current.Effect != null
                 && ZeusGame.Current.Effect.FreeOutrosShown == 1 && ZeusGame.Current.Bottom.SpinShown, 900),
                 "the replay did not play out: " + string.Join(" | ", CloneApp.Log.TakeLast(6)));
