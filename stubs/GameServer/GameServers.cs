@@ -51,6 +51,7 @@ namespace Clone.Stubs.GameServer
         readonly Dictionary<long, Seat> _tables = new Dictionary<long, Seat>();
         readonly List<Line> _lines = new List<Line>();
         readonly Stopwatch _clock = Stopwatch.StartNew();
+        readonly List<JsonObject> _freeGames = new List<JsonObject>();
 
         GameServers(StandIn standIn)
         {
@@ -64,6 +65,9 @@ namespace Clone.Stubs.GameServer
             Replays = MockReplayEndpoints.Register(_backend);
             _backend.RegisterEndpoint(CenterRoomPath, CenterRoom);
             _backend.RegisterEndpoint(GameServerDataPath, GameServerData);
+            // The day's lucky winners in the game also list the free games played here, with their records.
+            Func<HttpRequest, object> rankList = _backend.EndpointOf(MockSlotRankEndpoint.Path);
+            _backend.RegisterEndpoint(MockSlotRankEndpoint.Path, r => DayLucky(r, rankList(r)));
             // A login while the player's round is open sends them straight back into it.
             Func<HttpRequest, object> gameLogin = _backend.EndpointOf(MockHttpBackend.GameLoginPath);
             _backend.RegisterEndpoint(MockHttpBackend.GameLoginPath, r =>
@@ -180,10 +184,34 @@ namespace Clone.Stubs.GameServer
         }
 
         /// <summary>
+        /// rank/getGameRankList.do: Olympus's day lucky list (rank type 1) with the free games
+        /// played here among its members, highest score first; every other list as it is.
+        /// </summary>
+        object DayLucky(HttpRequest r, object answer)
+        {
+            if (!(answer is JsonObject data) || r.Get("rankType") != "1"
+                || r.Get("gameId") != GameCatalog.Olympus.GameId.ToString(CultureInfo.InvariantCulture)
+                || !data.TryGet("members", out object listed) || !(listed is JsonArray members))
+                return answer;
+            var rows = new List<JsonObject>();
+            foreach (object m in members) rows.Add((JsonObject)m);
+            lock (_freeGames) rows.AddRange(_freeGames);
+            rows.Sort((a, b) => Score(b).CompareTo(Score(a)));
+            var sorted = new JsonArray();
+            foreach (JsonObject row in rows) sorted.Add(row);
+            return data.Add("members", sorted);
+        }
+
+        static long Score(JsonObject row)
+        {
+            return row.TryGet("score", out object score) && score is long l ? l : 0L;
+        }
+
+        /// <summary>
         /// A spin dealt out is reported to the lobby's boards: its bet counts as the day's play, a
         /// main spin's big win lists among the lucky winners, and a free game, once its last round
         /// is dealt, is kept as one replay record (the rounds of the main spin that opened it and of
-        /// every free spin) and lists under the whole session's win.
+        /// every free spin) and lists under the whole session's win, here and on the lobby's boards.
         /// </summary>
         void OnSpinDealt(long userId, ZeusMockServer server)
         {
@@ -212,6 +240,13 @@ namespace Clone.Stubs.GameServer
             Replays.Add(GameCatalog.Olympus.GameId, userId, score, new ZeusReplayRecord(
                 new[] { grades[0], grades[1], grades[2] }, grades[3], bet, rounds).Encode());
             if (boards != null) boards.AddBigWin(GameCatalog.Olympus.GameId, userId, score, true);
+            // Listed as "user|second of the day" with its record.
+            long second = DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 86400;
+            lock (_freeGames)
+                _freeGames.Add(new JsonObject()
+                    .Add("id", userId.ToString(CultureInfo.InvariantCulture) + "|" + second.ToString(CultureInfo.InvariantCulture))
+                    .Add("score", score)
+                    .Add("record", true));
         }
 
         // ------------------------------------------------------------------ lines

@@ -8,7 +8,6 @@ using Clone.Host;
 using Clone.Runtime;
 using Clone.Runtime.Olympus;
 using Clone.Runtime.Slot;
-using Clone.Runtime.Windows;
 using Clone.Stubs.GameServer;
 using TMPro;
 using UnityEngine;
@@ -216,15 +215,12 @@ namespace Clone.Tests.Jobs
             PlayFreeGame(game, table);
             long gold = s.Backend.Wallet.Gold;
 
-            Assert.True(PlayerHost.Click("BtnExit"));
-            Assert.True(Client.RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby, 20));
-
-            // The lucky winners, as the lobby's lucky-winner page opens them (this lobby shows no
-            // button for it): the free game heads the list and its replay button replays it.
-            LuckyWinnerWindow.ShowDragonTiger(null);
-            Assert.True(Client.RunUntil(() => Showing("LuckyWinnerWindow"), 10));
-            Assert.True(PlayerHost.Click("BtnReplay"));
-            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current.Effect != null
+            // The table's win rank: the day's lucky winners list the free game with its replay.
+            Assert.True(PlayerHost.Click("BtnRank"));
+            Assert.True(Client.RunUntil(() => Showing("UISlotWinRankWindow"), 5));
+            Assert.True(PlayerHost.Click("tgDayLucky"));
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnReplay"), 10));
+            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current != game && ZeusGame.Current.Effect != null
                 && ZeusGame.Current.Effect.FreeOutrosShown == 1 && ZeusGame.Current.Bottom.SpinShown, 900),
                 "the replay did not play out: " + string.Join(" | ", CloneApp.Log.TakeLast(6)));
 
