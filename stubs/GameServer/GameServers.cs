@@ -52,6 +52,8 @@ namespace Clone.Stubs.GameServer
         readonly List<Line> _lines = new List<Line>();
         readonly Stopwatch _clock = Stopwatch.StartNew();
         readonly List<JsonObject> _freeGames = new List<JsonObject>();
+        /// <summary>The replay records record/getGameWinnerData.do serves: every free game played here.</summary>
+        readonly MockReplayData _replays;
 
         GameServers(StandIn standIn)
         {
@@ -62,7 +64,7 @@ namespace Clone.Stubs.GameServer
             _game.Start();
             CenterPort = ((IPEndPoint)_center.LocalEndpoint).Port;
             GamePort = ((IPEndPoint)_game.LocalEndpoint).Port;
-            Replays = MockReplayEndpoints.Register(_backend);
+            _replays = MockReplayEndpoints.Register(_backend);
             _backend.RegisterEndpoint(CenterRoomPath, CenterRoom);
             _backend.RegisterEndpoint(GameServerDataPath, GameServerData);
             // The day's lucky winners in the game also list the free games played here, with their records.
@@ -106,9 +108,6 @@ namespace Clone.Stubs.GameServer
 
         public int CenterPort { get; }
         public int GamePort { get; }
-
-        /// <summary>The replay records record/getGameWinnerData.do serves: every free game played here.</summary>
-        public MockReplayData Replays { get; }
 
         /// <summary>The player's table: the Olympus mock server that deals their spins, made on first use.</summary>
         public ZeusMockServer Table(long userId)
@@ -237,7 +236,7 @@ namespace Clone.Stubs.GameServer
             ZeusRoundInfo opening = server.History[first].Last;
             long score = ZeusBigWin.AmountTested(opening.GameType, opening.SpinWin, opening.SpinMultiple, 0)
                 + opening.ScatterWin + last.FreeTotalWin;
-            Replays.Add(GameCatalog.Olympus.GameId, userId, score, new ZeusReplayRecord(
+            _replays.Add(GameCatalog.Olympus.GameId, userId, score, new ZeusReplayRecord(
                 new[] { grades[0], grades[1], grades[2] }, grades[3], bet, rounds).Encode());
             if (boards != null) boards.AddBigWin(GameCatalog.Olympus.GameId, userId, score, true);
             // Listed as "user|second of the day" with its record.

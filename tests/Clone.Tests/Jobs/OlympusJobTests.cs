@@ -224,6 +224,7 @@ namespace Clone.Tests.Jobs
                 && ZeusGame.Current.Effect.FreeOutrosShown == 1 && ZeusGame.Current.Bottom.SpinShown, 900),
                 "the replay did not play out: " + string.Join(" | ", CloneApp.Log.TakeLast(6)));
 
+            Assert.True(Showing("UIBigAwardReplayWindow"));
             ZeusReplayMsgCache cache = GameReplayFlow.Current.Cache;
             Assert.Equal(1 + table.History.Sum(spin => spin.Rounds.Count), cache.Count);
             Assert.Equal(cache.Count, cache.Played);
