@@ -9,6 +9,7 @@ using Clone.Runtime.Lobby;
 using Clone.Runtime.Olympus;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -44,8 +45,8 @@ namespace Clone.Host
 
         /// <summary>
         /// The scene's one root object: its script, with every prefab field filled from the asset
-        /// "<scene>/<field>" where there is one, and every prefab list field from the assets in
-        /// the folder "<scene>/<field>/", in name order.
+        /// "<scene>/<field>" where there is one, and every prefab list or array field from the
+        /// assets in the folder "<scene>/<field>/", in name order.
         /// </summary>
         static void Build(string scene, Type root)
         {
@@ -53,7 +54,7 @@ namespace Clone.Host
             Component script = go.AddComponent(root);
             foreach (FieldInfo f in root.GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
-                if (f.FieldType == typeof(GameObject[]))
+                if (f.FieldType == typeof(GameObject[]) || f.FieldType == typeof(List<GameObject>))
                 {
                     string folder = Path.Combine(Resources.Root, scene, f.Name);
                     if (!Directory.Exists(folder)) continue;
@@ -63,7 +64,7 @@ namespace Clone.Host
                         var item = Resources.Load<GameObject>(scene + "/" + f.Name + "/" + Path.GetFileNameWithoutExtension(file));
                         if (item != null) list.Add(item);
                     }
-                    f.SetValue(script, list.ToArray());
+                    f.SetValue(script, f.FieldType.IsArray ? list.ToArray() : (object)list);
                     continue;
                 }
                 if (f.FieldType != typeof(GameObject)) continue;
@@ -122,20 +123,32 @@ namespace Clone.Host
         }
 
         /// <summary>
-        /// Invokes the onClick of the button named so, searched from the front window back; with no
-        /// such button, clicks the toggle named so.
+        /// Clicks the button named so, searched from the front window back: a press, a release and
+        /// the click on it, as the engine's event system delivers them (its onClick and any pointer
+        /// handlers on it); with no such button, clicks the toggle named so.
         /// </summary>
         public static bool Click(string name)
         {
             Button b = FindInFront<Button>(name);
             if (b != null)
             {
-                b.onClick.Invoke();
+                PointerEvents.Click(b.gameObject);
                 return true;
             }
             Toggle t = FindInFront<Toggle>(name);
             if (t == null) return false;
             t.OnPointerClick(null);
+            return true;
+        }
+
+        /// <summary>Holds the pointer down on the button named so for this many seconds of frames, then releases it.</summary>
+        public static bool Press(string name, float seconds)
+        {
+            Button b = FindInFront<Button>(name);
+            if (b == null) return false;
+            PointerEvents.Send(b.gameObject, EventTriggerType.PointerDown);
+            Run(seconds);
+            PointerEvents.Send(b.gameObject, EventTriggerType.PointerUp);
             return true;
         }
 
@@ -177,7 +190,7 @@ namespace Clone.Host
             return null;
         }
 
-        /// <summary>One line of player input: "click NAME" or "type NAME TEXT"; null when done, else what went wrong.</summary>
+        /// <summary>One line of player input: "click NAME", "press NAME SECONDS" or "type NAME TEXT"; null when done, else what went wrong.</summary>
         public static string Command(string line)
         {
             string[] parts = (line ?? "").Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -186,10 +199,14 @@ namespace Clone.Host
             {
                 case "click":
                     return parts.Length > 1 && Click(parts[1]) ? null : "no button '" + (parts.Length > 1 ? parts[1] : "") + "' is showing";
+                case "press":
+                    string[] held = parts.Length > 2 ? parts[2].Split(' ') : new string[0];
+                    float hold = held.Length > 0 && float.TryParse(held[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float h) ? h : 1f;
+                    return parts.Length > 1 && Press(parts[1], hold) ? null : "no button '" + (parts.Length > 1 ? parts[1] : "") + "' is showing";
                 case "type":
                     return parts.Length > 1 && Type(parts[1], parts.Length > 2 ? parts[2] : "") ? null : "no input field '" + (parts.Length > 1 ? parts[1] : "") + "' is showing";
                 default:
-                    return "commands: click NAME | type NAME TEXT | wait SECONDS";
+                    return "commands: click NAME | press NAME SECONDS | type NAME TEXT | wait SECONDS";
             }
         }
     }

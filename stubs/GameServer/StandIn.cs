@@ -36,6 +36,7 @@ namespace Clone.Stubs.GameServer
             var s = new StandIn(httpPort);
             await s.Https.StartAsync();
             s.Chat = ChatServer.Start(s);
+            GameServers.Start(s);
             return s;
         }
 
@@ -57,6 +58,7 @@ namespace Clone.Stubs.GameServer
         public async ValueTask DisposeAsync()
         {
             await Chat.DisposeAsync();
+            GameServers.Stop(this);
             await Https.DisposeAsync();
             Ca.Dispose();
         }

@@ -472,7 +472,7 @@ namespace Clone.Core.App.Backend
 
         #region sessions
 
-        /// <summary>Whether the token is the one the user's last login handed out (the chat server's auth check).</summary>
+        /// <summary>Whether the token is the one the user's last login handed out (the chat and game servers' auth check).</summary>
         public bool TokenIs(long userId, string token)
         {
             lock (_gate)
