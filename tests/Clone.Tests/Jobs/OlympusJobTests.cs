@@ -162,7 +162,8 @@ namespace Clone.Tests.Jobs
             Assert.True(PlayerHost.Click("BtnExit"));
             Assert.True(Client.RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby, 20));
             Assert.Null(ZeusGame.Current);
-            Assert.Equal(s.Backend.Wallet.Gold, CloneApp.WalletView.Gold);
+            // The lobby refreshes the hall data on the way in; its answer lands a little later.
+            Assert.True(Client.RunUntil(() => CloneApp.WalletView.Gold == s.Backend.Wallet.Gold, 5));
         }
 
         [Fact]
