@@ -66,8 +66,6 @@ namespace Clone.Stubs.GameServer
 
             b.RegisterEndpoint("rank/getScoreRank.do", s.ScoreRank);
             b.RegisterEndpoint("rank/getLuckyWinnerList.do", s.LuckyWinners);
-            // Other players' cards: the lobby's own handler, when it has one, stays.
-            b.RegisterEndpoint("user/getUserInfos.do", s.UserInfos, false);
 
             b.RegisterEndpoint("playVip/getMainData.do", s.PlayVipMain);
             b.RegisterEndpoint("playVip/gainDailyReward.do", s.PlayVipDaily);
@@ -612,15 +610,6 @@ namespace Clone.Stubs.GameServer
                 }
             }
             return rows;
-        }
-
-        object UserInfos(HttpRequest r)
-        {
-            if (UserOf(r) == 0) return LogInFirst();
-            var cards = new JsonArray();
-            foreach (long id in Ids(r.Get("otherUserIds")))
-                if (_backend.HasUser(id)) cards.Add(Card(id));
-            return cards;
         }
 
         // ---- play VIP ------------------------------------------------------------------------
