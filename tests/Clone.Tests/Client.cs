@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Clone.Host;
@@ -58,10 +59,11 @@ namespace Clone.Tests
             return RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby && CloneApp.Session != null, 20);
         }
 
-        /// <summary>Runs frames until the condition holds or the game time runs out; the network answers on other threads.</summary>
-        public static bool RunUntil(Func<bool> done, float gameSeconds)
+        /// <summary>Runs frames until the condition holds or this many seconds of real time have passed; the network answers on other threads.</summary>
+        public static bool RunUntil(Func<bool> done, float seconds)
         {
-            for (float t = 0; t < gameSeconds; t += PlayerHost.FrameSeconds)
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < seconds)
             {
                 if (done()) return true;
                 PlayerHost.Frame();

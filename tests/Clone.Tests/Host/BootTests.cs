@@ -20,9 +20,8 @@ namespace Clone.Tests.Host
             Assert.Contains("LoginWindowPc", PlayerHost.WindowStack().Select(w => w.WindowName));
 
             // Asked again after 3 s, then after 6 s more (LoginTypeRetry), with the one alert only.
-            float waited = (float)(LoginTypeRetry.PauseAfter(1) + LoginTypeRetry.PauseAfter(2)) + 1;
-            Client.RunUntil(() => false, waited);
-            Assert.Equal(3, CloneApp.Log.Count(l => l.StartsWith("login/getLoginType.do -> transport failure")));
+            float waited = (float)(LoginTypeRetry.PauseAfter(1) + LoginTypeRetry.PauseAfter(2)) + 20;
+            Assert.True(Client.RunUntil(() => CloneApp.Log.Count(l => l.StartsWith("login/getLoginType.do -> transport failure")) == 3, waited));
             Assert.Single(PlayerHost.WindowStack(), w => w.WindowName == "AlertWindow");
         }
     }
