@@ -96,7 +96,7 @@ namespace Clone.Host
             for (float t = 0; t < seconds; t += FrameSeconds) Frame();
         }
 
-        /// <summary>The showing windows, back to front.</summary>
+        /// <summary>The showing windows, back to front, but the click ring that lies over every screen.</summary>
         public static List<BaseWindow> WindowStack()
         {
             var stack = new List<BaseWindow>();
@@ -107,7 +107,7 @@ namespace Clone.Host
                 if (layer < 0 || layer == EWindowType.End) continue;
                 foreach (BaseWindow w in wm.GetStack(layer))
                 {
-                    if (wm.IsActiveWindow(w.WindowName)) stack.Add(w);
+                    if (wm.IsActiveWindow(w.WindowName) && w.WindowName != Clone.Runtime.Windows.UITouchFeedbackWindow.WindowName) stack.Add(w);
                 }
             }
             return stack;
