@@ -141,11 +141,11 @@ namespace Clone.Tests.Jobs
             PlayerHost.Click("BtnFriend");
             Assert.True(Until(() => Rows("pageFriends/friendsOsa").Count == 1, other));
 
-            PlayerHost.Click("BtnPresent");
+            // Friend gifts are off in this client: the row hides its give buttons, so the gift is sent as BtnPresent would.
+            Assert.False(PlayerHost.Click("BtnPresent"));
+            FriendMsgLayer.SendGivePresent(other.SelfUserId);
             Assert.True(Until(() => other.Ctx.Friends.GetMgrPresents().presentNum == 1
                 && ChatContext.Current.Players.GetInfo(other.SelfUserId).friend.canGiveGift == false, other));
-            // Given today: the row shows the spent present.
-            Assert.True(PlayerHost.Click("BtnDisabledPresent"));
 
             long gold = s.Backend.Wallet.Gold;
             FriendMsgLayer.SendClaimAllPresents(other.Ctx);
