@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Clone.Core.App.Props;
 using UnityEngine;
@@ -14,11 +15,12 @@ namespace Clone.Runtime.Windows
     public class EffectWindow : MonoBehaviour, IWindowEvents
     {
         /// <summary>
-        /// Not read in this file.
+        /// How long a flight takes; the window closes when the last one is over.
         /// </summary>
         public const float CollectCoinSeconds = 0.9f;
 
         private Dictionary<int, BezierSplineComponent> mBezierComponents;
+        private Coroutine mHideCo;
         private readonly Dictionary<int, GameObject> mEffDic = new Dictionary<int, GameObject>();
 
         private Transform EffectBox => LuaHost.Of(this).Go("effectBox")?.transform;
@@ -111,6 +113,17 @@ namespace Clone.Runtime.Windows
             // A component hidden by HideFlyBezier is not reactivated here; reactivation is left to
             // Init.
             mBLayerBezier.Init(startPos, endPos.Value, type, null);
+            // A later flight restarts the wait, so the window closes after the last one.
+            if (mHideCo != null) StopCoroutine(mHideCo);
+            mHideCo = StartCoroutine(HideAfterFly());
+        }
+
+        private IEnumerator HideAfterFly()
+        {
+            yield return new WaitForSeconds(CollectCoinSeconds);
+            mHideCo = null;
+            HideFlyBezier();
+            GetComponent<WindowHost>()?.Hide();
         }
 
         /// <summary>Lua <c>HideFlyBezier</c>: hide leaves the cached components for reuse.</summary>
