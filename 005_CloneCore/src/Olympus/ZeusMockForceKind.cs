@@ -8,5 +8,7 @@ namespace Clone.Core.Olympus
         None = 0,
         BigWin = 1,
         FreeSpins = 2,
+        /// <summary>Three scatters on the last board: one short of the free game.</summary>
+        ThreeScatters = 3,
     }
 }

@@ -13,8 +13,9 @@ namespace Clone.Core.Olympus
     /// that wins, until a round wins nothing. Its rounds are handed out one per request, in order.
     /// A main spin is debited once, up front, and credited its win times the multiplier orbs plus
     /// the scatter win when its last round goes out; four scatters on the last board open the free
-    /// game, whose spins cost nothing, gather the orbs into the free game's multiplier and pay the
-    /// free total when the last free spin's last round goes out.
+    /// game, whose spins cost nothing, gather the orbs into the free game's multiplier and each
+    /// credit what they add to the free total when their last round goes out. Scatters pay only
+    /// when they open or extend the free game, as the client counts them.
     /// </summary>
     public sealed class ZeusMockServer
     {
@@ -58,7 +59,7 @@ namespace Clone.Core.Olympus
         /// <summary>The bet the last main spin was placed at; free spins play it too.</summary>
         public int SelectedBetIndex { get; private set; }
 
-        // The free game's state as the spins drawn so far leave it.
+        // The free game's state as the spins settled so far leave it.
         public int FreeTimes { get; private set; }
         public int FreeTotalRound { get; private set; }
         public long FreeTotalWin { get; private set; }
@@ -130,28 +131,30 @@ namespace Clone.Core.Olympus
                 // A force applies to one main spin; free spins leave it for the next one.
                 if (!free) NextForce = ZeusMockForceKind.None;
                 History.Add(spin);
-                Follow(spin.Last);
                 foreach (ZeusRoundInfo r in spin.Rounds) _open.Enqueue(r);
             }
 
             ZeusRoundInfo round = _open.Dequeue();
             if (_open.Count == 0)
             {
+                // The spin settles: a free spin credits what it adds to the free total, and the free
+                // game takes on the state the spin leaves.
                 long credit = round.GameType == ZeusWinRule.MainGame
                     ? ZeusBigWin.AmountTested(round.GameType, round.SpinWin, round.SpinMultiple, 0) + round.ScatterWin
-                    : round.FreeTimes == 0 ? round.FreeTotalWin : 0;
+                    : round.FreeTotalWin - FreeTotalWin;
                 if (credit > 0)
                 {
                     if (!_wallet.Credit(WalletCurrency.Gold, credit, round.GameType == ZeusWinRule.MainGame ? "zeus spin win" : "zeus free game win").Ok)
                         throw new InvalidOperationException("the wallet refused a credit of " + credit);
                     TotalCredited += credit;
                 }
+                Follow(round);
             }
             LastRound = round;
             return round;
         }
 
-        /// <summary>The sit-down's base info: the bet config and the free game as it stands, an empty board.</summary>
+        /// <summary>The sit-down's base info: the bet config and the free game as its settled spins leave it, an empty board.</summary>
         public ZeusBaseInfoNotice BaseInfoNotice()
         {
             int[] grades = Config.BigWinGrades;
@@ -184,8 +187,8 @@ namespace Clone.Core.Olympus
             {
                 ZeusScriptedSpin spin = Draw(gameType);
                 ZeusRoundInfo last = spin.Last;
-                bool hit = NextForce == ZeusMockForceKind.FreeSpins
-                    ? last.FreeTimes > 0
+                bool hit = NextForce == ZeusMockForceKind.FreeSpins ? last.FreeTimes > 0
+                    : NextForce == ZeusMockForceKind.ThreeScatters ? last.Board.ScatterCount() == 3
                     : ZeusBigWin.Classify(ZeusBigWin.AmountTested(0, last.SpinWin, last.SpinMultiple, 0), bet, Config.BigWinGrades) != ZeusBigWinTier.None;
                 if (hit) return spin;
             }
@@ -246,10 +249,10 @@ namespace Clone.Core.Olympus
                     continue;
                 }
 
-                // The last round: the scatters pay, may open or extend the free game, and a free
+                // The last round: scatters that open or extend the free game pay, and a free
                 // spin's win joins the free total at the free game's multiplier.
-                round.ScatterWin = PayTable.ScatterPrize(board.ScatterCount()) * unitBet;
                 bool trigger = ZeusWinRule.IsFreeGameTrigger(board, gameType);
+                round.ScatterWin = trigger ? PayTable.ScatterPrize(board.ScatterCount()) * unitBet : 0;
                 if (free)
                 {
                     if (spinWin > 0 && orbs > 0) round.FreeGameMultiple += orbs;
@@ -269,7 +272,7 @@ namespace Clone.Core.Olympus
             }
         }
 
-        /// <summary>Takes on the free game state a drawn spin leaves; an ended free game is cleared.</summary>
+        /// <summary>Takes on the free game state a settled spin leaves; an ended free game is cleared.</summary>
         private void Follow(ZeusRoundInfo last)
         {
             FreeTimes = last.FreeTimes;

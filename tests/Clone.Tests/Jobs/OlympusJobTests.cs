@@ -73,6 +73,20 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
+        public async Task ThreeScattersThatOpenNoFreeGameLeaveTheTableAndTheServerEqual()
+        {
+            await using var s = await StandIn.StartAsync();
+            ZeusGame game = Enter(s);
+            ZeusMockServer table = TableOf(s);
+            table.NextForce = ZeusMockForceKind.ThreeScatters;
+            Spin(game, table);
+
+            Assert.Equal(3, table.History[0].Last.Board.ScatterCount());
+            Assert.Equal(s.Backend.Wallet.Gold, game.JQ);
+            Assert.True(Client.RunUntil(() => game.Top.ShownGold == game.DisplayJQ(s.Backend.Wallet.Gold), 5));
+        }
+
+        [Fact]
         public async Task BetChangeStepsAlongTheLadderWrapsAtItsEndsAndTheServerTakesIt()
         {
             await using var s = await StandIn.StartAsync();
@@ -193,13 +207,15 @@ namespace Clone.Tests.Jobs
             ZeusMockServer table = TableOf(s);
             table.NextForce = ZeusMockForceKind.FreeSpins;
             Assert.True(PlayerHost.Click("BtnSpin"));
-            Assert.True(Client.RunUntil(() => table.History.Count == 3, 300));
+            Assert.True(Client.RunUntil(() => table.FreeTotalWin > 0, 600));
 
             // The client is started again on the same device and the guest logs in again.
             Client.BootAgain(s.ClientArgs);
             Clone.Runtime.Login.LoginFlow.GuestLogin();
             Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current.EnteredAt >= 0, 30));
             Assert.Equal(ZeusGame.FreeGameUnfinishedKey, ZeusGame.Current.ContinueAlertKey);
+            // The free total won so far is held back from the balance until the free game ends.
+            Assert.Equal(s.Backend.Wallet.Gold - table.FreeTotalWin, ZeusGame.Current.JQ);
             Assert.True(PlayerHost.Click("BtnOk"));
             Assert.True(Client.RunUntil(() => table.FreeTimes == 0 && !table.SpinOpen && ZeusGame.Current.Bottom.SpinShown, 900));
 
