@@ -53,7 +53,10 @@ namespace Clone.Stubs.GameServer
             {
                 NickNameOf = backend.UserNameOf,
                 AgentId = ClientAgentId,
-                GoldClaimed = (userId, jq) => backend.Credit(WalletCurrency.Gold, jq, "friend gifts"),
+                GoldClaimed = (userId, jq) =>
+                {
+                    using (backend.AsUser(userId)) backend.Credit(WalletCurrency.Gold, jq, "friend gifts");
+                },
             };
             _certificate = SslStreamCertificateContext.Create(standIn.Ca.Leaf, new X509Certificate2Collection(standIn.Ca.Ca), offline: true);
             _listener.Start();

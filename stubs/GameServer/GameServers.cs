@@ -24,7 +24,8 @@ namespace Clone.Stubs.GameServer
     /// The Olympus servers on loopback, over TLS with the stand-in's `localhost` certificate: the
     /// Center, which answers a login with the game server's address, and the game server, which
     /// logs the player in, keeps the line alive and serves the table through the project's
-    /// <see cref="ZeusMockCmdServer"/>, one per player, its wallet the backend's. The API server's
+    /// <see cref="ZeusMockCmdServer"/>, one per player, its wallet the backend's carrying that
+    /// player's own balances while the table deals (<see cref="MockHttpBackend.AsUser"/>). The API server's
     /// placement, re-entry and replay paths answer with these addresses and the free games played.
     /// </summary>
     public sealed class GameServers : IDisposable
@@ -387,13 +388,14 @@ namespace Clone.Stubs.GameServer
                     case SynAccountReqDef _:
                         // The order is confirmed and the account's balance sent as it now stands.
                         Push(new SynAccountResDef { cResult = 0 });
-                        Push(new ClientPlayerInfoDef { iUserID = UserId, iJQ = _owner._backend.Wallet.Gold });
+                        Push(new ClientPlayerInfoDef { iUserID = UserId, iJQ = _owner._backend.BalancesOf(UserId).Gold });
                         return;
                     case SyncPlayVipReqDef _:
                         Push(new SyncPlayVipResDef { cSuccess = 0 });
                         Push(new PlayVipDataNoticeDef { llExp = _owner._backend.PlayVipExp });
                         return;
                 }
+                using (_owner._backend.AsUser(UserId))
                 lock (_table)
                 {
                     try
@@ -445,7 +447,8 @@ namespace Clone.Stubs.GameServer
                     iGameID = GameCatalog.Olympus.GameId,
                     iServerTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
                 });
-                Push(new LoginResDef { cNeedSitDown = 1, iJQ = _owner._backend.Wallet.Gold });
+                Push(new LoginResDef { cNeedSitDown = 1, iJQ = _owner._backend.BalancesOf(UserId).Gold });
+                using (_owner._backend.AsUser(UserId))
                 lock (_table) _table.Cmd.OnOpen(this);
             }
         }

@@ -291,7 +291,7 @@ namespace Clone.Stubs.GameServer
 
         #region other players
 
-        /// <summary>One player's card as other players see it; the backend keeps one wallet.</summary>
+        /// <summary>One player's card as other players see it, with the gold they hold.</summary>
         static JsonObject Card(MockHttpBackend backend, State state, long userId)
         {
             Profile p;
@@ -304,7 +304,7 @@ namespace Clone.Stubs.GameServer
                 .Add("declaration", p != null && p.Declaration != null ? p.Declaration : "")
                 .Add("headFrameId", 0)
                 .Add("vipLevel", 0)
-                .Add("JQ", backend.Wallet.Gold)
+                .Add("JQ", backend.BalancesOf(userId).Gold)
                 .Add("playVipExp", backend.PlayVipExp);
         }
 

@@ -11,12 +11,11 @@ using Clone.Core.App.Wallet;
 namespace Clone.Stubs.GameServer
 {
     /// <summary>
-    /// Gold, diamond and phone-card give (the receiver one of the backend's accounts, the giver's
-    /// balance moved, the history kept), the redeem lists, exchange codes, the score ranks and the
-    /// lucky winners, play VIP, the live URL, the daily ladder, invite, relief and the official-login
-    /// award. It answers from the request and from the backend: its accounts, its one wallet (which
-    /// every account shares, so a give takes the gold off and pays no one back into it), the play VIP
-    /// exp and the supreme-gift top-up. It also opens the switches these jobs hide behind: the
+    /// Gold, diamond and phone-card give (the receiver one of the backend's accounts, moved from
+    /// the giver's balance to the receiver's, the history kept), the redeem lists, exchange codes,
+    /// the score ranks and the lucky winners, play VIP, the live URL, the daily ladder, invite,
+    /// relief and the official-login award. It answers from the request and from the backend: its
+    /// accounts and each one's own balances, the play VIP exp and the supreme-gift top-up. It also opens the switches these jobs hide behind: the
     /// game login and the hall say what this server offers.
     /// </summary>
     public sealed class RewardEndpoints
@@ -218,6 +217,8 @@ namespace Clone.Stubs.GameServer
         public const long GiveSingleMin = 10_000;
         public const long GiveSingleMax = 1_000_000;
         public const long GiveKeepGold = 100_000;
+        /// <summary>The share of a gold give (in percent) the receiver does not get.</summary>
+        public const long GiveTaxPercent = 2;
         static readonly long[] GiveLevelExp = { 0, 1_000_000, 5_000_000, 20_000_000 };
         public static readonly long[] GiveLevelDayMax = { 300_000, 1_000_000, 3_000_000, 10_000_000 };
         static readonly long[] VipExp = { 0, 1_000, 5_000, 20_000, 50_000 };
@@ -255,7 +256,7 @@ namespace Clone.Stubs.GameServer
                     .Add("singleMinLimit", GiveSingleMin)
                     .Add("singleMaxLimit", GiveSingleMax)
                     .Add("minJQ", GiveKeepGold)
-                    .Add("taxFactor", 2)
+                    .Add("taxFactor", GiveTaxPercent)
                     .Add("originTaxFactor", 5))
                 .Add("privilege", privilege);
         }
@@ -365,6 +366,12 @@ namespace Clone.Stubs.GameServer
                 if (_backend.Redeem.PhoneCardNum < num)
                     return new MockEndpointError(MockGiveCodes.NotEnough, "[stand-in] not enough phone cards");
                 _backend.Redeem.PhoneCardNum -= num;
+            }
+            using (_backend.AsUser(receiver))
+            {
+                if (propId == PropGold) _backend.Wallet.Credit(WalletCurrency.Gold, num - num * GiveTaxPercent / 100, "gold give received");
+                else if (propId == PropDiamond) _backend.Wallet.Credit(WalletCurrency.Diamond, num, "diamond give received");
+                else _backend.Redeem.PhoneCardNum += num;
             }
 
             var g = new GiveRecord { Id = _nextGiveId++, Giver = giver, Receiver = receiver, PropId = propId, Num = num, Day = Today(), Date = Stamp() };
@@ -538,7 +545,7 @@ namespace Clone.Stubs.GameServer
         }
 
         /// <summary>
-        /// Board 1 is the gold every account holds (the one wallet), 2 the month's top-up, 3 the gold
+        /// Board 1 is the gold each account holds (safe included), 2 the month's top-up, 3 the gold
         /// given, 4 the big wins' scores. Accounts with nothing on a board are off it.
         /// </summary>
         Dictionary<long, long> Board(int rankType)
@@ -547,7 +554,7 @@ namespace Clone.Stubs.GameServer
             foreach (long id in _backend.UserIds())
             {
                 long score;
-                if (rankType == 1) score = _backend.Wallet.Gold + _backend.Wallet.SafeGold;
+                if (rankType == 1) score = _backend.BalancesOf(id).Gold + _backend.BalancesOf(id).SafeGold;
                 else if (rankType == 2) score = _backend.ActivityWindows.CzProgress;
                 else if (rankType == 3) score = GivenGold(id, false);
                 else

@@ -147,13 +147,13 @@ namespace Clone.Tests.Jobs
             // Given today: the row shows the spent present.
             Assert.True(PlayerHost.Click("BtnDisabledPresent"));
 
-            long gold = s.Backend.Wallet.Gold;
+            long gold = s.Backend.BalancesOf(other.SelfUserId).Gold;
             FriendMsgLayer.SendClaimAllPresents(other.Ctx);
             Assert.True(Until(() => other.Ctx.Friends.GetMgrPresents().claimedNum == 1, other));
             Assert.Equal(0, other.Ctx.Friends.GetMgrPresents().presentNum);
             long gift = other.Ctx.Friends.GetConfig().GetVipConfig().perPresentGoldNum;
             Assert.Equal(new[] { gift }, other.Awards);
-            Assert.Equal(gold + gift, s.Backend.Wallet.Gold);
+            Assert.Equal(gold + gift, s.Backend.BalancesOf(other.SelfUserId).Gold);
         }
 
         [Fact]

@@ -115,14 +115,49 @@ namespace Clone.Tests.Jobs
             Assert.True(Client.RunUntil(() => Showing<UIGoldGiveHistoryItem>("UIGoldGiveHistoryWindow").Length == 0, 5));
         }
 
+        [Fact]
+        public async Task GoldGivenReachesTheReceiversOwnBalanceLessTheTax()
+        {
+            await using var s = await StandIn.StartAsync();
+            long friend = s.Backend.AddAccount("friend01", "secret99");
+            Assert.True(Client.EnterLobbyAsGuest(s));
+            long giver = CloneApp.WalletView.Gold;
+
+            FromLobby("OnGoldGive", "UIGoldGiveWindow");
+            Type("idInput", friend.ToString());
+            Click("BtnSearch");
+            Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
+            Click("BtnOpenGiveWindow");
+            Assert.True(Front("UIGoldGiveSetupWindow"));
+            Click("BtnGive");
+            Assert.True(Front("UIGoldGiveConfirmWindow"));
+            Click("BtnGive");
+            Assert.True(Client.RunUntil(() => CloneApp.WalletView.Gold < giver, 5));
+            long given = giver - CloneApp.WalletView.Gold;
+
+            // The receiver logs in on another device and holds the gold, less the tax.
+            Client.Boot(s.ClientArgs);
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnAccount"), 10));
+            Assert.True(Front("UIAccountLoginWindow"));
+            Type("inputAccount", "friend01");
+            Type("inputPwd", "secret99");
+            Click("OnClickConfirm");
+            Assert.True(Client.RunUntil(() => CloneApp.Session != null && CloneApp.Session.UserId == friend && CloneApp.WalletView.Gold > 0, 20));
+            Assert.Equal(MockStartBalance.TempStartGold + given - given * RewardEndpoints.GiveTaxPercent / 100, CloneApp.WalletView.Gold);
+        }
+
         // ---- B15 redeem lists ------------------------------------------------------------------
 
         [Fact]
         public async Task RedeemListsTheOperatorsItemsAndSendsTheCaptcha()
         {
             await using var s = await StandIn.StartAsync();
-            s.Backend.Redeem.PhoneCardNum = 100_000;
             Assert.True(Client.EnterLobbyAsGuest(s));
+            // The guest's tickets, read at the next login.
+            s.Backend.Redeem.PhoneCardNum = 100_000;
+            Client.BootAgain(s.ClientArgs);
+            Clone.Runtime.Login.LoginFlow.GuestLogin();
+            Assert.True(Client.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == SceneFlow.Lobby && CloneApp.Session != null, 20));
 
             FromLobby("OnRedeem", "UIRedeemWindow");
             Assert.True(Client.RunUntil(() => Showing<UIRedeemToggle>("UIRedeemWindow").Length == 3, 5));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Threading;
 using Clone.Core.App.Wallet;
 
 namespace Clone.Core.App.Backend
@@ -9,6 +10,11 @@ namespace Clone.Core.App.Backend
     // envelope, and the state they share (accounts and sessions, one wallet, mail, play VIP exp and
     // the redeem quota). It answers login/login.do, login/gameLogin.do and user/getHallData.do
     // itself; every 005 endpoint set registers onto it when it is built.
+    //
+    // Each account has its own balances (gold, diamonds, safe, phone cards): the one wallet and
+    // the redeem quota the endpoint sets hold carry the balances of the account a request is
+    // signed in as while it is served (and until another account's request comes); AsUser lends
+    // them to any other account.
     //
     // A request that names a userId (login/login.do aside) must carry that user's userToken, the
     // pair CloneApp.Send adds with auth; otherwise it is answered -1003 before its handler runs.
@@ -32,8 +38,11 @@ namespace Clone.Core.App.Backend
         private readonly bool _referenceAccount;
         private readonly MockBankPasswordEndpoints _bankPassword;
         private readonly MockActivityWindowEndpoints _activityWindows;
+        private readonly WalletSnapshot _startBalances;
+        private readonly long _startPhoneCards;
         private long _nextUserId = TempFirstUserId;
         private long _tokenCounter;
+        private Account _holder;   // whose balances the wallet and the redeem quota carry; null before any
 
         /// <summary>
         /// With referenceAccount the wallet and the play VIP exp start at MockReferenceAccount's
@@ -48,6 +57,8 @@ namespace Clone.Core.App.Backend
                 : new FakeWallet(MockStartBalance.TempStartGold, MockStartBalance.StartDiamond, 0, MockStartBalance.LiveGoldScale);
             PlayVipExp = referenceAccount ? MockReferenceAccount.PlayVipExp : 0;
             Redeem = new MockRedeem { PhoneCardNum = MockServerFlags.LivePhoneCards };
+            _startBalances = Wallet.Snapshot();
+            _startPhoneCards = Redeem.PhoneCardNum;
 
             RegisterEndpoint(LoginPath, Login, true);
             RegisterEndpoint(GameLoginPath, GameLogin, true);
@@ -114,6 +125,7 @@ namespace Clone.Core.App.Backend
                     return Envelope(ServerReturnCode.MockEndpointNotImplemented, "[mock] " + request.Path + " is not implemented", null);
                 if (request.Path != LoginPath && request.Get("userId") != null && SessionOf(request) == null)
                     return Envelope(ServerReturnCode.UserTokenError, "[mock] the userToken does not belong to the userId", null);
+                Hold(SessionOf(request));
 
                 object result = handler(request);
                 var refusal = result as MockEndpointError;
@@ -194,7 +206,7 @@ namespace Clone.Core.App.Backend
 
         private Account NewAccount(string pwd, bool guest)
         {
-            var a = new Account { UserId = _nextUserId++, Password = pwd ?? "", Guest = guest };
+            var a = new Account { UserId = _nextUserId++, Password = pwd ?? "", Guest = guest, Balances = _startBalances, PhoneCards = _startPhoneCards };
             _accounts[a.UserId] = a;
             return a;
         }
@@ -395,6 +407,8 @@ namespace Clone.Core.App.Backend
             public bool Guest;
             public string Token;      // the last login's; null before any
             public bool GameLoggedIn;
+            public WalletSnapshot Balances;   // kept here while the wallet carries another account's
+            public long PhoneCards;
         }
 
         #region clock
@@ -466,6 +480,65 @@ namespace Clone.Core.App.Backend
         public WalletResult DebitDiamond(long amount, string reason)
         {
             return Wallet.TryDebit(WalletCurrency.Diamond, amount, reason);
+        }
+
+        #endregion
+
+        #region balances
+
+        /// <summary>The wallet and the redeem quota take up the account's balances, giving the last holder's back to it.</summary>
+        private void Hold(Account a)
+        {
+            if (a == null || a == _holder) return;
+            if (_holder != null)
+            {
+                _holder.Balances = Wallet.Snapshot();
+                _holder.PhoneCards = Redeem.PhoneCardNum;
+            }
+            Wallet.Restore(a.Balances);
+            Redeem.PhoneCardNum = a.PhoneCards;
+            _holder = a;
+        }
+
+        /// <summary>
+        /// Until the scope is disposed (on the same thread), the wallet and the redeem quota carry
+        /// that user's balances and no request is served; then they go back to the account they
+        /// carried before. For a user there is not, they stay as they are.
+        /// </summary>
+        public IDisposable AsUser(long userId)
+        {
+            Monitor.Enter(_gate);
+            var scope = new UserScope(this, _holder);
+            Account a;
+            if (_accounts.TryGetValue(userId, out a)) Hold(a);
+            return scope;
+        }
+
+        /// <summary>The user's balances (gold, diamonds, safe), or null for a user there is not.</summary>
+        public WalletSnapshot BalancesOf(long userId)
+        {
+            using (AsUser(userId))
+            {
+                return HasUser(userId) ? Wallet.Snapshot() : null;
+            }
+        }
+
+        private sealed class UserScope : IDisposable
+        {
+            private readonly MockHttpBackend _owner;
+            private readonly Account _before;
+
+            public UserScope(MockHttpBackend owner, Account before)
+            {
+                _owner = owner;
+                _before = before;
+            }
+
+            public void Dispose()
+            {
+                _owner.Hold(_before);
+                Monitor.Exit(_owner._gate);
+            }
         }
 
         #endregion
