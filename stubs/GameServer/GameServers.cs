@@ -222,6 +222,8 @@ namespace Clone.Stubs.GameServer
             long bet = server.TotalBetAt(server.SelectedBetIndex);
             if (last.GameType == ZeusWinRule.MainGame)
             {
+                // The bet counts as the player's play-VIP experience too.
+                _backend.PlayVipExp += bet;
                 if (boards == null) return;
                 boards.TodayPlay += bet;
                 long win = ZeusBigWin.AmountTested(last.GameType, last.SpinWin, last.SpinMultiple, 0) + last.ScatterWin;
@@ -247,6 +249,49 @@ namespace Clone.Stubs.GameServer
                     .Add("id", userId.ToString(CultureInfo.InvariantCulture) + "|" + second.ToString(CultureInfo.InvariantCulture))
                     .Add("score", score)
                     .Add("record", true));
+        }
+
+        /// <summary>
+        /// The player's rank info: their places on Olympus's day and week lucky and win lists as
+        /// rank/getGameRankList.do serves them (0 off a list), what they won today and this week,
+        /// and the relief threshold: the table's least bet, below which they cannot play on.
+        /// </summary>
+        SlotClientRankInfoDef RankInfo(long userId, Seat seat)
+        {
+            ZeusMockServer table = seat.Cmd.Server;
+            return new SlotClientRankInfoDef
+            {
+                iLuckyDayRankNum = PlaceOn(1, userId),
+                iLuckyWeekRankNum = PlaceOn(2, userId),
+                iWinDayRankNum = PlaceOn(3, userId),
+                iWinWeekRankNum = PlaceOn(4, userId),
+                llDayWinJQ = seat.Won(Day(), false),
+                llWeekWinJQ = seat.Won(Day(), true),
+                llForceJQ = table.TotalBetAt(table.Config.MinBetIndex),
+            };
+        }
+
+        int PlaceOn(int rankType, long userId)
+        {
+            var query = new Dictionary<string, string>
+            {
+                ["rankType"] = rankType.ToString(CultureInfo.InvariantCulture),
+                ["gameId"] = GameCatalog.Olympus.GameId.ToString(CultureInfo.InvariantCulture),
+            };
+            if (!(_backend.EndpointOf(MockSlotRankEndpoint.Path)(new HttpRequest(MockSlotRankEndpoint.Path, query)) is JsonObject data)
+                || !data.TryGet("members", out object listed) || !(listed is JsonArray members))
+                return 0;
+            string mine = userId.ToString(CultureInfo.InvariantCulture) + "|";
+            for (int i = 0; i < members.Count; i++)
+                if (((JsonObject)members[i]).TryGet("id", out object id) && id is string s && s.StartsWith(mine, StringComparison.Ordinal))
+                    return i + 1;
+            return 0;
+        }
+
+        /// <summary>The server clock's day number.</summary>
+        long Day()
+        {
+            return _backend.UnixSeconds / 86400;
         }
 
         // ------------------------------------------------------------------ lines
@@ -306,6 +351,18 @@ namespace Clone.Stubs.GameServer
         {
             public Seat(ZeusMockCmdServer cmd) { Cmd = cmd; }
             public ZeusMockCmdServer Cmd { get; }
+
+            /// <summary>What the table credited the player, by day number.</summary>
+            public readonly Dictionary<long, long> WonByDay = new Dictionary<long, long>();
+
+            /// <summary>What the player won on that day, or in its week (Monday to Sunday).</summary>
+            public long Won(long day, bool week)
+            {
+                long won = 0;
+                foreach (KeyValuePair<long, long> d in WonByDay)
+                    if (week ? (d.Key + 3) / 7 == (day + 3) / 7 : d.Key == day) won += d.Value;
+                return won;
+            }
         }
 
         /// <summary>
@@ -398,6 +455,8 @@ namespace Clone.Stubs.GameServer
                 using (_owner._backend.AsUser(UserId))
                 lock (_table)
                 {
+                    ZeusMockServer server = _table.Cmd.Server;
+                    long credited = server.TotalCredited, exp = _owner._backend.PlayVipExp;
                     try
                     {
                         _table.Cmd.OnRequest(msg, this);
@@ -407,7 +466,25 @@ namespace Clone.Stubs.GameServer
                         Console.Error.WriteLine("[stand-in game] " + e.Message);
                         return;
                     }
-                    if (msg is SlotGameStartReqDef) _owner.OnSpinDealt(UserId, _table.Cmd.Server);
+                    // After the sit-down the player's rank info; as they score, their score info;
+                    // as their play-VIP experience grows, its notice.
+                    if (msg is SitDownReqDef) Push(_owner.RankInfo(UserId, _table));
+                    if (msg is SlotGameStartReqDef) _owner.OnSpinDealt(UserId, server);
+                    long won = server.TotalCredited - credited, day = _owner.Day();
+                    if (won > 0)
+                    {
+                        _table.WonByDay[day] = _table.Won(day, false) + won;
+                        Push(new SlotRankScoreInfoDef
+                        {
+                            llRankScore = won,
+                            llDayWinJQ = _table.Won(day, false),
+                            llWeekWinJQ = _table.Won(day, true),
+                            cSendRankScore = 1,
+                            llNowExp = _owner._backend.PlayVipExp,
+                        });
+                    }
+                    if (_owner._backend.PlayVipExp != exp)
+                        Push(new PlayVipDataNoticeDef { llExp = _owner._backend.PlayVipExp });
                 }
                 // Leaving the table sends the player back to the lobby.
                 if (msg is BGameExitMsgDef)

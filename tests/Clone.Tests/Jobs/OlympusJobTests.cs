@@ -19,10 +19,11 @@ namespace Clone.Tests.Jobs
     /// <summary>The Olympus slot jobs C1-C11, against the stand-in's Center and game server.</summary>
     public class OlympusJobTests
     {
-        /// <summary>Logs in as a guest and enters Olympus by the lobby tile; the game once seated.</summary>
-        static ZeusGame Enter(StandIn s)
+        /// <summary>Logs in as a guest and enters Olympus by the lobby tile (after inLobby, if given); the game once seated.</summary>
+        internal static ZeusGame Enter(StandIn s, System.Action inLobby = null)
         {
             Assert.True(Client.EnterLobbyAsGuest(s), "the lobby was not reached");
+            inLobby?.Invoke();
             // The notice the lobby pops up on entry is closed first, then the Olympus tile is clicked.
             if (Client.RunUntil(() => Showing("UIBottomActivityWindow"), 5))
             {
@@ -268,13 +269,13 @@ namespace Clone.Tests.Jobs
             return panel.transform.Find(name).GetComponent<TMP_Text>().text;
         }
 
-        static ZeusMockServer TableOf(StandIn s)
+        internal static ZeusMockServer TableOf(StandIn s)
         {
             return GameServers.Of(s).Table(CloneApp.Session.UserId);
         }
 
         /// <summary>Clicks spin and plays the spin out, every round of it.</summary>
-        static void Spin(ZeusGame game, ZeusMockServer table)
+        internal static void Spin(ZeusGame game, ZeusMockServer table)
         {
             int spins = table.History.Count;
             Assert.True(PlayerHost.Click("BtnSpin"));

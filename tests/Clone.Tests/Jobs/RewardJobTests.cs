@@ -2,14 +2,17 @@ using System.Linq;
 using System.Threading.Tasks;
 using Clone.Core.App.Backend;
 using Clone.Core.App.Wallet;
+using Clone.Core.Olympus;
 using Clone.Host;
 using Clone.Runtime;
 using Clone.Runtime.Lobby;
+using Clone.Runtime.Olympus;
 using Clone.Runtime.Slot;
 using Clone.Runtime.Windows;
 using Clone.Stubs.GameServer;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -237,31 +240,34 @@ namespace Clone.Tests.Jobs
         // ---- B18 play VIP ---------------------------------------------------------------------------
 
         [Fact]
-        public async Task PlayVipPaysTheLevelAwardsOnEntryAndTheDailyRewardOnce()
+        public async Task PlayVipPaysTheLevelAwardReachedByBettingAndTheDailyRewardOnce()
         {
             await using var s = await StandIn.StartAsync();
-            s.Backend.PlayVipExp = MockReferenceAccount.PlayVipExp;
             RewardEndpoints.Of(s.Backend).YesterdayPlay = 1_000_000;
-            long before = s.Backend.Wallet.Gold;
-            Assert.True(Client.EnterLobbyAsGuest(s));
+            ZeusGame game = OlympusJobTests.Enter(s);
+            ZeusMockServer table = OlympusJobTests.TableOf(s);
 
-            // Level 5 is reached and no level award was taken: the lobby pops the VIP window,
-            // which claims level 1 at once.
+            // One spin at the default bet reaches level 1; the game server pushes the experience.
+            OlympusJobTests.Spin(game, table);
+            long bet = table.TotalBetAt(table.SelectedBetIndex);
+            Assert.Equal(bet, s.Backend.PlayVipExp);
+            Assert.True(Client.RunUntil(() => PlayVipData.Exp == bet, 5));
+            long before = s.Backend.Wallet.Gold;
+            Assert.True(PlayerHost.Click("BtnExit"));
+            Assert.True(Client.RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby, 20));
+
+            // Level 1 is reached and its award not taken: back in the lobby, the VIP window pops
+            // and claims it at once.
             Assert.True(Front("GetAwardWindow"));
             Assert.Contains("UIPlayVipWindow", PlayerHost.WindowStack().Select(w => w.WindowName));
-            // Each award taken claims the next level reached, up to level 5.
-            for (int i = 0; i < 5 && PlayerHost.FrontWindow == "GetAwardWindow"; i++)
-            {
-                Click("OnClickBtnGet");
-                Settle();
-            }
-            Assert.Equal(5, s.Backend.ActivityWindows.VipLevelsAwarded.Count);
+            Click("OnClickBtnGet");
+            Assert.Single(s.Backend.ActivityWindows.VipLevelsAwarded);
             long levels = s.Backend.Wallet.Gold - before;
-            Assert.Equal(15 * MockActivityWindowEndpoints.TempVipLevelAwardGoldPerLevel, levels);
+            Assert.Equal(MockActivityWindowEndpoints.TempVipLevelAwardGoldPerLevel, levels);
 
             Click("BtnGet");
             Assert.True(Front("GetAwardWindow"));
-            Assert.Equal(before + levels + 1_000_000 * 300 / 10_000, s.Backend.Wallet.Gold);
+            Assert.Equal(before + levels + 1_000_000 * 100 / 10_000, s.Backend.Wallet.Gold);
             Click("OnClickBtnGet");
             Assert.False(PlayerHost.Click("BtnGet"));
         }
@@ -369,21 +375,21 @@ namespace Clone.Tests.Jobs
         // ---- B24 relief ------------------------------------------------------------------------------
 
         [Fact]
-        public async Task ReliefPaysABrokePlayer()
+        public async Task ReliefIsOfferedToABrokePlayerAtTheTableAndPaysIntoTheBalance()
         {
             await using var s = await StandIn.StartAsync();
-            Assert.True(Client.EnterLobbyAsGuest(s));
-            // The player lost nearly everything.
-            Assert.True(s.Backend.Wallet.TryDebit(WalletCurrency.Gold, s.Backend.Wallet.Gold - 1_000, "test").Ok);
-            CloneApp.RefreshLiveHall();
+            // The player lost everything.
+            ZeusGame game = OlympusJobTests.Enter(s, () =>
+                Assert.True(s.Backend.Wallet.TryDebit(WalletCurrency.Gold, s.Backend.Wallet.Gold, "test").Ok));
+            Assert.Equal(0, game.JQ);
 
-            // The relief window is the game server's to open (its "open window 2" push, answered
-            // in the lobby as the push would be).
-            ReliefChecker.ShowReliefWindow();
+            // A spin the balance can't pay offers relief: the game server opens the relief window.
+            Assert.True(PlayerHost.Click("BtnSpin"));
             Assert.True(Front("ReliefWindow"));
             Click("OnClickBtnReceive");
             Assert.True(Front("GetAwardWindow"));
-            Assert.Equal(1_000 + RewardEndpoints.ReliefGold, s.Backend.Wallet.Gold);
+            Assert.Equal(RewardEndpoints.ReliefGold, s.Backend.Wallet.Gold);
+            Assert.True(Client.RunUntil(() => game.JQ == s.Backend.Wallet.Gold, 5));
         }
     }
 }
