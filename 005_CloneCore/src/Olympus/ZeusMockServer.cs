@@ -154,7 +154,11 @@ namespace Clone.Core.Olympus
             return round;
         }
 
-        /// <summary>The sit-down's base info: the bet config and the free game as its settled spins leave it, an empty board.</summary>
+        /// <summary>
+        /// The sit-down's base info: the bet config, the free game as its settled spins leave it
+        /// and, while a spin is open, the last round dealt, which the client continues from; else
+        /// an empty board.
+        /// </summary>
         public ZeusBaseInfoNotice BaseInfoNotice()
         {
             int[] grades = Config.BigWinGrades;
@@ -162,6 +166,9 @@ namespace Clone.Core.Olympus
                 Config.BetScopes[SelectedBetIndex], Config.BetPerReel[SelectedBetIndex], Config.LineNum,
                 FreeTotalRound, FreeTotalWin, FreeTimes, Config.AutoSpinTimes, Config.BetPerReel, Config.BetScopes,
                 Config.MaxBetIndex, Config.MinBetIndex, grades[3]);
+            if (SpinOpen)
+                return new ZeusBaseInfoNotice(info, LastRound.Board, LastRound.RoundNum, LastRound.RoundWin, LastRound.RoundMultiple,
+                    LastRound.SpinWin, LastRound.SpinMultiple, LastRound.FreeGameMultiple, null);
             return new ZeusBaseInfoNotice(info, ZeusBaseInfoNotice.EmptyBoard(), 0, 0, 0, 0, 0, FreeGameMultiple, null);
         }
 

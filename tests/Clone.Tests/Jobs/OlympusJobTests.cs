@@ -208,13 +208,14 @@ namespace Clone.Tests.Jobs
             ZeusMockServer table = TableOf(s);
             table.NextForce = ZeusMockForceKind.FreeSpins;
             Assert.True(PlayerHost.Click("BtnSpin"));
-            Assert.True(Client.RunUntil(() => table.FreeTotalWin > 0, 600));
+            // Left in the middle of a free spin's tumbles, with free wins already credited.
+            Assert.True(Client.RunUntil(() => table.FreeTotalWin > 0 && table.SpinOpen, 600));
 
             // The client is started again on the same device and the guest logs in again.
             Client.BootAgain(s.ClientArgs);
             Clone.Runtime.Login.LoginFlow.GuestLogin();
             Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current.EnteredAt >= 0, 30));
-            Assert.Equal(ZeusGame.FreeGameUnfinishedKey, ZeusGame.Current.ContinueAlertKey);
+            Assert.Equal(ZeusGame.TumbleUnfinishedKey, ZeusGame.Current.ContinueAlertKey);
             // The free total won so far is held back from the balance until the free game ends.
             Assert.Equal(s.Backend.Wallet.Gold - table.FreeTotalWin, ZeusGame.Current.JQ);
             Assert.True(PlayerHost.Click("BtnOk"));
