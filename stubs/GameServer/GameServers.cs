@@ -443,9 +443,8 @@ namespace Clone.Stubs.GameServer
                         Push(new NetworkTestResDef());
                         return;
                     case SynAccountReqDef _:
-                        // The order is confirmed and the account's balance sent as it now stands.
+                        // The order is confirmed; the client adds what it paid to the table's balance itself.
                         Push(new SynAccountResDef { cResult = 0 });
-                        Push(new ClientPlayerInfoDef { iUserID = UserId, iJQ = _owner._backend.BalancesOf(UserId).Gold });
                         return;
                     case SyncPlayVipReqDef _:
                         Push(new SyncPlayVipResDef { cSuccess = 0 });

@@ -389,7 +389,8 @@ namespace Clone.Tests.Jobs
             Click("OnClickBtnReceive");
             Assert.True(Front("GetAwardWindow"));
             Assert.Equal(RewardEndpoints.ReliefGold, s.Backend.Wallet.Gold);
-            Assert.True(Client.RunUntil(() => game.JQ == s.Backend.Wallet.Gold, 5));
+            Click("OnClickBtnGet");
+            Assert.Equal(s.Backend.Wallet.Gold, game.JQ);
         }
     }
 }
