@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 
@@ -16,16 +17,24 @@ namespace Clone.Host
     {
         public static int Main(string[] args)
         {
+            PlayerHost.Prepare();
+            PlayerHost.Boot();
+            return Run(Console.In);
+        }
+
+        /// <summary>
+        /// Runs frames with the player's input from <paramref name="lines"/> until the client quits or
+        /// the input ends; then saves the preferences, as a player does when it closes.
+        /// </summary>
+        public static int Run(TextReader lines)
+        {
             var input = new BlockingCollection<string>();
             var reader = new Thread(() =>
             {
                 string line;
-                while ((line = Console.ReadLine()) != null) input.Add(line);
+                while ((line = lines.ReadLine()) != null) input.Add(line);
                 input.CompleteAdding();
             }) { IsBackground = true };
-
-            PlayerHost.Prepare();
-            PlayerHost.Boot();
             reader.Start();
             string shown = null;
             var clock = Stopwatch.StartNew();
@@ -58,6 +67,7 @@ namespace Clone.Host
                 double wait = next - clock.Elapsed.TotalSeconds;
                 if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
             }
+            PlayerPrefs.Save();
             return 0;
         }
     }
