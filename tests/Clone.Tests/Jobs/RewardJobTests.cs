@@ -331,6 +331,22 @@ namespace Clone.Tests.Jobs
             Assert.False(GuidePopData.IsShowOfficialLoginAward);
         }
 
+        // ---- B26 partner GPS upload -------------------------------------------------------------------
+
+        [Fact]
+        public async Task PartnerLocationUploadSendsTheDevicesFix()
+        {
+            await using var s = await StandIn.StartAsync();
+            Assert.True(Client.EnterLobbyAsGuest(s));
+            PlayerHost.Gps.Set(30.04, 31.23, 20);
+
+            FromLobby("OnUploadInternetCafeGPS", "UIUploadInternetCafeGPSWindow");
+            Type("inputID", MockActivityWindowEndpoints.TempPartnerUserId.ToString());
+            Click("BtnGet");
+            Click("BtnSubmit");
+            Assert.Equal(new[] { MockActivityWindowEndpoints.TempPartnerUserId + "|30.04|31.23|20" }, s.Backend.ActivityWindows.PartnerUploads);
+        }
+
         // ---- B24 relief ------------------------------------------------------------------------------
 
         [Fact]
