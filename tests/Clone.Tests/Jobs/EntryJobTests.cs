@@ -85,7 +85,25 @@ namespace Clone.Tests.Jobs
             OpenSettings();
             Click("OnClickSafeCenter");
             WaitFor("UISafeCenterWindow");
+            return Row(bindType);
+        }
+
+        /// <summary>The row of one bind type in the safe centre showing.</summary>
+        static GameObject Row(int bindType)
+        {
             return WindowSystem.Current.Find("UISafeCenterWindow").GetComponent<UISafeCenterWindow>().Items[bindType].gameObject;
+        }
+
+        /// <summary>The phone row's bind: the number, its SMS code (the stand-in's), confirm; back at the safe centre.</summary>
+        static void BindPhone(string phone)
+        {
+            ClickIn(SafeCenterRow(ELoginType.PhoneNum), "OnClickBind");
+            WaitFor("UIBindPhoneWindow");
+            Type("inputPhone", phone);
+            Click("OnPullTokenClick");
+            Type("inputToken", "123456");
+            Click("OnSend");
+            WaitFor("UISafeCenterWindow");
         }
 
         /// <summary>The settings window, from the lobby's bottom bar.</summary>
@@ -103,13 +121,13 @@ namespace Clone.Tests.Jobs
             WaitForLobby();
         }
 
-        /// <summary>An account with a phone on file, logged in up to the lobby.</summary>
+        /// <summary>An account logged in up to the lobby, its phone bound in the safe centre, which stays open.</summary>
         static long EnterLobbyWithPhone(StandIn s, string phone)
         {
             long id = s.Backend.AddAccount("player01", "secret99");
-            s.Backend.Accounts.SetBoundMobile(id, phone);
             LogInAccount(s, "player01", "secret99");
             WaitForLobby();
+            BindPhone(phone);
             return id;
         }
 
@@ -230,11 +248,32 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
+        public async Task PhoneIsBoundFromTheSafeCentreWithItsSmsCode()
+        {
+            await using var s = await StandIn.StartAsync();
+            GuestToLobby(s);
+            ClickIn(SafeCenterRow(ELoginType.PhoneNum), "OnClickBind");
+            WaitFor("UIBindPhoneWindow");
+            Type("inputPhone", "1001234567");
+            Click("OnPullTokenClick");
+            Type("inputToken", "654321");
+            Click("OnSend");
+            WaitForAlert("[mock] wrong captcha");
+            Click("BtnOk");
+
+            Type("inputToken", "123456");
+            Click("OnSend");
+            WaitFor("UISafeCenterWindow");
+            Assert.Equal("1001234567", s.Backend.Accounts.GetBoundMobile(CloneApp.Session.UserId));
+            Assert.Equal(SafeCenterButton.Change, Row(ELoginType.PhoneNum).GetComponent<UISafeCenterItem>().Button);
+        }
+
+        [Fact]
         public async Task PasswordIsChangedFromTheSafeCentreAndTheClientReturnsToLogin()
         {
             await using var s = await StandIn.StartAsync();
             long id = EnterLobbyWithPhone(s, "1001234567");
-            ClickIn(SafeCenterRow(ELoginType.Account), "OnClickChange");
+            ClickIn(Row(ELoginType.Account), "OnClickChange");
             WaitFor("UIChangeAccountPwdWindow");
             Type("inputOriginalPwd", "secret99");
             Type("inputNewPwd", "newpass1");
@@ -269,7 +308,7 @@ namespace Clone.Tests.Jobs
         {
             await using var s = await StandIn.StartAsync();
             long id = EnterLobbyWithPhone(s, "1001234567");
-            ClickIn(SafeCenterRow(ELoginType.PhoneNum), "OnClickChange");
+            ClickIn(Row(ELoginType.PhoneNum), "OnClickChange");
             WaitFor("VerifyCodeWindow");
             Click("OnPullTokenClick");
             Type("inputToken", "123456");

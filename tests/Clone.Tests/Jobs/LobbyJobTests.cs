@@ -93,6 +93,33 @@ namespace Clone.Tests.Jobs
             return WindowSystem.Current.Find("UISafeCenterWindow").GetComponent<UISafeCenterWindow>().Items[ELoginType.DepositPassword];
         }
 
+        /// <summary>
+        /// From the bank's password button as a user does: the row asks for a phone first, which is bound with its SMS
+        /// code; then the password is set by phone captcha. Back at the safe centre.
+        /// </summary>
+        static void SetBankPassword(string pwd)
+        {
+            UISafeCenterItem row = BankPasswordRow();
+            ClickIn(row, "OnClickBind");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBindPhoneWindow"));
+            Type("inputPhone", "1001234567");
+            Click("OnPullTokenClick");
+            Type("inputToken", MockBindEndpoints.TempCaptcha);
+            Click("OnSend");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+
+            ClickIn(row, "OnClickBind");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankPwdCaptchaWindow"));
+            Click("OnClickSend");
+            Type("inputCaptcha", MockBankPasswordEndpoints.TempCaptcha);
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankSetPwdWindow"));
+            Type("inputNewPassword", pwd);
+            Type("inputNewPasswordAgain", pwd);
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+        }
+
         [Fact]
         public async Task EnteringTheLobbyShowsTheBalancesFromTheHallData()
         {
@@ -246,8 +273,9 @@ namespace Clone.Tests.Jobs
         public async Task GoldIsDepositedAndWithdrawnWithTheBankPasswordAndAWrongOneIsRefused()
         {
             await using var s = await StandIn.StartAsync();
-            s.Backend.BankPassword.SetPasswordForTest("246810");
             Assert.True(EnterLobby(s));
+            SetBankPassword("246810");
+            Click("BtnClose");
             long gold = s.Backend.Wallet.Gold;
 
             Click("BtnBank");
@@ -283,28 +311,8 @@ namespace Clone.Tests.Jobs
         public async Task TheBankPasswordIsSetByPhoneCaptchaAndChanged()
         {
             await using var s = await StandIn.StartAsync();
-            long id = s.Backend.AddAccount("player02", "secret99");
-            s.Backend.Accounts.SetBoundMobile(id, "1001234567");
-            Client.Boot(s.ClientArgs);
-            // The login buttons show once the login types are in.
-            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnAccount"), 10));
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIAccountLoginWindow"));
-            Type("inputAccount", "player02");
-            Type("inputPwd", "secret99");
-            Click("OnClickConfirm");
-            Assert.True(Client.RunUntil(() => Showing("LobbyWindow"), 20));
-            if (Until(() => Showing("UIBottomActivityWindow"))) Click("BtnClose");
-
-            ClickIn(BankPasswordRow(), "OnClickBind");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankPwdCaptchaWindow"));
-            Click("OnClickSend");
-            Type("inputCaptcha", MockBankPasswordEndpoints.TempCaptcha);
-            Click("OnClickConfirm");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankSetPwdWindow"));
-            Type("inputNewPassword", "112233");
-            Type("inputNewPasswordAgain", "112233");
-            Click("OnClickConfirm");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+            Assert.True(EnterLobby(s));
+            SetBankPassword("112233");
             Assert.True(BankPasswordIs(s, "112233"));
 
             // Opened again, the safe centre offers the change.
