@@ -19,6 +19,7 @@ namespace Clone.Runtime.Chat
     {
         private static ChatSocketClient sInstance;
         private static FakeWallet sWallet;
+        private static SessionInfo sSession;
 
         /// <summary>
         /// The mock server behind the running client; cleared whenever the
@@ -44,6 +45,7 @@ namespace Clone.Runtime.Chat
         {
             sInstance = null;
             sWallet = null;
+            sSession = null;
             Server = null;
             ChatContext.Current = null;
             LobbyChatUI.LiveLines = null;
@@ -55,14 +57,16 @@ namespace Clone.Runtime.Chat
         /// </summary>
         public static ChatContext EnsureStarted()
         {
-            // The running chat is reused only while the wallet is unchanged and a context exists.
-            if (sInstance != null && sWallet == CloneApp.Wallet && ChatContext.Current != null)
+            // The running chat is reused only while the wallet and the signed-in user are unchanged
+            // and a context exists.
+            if (sInstance != null && sWallet == CloneApp.Wallet && sSession == CloneApp.Session
+                && ChatContext.Current != null)
             {
                 return ChatContext.Current;
             }
             if (sInstance != null)
             {
-                // join/leave flipped the wallet: drop the old chat outright
+                // join/leave flipped the wallet, or another login: drop the old chat outright
                 ChatContext.Current?.Socket.OnDestroy();
                 UnityEngine.Object.Destroy(sInstance.gameObject);
                 sInstance = null;
@@ -84,6 +88,7 @@ namespace Clone.Runtime.Chat
             UnityEngine.Object.DontDestroyOnLoad(go);
             sInstance = go.AddComponent<ChatSocketClient>();
             sWallet = CloneApp.Wallet;
+            sSession = CloneApp.Session;
             // Live start has no mock server, so any previous one is cleared.
             Server = null;
 

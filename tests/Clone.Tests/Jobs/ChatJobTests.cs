@@ -40,6 +40,32 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
+        public async Task AfterLogOutTheChatSpeaksForTheNextAccount()
+        {
+            await using var s = await StandIn.StartAsync();
+            long id = s.Backend.AddAccount("player01", "secret99");
+            var other = EnterLobbyWithAnother(s);
+            PlayerHost.Click("BtnSetting");
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("OnLogOut"), 5));
+            Assert.True(Until(() => PlayerHost.Click("BtnAccount"), other));
+            PlayerHost.Type("inputAccount", "player01");
+            PlayerHost.Type("inputPwd", "secret99");
+            PlayerHost.Click("OnClickConfirm");
+            Assert.True(Client.RunUntil(() =>
+            {
+                other.Ctx.Tick(PlayerHost.FrameSeconds);
+                return CloneApp.Session?.UserId == id && PlayerHost.WindowStack().Any(w => w.WindowName == "LobbyWindow")
+                    && ChatContext.Current.Socket.IsOpenChat();
+            }, 30));
+
+            Assert.True(OpenChat(), PlayerHost.FrontWindow);
+            PlayerHost.Type("inputContent", "it is me now");
+            PlayerHost.Click("OnClickSend");
+            Assert.True(Until(() => other.World().Any(m => m.chatContent == "it is me now"), other));
+            Assert.Equal(id, other.World().Single(m => m.chatContent == "it is me now").speakId);
+        }
+
+        [Fact]
         public async Task PrivateMessageIsDeliveredAndKeptUnreadForAPlayerAway()
         {
             await using var s = await StandIn.StartAsync();
