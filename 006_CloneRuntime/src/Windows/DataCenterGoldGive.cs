@@ -499,6 +499,7 @@ namespace Clone.Runtime.Windows
     {
         private bool mReqBaseInfoOK;
         private bool mReqJQNumOK;
+        private long mSearchId;
         private List<GoldGivePlayerInfo> mGgInfos;
         public readonly GoldGiveRequester reqBaseInfo = new GoldGiveRequester("搜索赠送金币玩家", 1);
         public readonly GoldGiveRequester reqJQNum = new GoldGiveRequester("获取指定用户的最新一次赠送金额", 1);
@@ -523,9 +524,13 @@ namespace Clone.Runtime.Windows
                 CloneApp.Note("金币赠送搜索正在请求中, 拦截");
                 return;
             }
+            // A search for another id starts over: nothing of the earlier id's halves is kept.
+            if (id != mSearchId)
+                ClearCache();
+            mSearchId = id;
             WindowApi.ShowBlockWindow();
-            // Each half is skipped once it has succeeded, so a retry only re-asks the part still
-            // missing.
+            // Each half is skipped once it has succeeded, so a retry of the same id only re-asks
+            // the part still missing.
             if (!mReqBaseInfoOK)
             {
                 reqBaseInfo.Request("friend/searchFriend.do", new Dictionary<string, string>

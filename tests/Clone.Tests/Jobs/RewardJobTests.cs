@@ -115,6 +115,23 @@ namespace Clone.Tests.Jobs
             Assert.True(Client.RunUntil(() => Showing<UIGoldGiveHistoryItem>("UIGoldGiveHistoryWindow").Length == 0, 5));
         }
 
+        [Fact]
+        public async Task ASearchAfterAFailedOneFindsItsOwnPlayer()
+        {
+            await using var s = await StandIn.StartAsync();
+            long friend = s.Backend.AddAccount("friend", "secret");
+            Assert.True(Client.EnterLobbyAsGuest(s));
+
+            FromLobby("OnGoldGive", "UIGoldGiveWindow");
+            Type("idInput", "999999999");
+            Click("BtnSearch");
+            Assert.True(Front("AlertWindow"));
+            Click("BtnOk");
+            Type("idInput", friend.ToString());
+            Click("BtnSearch");
+            Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
+        }
+
         // ---- B15 redeem lists ------------------------------------------------------------------
 
         [Fact]
