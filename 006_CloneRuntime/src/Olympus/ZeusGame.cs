@@ -141,6 +141,7 @@ namespace Clone.Runtime.Olympus
 		/// Spend a bet; fires `JQRefreshed` without animation.
 		public void ReduceJQ(long n)
 		{
+			if (mReplay) return;
 			// No floor is applied here; ReqSpin checks the balance before calling, while the
 			// reconnect path can drive the balance below zero.
 			mJQ -= n;
@@ -151,6 +152,7 @@ namespace Clone.Runtime.Olympus
 		/// the new body; without, it snaps.
 		public void AddJQ(long n, bool anim)
 		{
+			if (mReplay) return;
 			mJQ += n;
 			CloneApp.Note($"zeus AddJQ +{n} -> {mJQ} (wallet {CloneApp.WalletView.Gold})");
 			JQRefreshed?.Invoke(mJQ, anim);
@@ -187,6 +189,9 @@ namespace Clone.Runtime.Olympus
 		public ZeusMockServer Server => (Plug as ZeusMockPlug)?.Server;
 
 		private long mJQ;
+
+		/// A replay's table: its rounds move no balance.
+		private readonly bool mReplay = Clone.Runtime.Slot.SlotEvents.IsReplay;
 
 		/// The frame the last round arrived; the last request's time and frame.
 		public int LastRoundArrived { get; private set; } = -1;

@@ -48,6 +48,9 @@ namespace Clone.Runtime.Slot
         /// <summary>True when the record already loaded is played again.</summary>
         private bool mUseOldData;
 
+        /// <summary>The scene the replay was started from, which it leaves to when it ends.</summary>
+        private string mFromScene;
+
         /// <summary>同 DataFlow.mScore</summary>
         private long mScore;
 
@@ -213,6 +216,7 @@ namespace Clone.Runtime.Slot
             }
 
             doing = true;
+            mFromScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
             // The room checked is the game id, so a replay from old data checks the game id of the
             // last replay.
             mRoomType = mGameId;
@@ -426,6 +430,8 @@ namespace Clone.Runtime.Slot
 
             var game = Clone.Runtime.Olympus.ZeusGame.Current;
             WindowSystem.Current?.Show("UIBigAwardReplayWindow");
+            SlotEvents.ReplayEnd -= OnReplayEnd;
+            SlotEvents.ReplayEnd += OnReplayEnd;
             if (game?.Top != null)
             {
                 game.Top.gameObject.SetActive(false);
@@ -454,6 +460,29 @@ namespace Clone.Runtime.Slot
 
             CloneApp.Note("replay: AUTOSPIN 1");
             game.Invoke(Clone.Runtime.Olympus.ZeusEvt.AUTOSPIN, 1);
+        }
+
+        /// <summary>The replay has played out: it leaves to where it was started from.</summary>
+        private static void OnReplayEnd()
+        {
+            SlotEvents.ReplayEnd -= OnReplayEnd;
+            Clone.Runtime.Windows.CloneRunner.Run(Leave(Current?.mFromScene));
+        }
+
+        private static IEnumerator Leave(string scene)
+        {
+            // A frame later, so the rest of the replay's end still sees IsReplay (no jackpot report).
+            yield return null;
+            CloneApp.Note("replay: end, back to " + scene);
+            SlotEvents.IsReplay = false;
+            if (scene == SceneFlow.Olympus)
+            {
+                SceneFlow.LoadOlympus();
+            }
+            else
+            {
+                SceneFlow.LoadLobby();
+            }
         }
 
         /// <summary> 同 DataFlow.CheckDone: a failure clears the replay and returns to the lobby.</summary>

@@ -208,7 +208,7 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
-        public async Task AReplayRecordPlaysBackItsRounds()
+        public async Task AReplayRecordPlaysBackItsRoundsAndReturnsToTheTable()
         {
             await using var s = await StandIn.StartAsync();
             ZeusGame game = Enter(s);
@@ -221,16 +221,25 @@ namespace Clone.Tests.Jobs
             Assert.True(Client.RunUntil(() => Showing("UISlotWinRankWindow"), 5));
             Assert.True(PlayerHost.Click("tgDayLucky"));
             Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnReplay"), 10));
-            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current != game && ZeusGame.Current.Effect != null
-                && ZeusGame.Current.Effect.FreeOutrosShown == 1 && ZeusGame.Current.Bottom.SpinShown, 900),
+            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current != game, 30));
+            ZeusGame replay = ZeusGame.Current;
+            long shown = replay.JQ;
+            Assert.True(Client.RunUntil(() => replay.Effect != null && replay.Effect.FreeOutrosShown == 1, 900),
                 "the replay did not play out: " + string.Join(" | ", CloneApp.Log.TakeLast(6)));
 
             Assert.True(Showing("UIBigAwardReplayWindow"));
             ZeusReplayMsgCache cache = GameReplayFlow.Current.Cache;
             Assert.Equal(1 + table.History.Sum(spin => spin.Rounds.Count), cache.Count);
             Assert.Equal(cache.Count, cache.Played);
-            Assert.Equal(table.History[table.History.Count - 1].Last.FreeTotalWin, ZeusGame.Current.Info.iFreeTotalWin);
+            Assert.Equal(table.History[table.History.Count - 1].Last.FreeTotalWin, replay.Info.iFreeTotalWin);
+
+            // Played out, the replay leaves to the table it was started from; it moved no balance.
+            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current != replay && ZeusGame.Current.EnteredAt >= 0, 60),
+                "the replay did not end: " + string.Join(" | ", CloneApp.Log.TakeLast(6)));
+            Assert.False(Showing("UIBigAwardReplayWindow"));
+            Assert.Equal(shown, replay.JQ);
             Assert.Equal(gold, s.Backend.Wallet.Gold);
+            Assert.True(Client.RunUntil(() => ZeusGame.Current.Top.ShownGold == ZeusGame.Current.DisplayJQ(gold), 5));
         }
 
         /// <summary>Forces a free game on the next spin, clicks spin and plays the free game to its end.</summary>
