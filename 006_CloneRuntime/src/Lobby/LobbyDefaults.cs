@@ -113,6 +113,8 @@ namespace Clone.Runtime.Lobby
 
         public void SetText(string text)
         {
+            // A row may set its amount while still inactive, before the engine's Awake ran.
+            if (mHost == null) Awake();
             if (mText != null) mText.text = text;
         }
     }
