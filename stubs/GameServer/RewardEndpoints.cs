@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using Clone.Core.App.Backend;
 using Clone.Core.App.GoldGive;
+using Clone.Core.App.Invite;
 using Clone.Core.App.Wallet;
 
 namespace Clone.Stubs.GameServer
@@ -111,7 +112,8 @@ namespace Clone.Stubs.GameServer
 
         string Today() { return Clock().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); }
 
-        string Stamp() { return Clock().ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
+        // Written as the client reads them (InviteRules.DateFormat).
+        string Stamp() { return Clock().ToString(InviteRules.DateFormat, CultureInfo.InvariantCulture); }
 
         long NextMidnight() { return new DateTimeOffset(Clock().Date.AddDays(1), TimeSpan.Zero).ToUnixTimeSeconds(); }
 
