@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using Clone.Core.App.Backend;
+using Clone.Core.App.Numbers;
 using Clone.Core.App.Wallet;
 
 namespace Clone.Stubs.GameServer
@@ -14,7 +15,8 @@ namespace Clone.Stubs.GameServer
     /// current activity), the player's profile (name, gender, avatar, declaration) kept per user
     /// and laid over the hall data, uploaded avatars and their pictures, other players' cards, gold
     /// moved between the wallet and the safe (a withdrawal checked against the bank password), and
-    /// the backend's mail (read, claimed into the wallet, deleted).
+    /// the backend's mail (each account's own: the welcome mail a new account finds, read, claimed
+    /// into what its awards name, deleted).
     /// </summary>
     public static class LobbyEndpoints
     {
@@ -29,6 +31,13 @@ namespace Clone.Stubs.GameServer
 
         /// <summary>The longest name kept.</summary>
         public const int NameMaxLength = 20;
+
+        // The welcome mail's awards: gold and diamonds, redeem tickets (phone cards) and a head
+        // frame for the bag.
+        public const long WelcomeGold = 200_000;
+        public const long WelcomeDiamonds = 300;
+        public const long WelcomeTickets = 30_000;
+        public const long WelcomeHeadFrame = 4007;
 
         /// <summary>The folder uploaded avatars are served from.</summary>
         public const string AvatarFolder = "avatar/";
@@ -58,6 +67,11 @@ namespace Clone.Stubs.GameServer
             MockHttpBackend backend = standIn.Backend;
             var state = new State();
 
+            Wrap(backend, MockHttpBackend.LoginPath, (r, data) =>
+            {
+                object id;
+                if (r.Get("createNewAccount") == "1" && data.TryGet("userId", out id)) SendWelcomeMail(backend, (long)id);
+            });
             Wrap(backend, MockHttpBackend.GameLoginPath, (r, data) => OverlayGameLogin(data));
             Wrap(backend, MockHttpBackend.HallDataPath, (r, data) => OverlayHall(backend, state, r, data));
 
@@ -147,8 +161,8 @@ namespace Clone.Stubs.GameServer
                     userData.Add("updateNameState", p.Renamed ? 1 : 0);
                 }
                 Child(data, "redDotData")
-                    .Add("mail_normal", HasNewMail(backend, state, 1))
-                    .Add("mail_manager", HasNewMail(backend, state, 2));
+                    .Add("mail_normal", HasNewMail(backend, state, userId.Value, 1))
+                    .Add("mail_manager", HasNewMail(backend, state, userId.Value, 2));
             }
         }
 
@@ -390,11 +404,32 @@ namespace Clone.Stubs.GameServer
             return state.ClaimedMails.Contains(m.Id) ? Claimed : Unclaimed;
         }
 
-        static bool HasNewMail(MockHttpBackend backend, State state, int msgType)
+        /// <summary>
+        /// What a new account finds in each mail tab: in the system tab a welcome gift of gold and
+        /// diamonds, redeem tickets and a notice without an award; in the player tab a head frame.
+        /// </summary>
+        static void SendWelcomeMail(MockHttpBackend backend, long userId)
+        {
+            backend.AddMockMail(2, "0,1", WelcomeGold.ToString(CultureInfo.InvariantCulture) + "," + WelcomeDiamonds.ToString(CultureInfo.InvariantCulture),
+                "Welcome! Gold and diamonds to start with.", 1005, false, userId);
+            backend.AddMockMail(2, EPropType.PhoneCard.ToString(CultureInfo.InvariantCulture), WelcomeTickets.ToString(CultureInfo.InvariantCulture),
+                "Redeem tickets: exchange them for phone credit, or give them to a friend.", 1004, false, userId);
+            backend.AddMockMail(2, "", "", "Keep your password and your bank password to yourself.", 1007, false, userId);
+            backend.AddMockMail(1, WelcomeHeadFrame.ToString(CultureInfo.InvariantCulture), "1",
+                "A head frame for you: put it on from your bag.", 1017, false, userId);
+        }
+
+        /// <summary>Whether the mail is the user's (a mail for every account is everyone's) and not deleted.</summary>
+        static bool Holds(State state, MockMail m, long user)
+        {
+            return (m.UserId == 0 || m.UserId == user) && !state.DeletedMails.Contains(m.Id);
+        }
+
+        static bool HasNewMail(MockHttpBackend backend, State state, long user, int msgType)
         {
             foreach (MockMail m in backend.Mails)
             {
-                if (m.MsgType == msgType && !state.DeletedMails.Contains(m.Id)
+                if (m.MsgType == msgType && Holds(state, m, user)
                     && (!m.Read || AwardStatus(state, m) == Unclaimed))
                     return true;
             }
@@ -407,15 +442,16 @@ namespace Clone.Stubs.GameServer
             if (!int.TryParse(r.Get("mailId"), NumberStyles.None, CultureInfo.InvariantCulture, out id)) return null;
             foreach (MockMail m in backend.Mails)
             {
-                if (m.Id == id && !state.DeletedMails.Contains(id)) return m;
+                if (m.Id == id && Holds(state, m, backend.UserOf(r) ?? 0)) return m;
             }
             return null;
         }
 
-        /// <summary>The mails of one tab (msgType 1 player mail, 2 system mail), newest first.</summary>
+        /// <summary>The user's mails of one tab (msgType 1 player mail, 2 system mail), newest first.</summary>
         static object MailList(MockHttpBackend backend, State state, HttpRequest r)
         {
-            if (backend.UserOf(r) == null) return NotSignedIn();
+            long? user = backend.UserOf(r);
+            if (user == null) return NotSignedIn();
             int msgType;
             if (!int.TryParse(r.Get("msgType"), NumberStyles.None, CultureInfo.InvariantCulture, out msgType))
                 return new MockEndpointError(MockGoldCodes.BadRequest, "[stand-in] msgType is required");
@@ -426,7 +462,7 @@ namespace Clone.Stubs.GameServer
                 for (int i = mails.Count - 1; i >= 0; i--)
                 {
                     MockMail m = mails[i];
-                    if (m.MsgType != msgType || state.DeletedMails.Contains(m.Id)) continue;
+                    if (m.MsgType != msgType || !Holds(state, m, user.Value)) continue;
                     list.Add(new JsonObject().Add("mail", new JsonObject()
                         .Add("id", m.Id)
                         .Add("sendUserId", m.SendUserId.ToString(CultureInfo.InvariantCulture))
@@ -453,8 +489,9 @@ namespace Clone.Stubs.GameServer
         }
 
         /// <summary>
-        /// Credits a mail's awards (kind 0 gold, 1 diamonds, 2 phone cards) and marks it claimed and
-        /// read; adds each kind's amount to the totals.
+        /// Credits a mail's awards to what each names (prop 0 gold, 1 diamonds, 7000 phone cards, the
+        /// redeem tickets, or a bag item) and marks it claimed and read; adds each kind's amount to
+        /// the totals.
         /// </summary>
         static void Claim(MockHttpBackend backend, State state, MockMail m, Dictionary<string, long> totals)
         {
@@ -466,9 +503,10 @@ namespace Clone.Stubs.GameServer
                 long num;
                 if (!int.TryParse(ids[i].Trim(), NumberStyles.None, CultureInfo.InvariantCulture, out kind)
                     || !long.TryParse(nums[i].Trim(), NumberStyles.None, CultureInfo.InvariantCulture, out num)) continue;
-                if (kind == 0) backend.Credit(WalletCurrency.Gold, num, "mail award (stand-in)");
-                else if (kind == 1) backend.Credit(WalletCurrency.Diamond, num, "mail award (stand-in)");
-                else if (kind == 2) backend.Redeem.PhoneCardNum += num;
+                if (kind == EPropType.Gold) backend.Credit(WalletCurrency.Gold, num, "mail award (stand-in)");
+                else if (kind == EPropType.Diamond) backend.Credit(WalletCurrency.Diamond, num, "mail award (stand-in)");
+                else if (kind == EPropType.PhoneCard) backend.Redeem.PhoneCardNum += num;
+                else if (MockBagEndpoints.TempCatalogue.ContainsKey(kind)) MockBagEndpoints.Add(backend, kind);
                 else continue;
                 string key = kind.ToString(CultureInfo.InvariantCulture);
                 long sum;
@@ -498,7 +536,8 @@ namespace Clone.Stubs.GameServer
         /// </summary>
         static object ClaimAllMail(MockHttpBackend backend, State state, HttpRequest r)
         {
-            if (backend.UserOf(r) == null) return NotSignedIn();
+            long? user = backend.UserOf(r);
+            if (user == null) return NotSignedIn();
             List<long> ids = Ids(r.Get("mailIds"));
             int msgType;
             if (ids == null || !int.TryParse(r.Get("msgType"), NumberStyles.None, CultureInfo.InvariantCulture, out msgType))
@@ -508,7 +547,7 @@ namespace Clone.Stubs.GameServer
             {
                 foreach (MockMail m in backend.Mails)
                 {
-                    if (m.MsgType == msgType && ids.Contains(m.Id) && !state.DeletedMails.Contains(m.Id)
+                    if (m.MsgType == msgType && ids.Contains(m.Id) && Holds(state, m, user.Value)
                         && AwardStatus(state, m) == Unclaimed)
                         Claim(backend, state, m, totals);
                 }
@@ -522,7 +561,8 @@ namespace Clone.Stubs.GameServer
         /// <summary>Deletes the tab's mails that are read and hold no award left to claim.</summary>
         static object DeleteMail(MockHttpBackend backend, State state, HttpRequest r)
         {
-            if (backend.UserOf(r) == null) return NotSignedIn();
+            long? user = backend.UserOf(r);
+            if (user == null) return NotSignedIn();
             int msgType;
             if (!int.TryParse(r.Get("msgType"), NumberStyles.None, CultureInfo.InvariantCulture, out msgType))
                 return new MockEndpointError(MockGoldCodes.BadRequest, "[stand-in] msgType is required");
@@ -530,7 +570,7 @@ namespace Clone.Stubs.GameServer
             {
                 foreach (MockMail m in backend.Mails)
                 {
-                    if (m.MsgType == msgType && m.Read && AwardStatus(state, m) != Unclaimed) state.DeletedMails.Add(m.Id);
+                    if (m.MsgType == msgType && Holds(state, m, user.Value) && m.Read && AwardStatus(state, m) != Unclaimed) state.DeletedMails.Add(m.Id);
                 }
             }
             return null;

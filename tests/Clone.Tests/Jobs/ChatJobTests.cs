@@ -190,6 +190,7 @@ namespace Clone.Tests.Jobs
             string id = s.Chat.OpenRedpack(sender.SelfUserId, "lucky");
 
             Assert.True(Client.EnterLobbyAsGuest(s));
+            if (Client.RunUntil(() => PlayerHost.FrontWindow == "MailWindow", 3)) PlayerHost.Click("BtnClose");
             Assert.True(Until(() => ChatContext.Current.ChatData.redpackMgr.Notices.Any(n => n.redpackId == id), sender));
             Assert.True(OpenChat());
             // The strip shows the sender's name cut to ten characters.
@@ -219,7 +220,8 @@ namespace Clone.Tests.Jobs
         static Player EnterLobbyWithAnother(StandIn s)
         {
             Assert.True(Client.EnterLobbyAsGuest(s));
-            // The activity the first notice pops on entering the lobby is closed first.
+            // The new player's mail and the activity the first notice pops on entering the lobby are closed first.
+            if (Client.RunUntil(() => PlayerHost.FrontWindow == "MailWindow", 3)) PlayerHost.Click("BtnClose");
             if (Client.RunUntil(() => PlayerHost.FrontWindow == "UIBottomActivityWindow", 3)) PlayerHost.Click("BtnClose");
             var other = new Player(s);
             Assert.True(Until(() => ChatContext.Current != null && ChatContext.Current.Socket.IsOpenChat() && other.Ctx.Socket.IsOpenChat(), other));

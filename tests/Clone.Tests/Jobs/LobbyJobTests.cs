@@ -52,10 +52,11 @@ namespace Clone.Tests.Jobs
             return ok;
         }
 
-        /// <summary>Enters the lobby and closes the activity window the notice pops.</summary>
+        /// <summary>Enters the lobby and closes the new player's mail and the activity window the notice pops.</summary>
         static bool EnterLobby(StandIn s)
         {
             if (!Client.EnterLobbyAsGuest(s)) return false;
+            if (Until(() => Showing("MailWindow"))) Click("BtnClose");
             if (Until(() => Showing("UIBottomActivityWindow"))) Click("BtnClose");
             return Until(() => PlayerHost.FrontWindow == "UISpinTextWindow");
         }
@@ -111,6 +112,7 @@ namespace Clone.Tests.Jobs
         {
             await using var s = await StandIn.StartAsync();
             Assert.True(Client.EnterLobbyAsGuest(s));
+            if (Until(() => Showing("MailWindow"))) Click("BtnClose");
 
             Assert.True(Until(() => Showing("UIBottomActivityWindow")));
             var window = WindowSystem.Current.Find("UIBottomActivityWindow").GetComponent<UIBottomActivityWindow>();
@@ -365,33 +367,44 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
-        public async Task MailIsReadClaimedIntoTheWalletAndDeleted()
+        public async Task ANewPlayersMailIsReadClaimedIntoWhatItNamesAndDeleted()
         {
             await using var s = await StandIn.StartAsync();
-            s.Backend.AddMockMail(1, "0", "500", "a gift", 1000, false);
-            s.Backend.AddMockMail(1, "", "", "a note", 1000, false);
             Assert.True(Client.EnterLobbyAsGuest(s));
-            long gold = s.Backend.Wallet.Gold;
+            long gold = s.Backend.Wallet.Gold, diamonds = s.Backend.Wallet.Diamond;
 
-            // Unread mail lights the mail button and pops the mail window on entering the lobby.
+            // The welcome mail lights the mail button and pops the mail window on entering the lobby.
             Assert.True(WindowSystem.Current.Find("LobbyWindow").transform.Find("BottomNavBar/HLayout/HLayout/BtnMail/redDot/dot").gameObject.activeSelf);
             Assert.True(Until(() => PlayerHost.FrontWindow == "MailWindow"));
-            var list = WindowSystem.Current.Find("MailWindow").transform.Find("mailOSA").GetComponent<CloneListView>();
-            Assert.True(Until(() => list.Count == 2));
-            MailWindowItem Row(string content) => list.Items.Select(i => i.GetComponent<MailWindowItem>())
-                .Single(i => i.transform.Find("contextText").GetComponent<TMP_Text>().text == content);
+            CloneListView List(string name) => WindowSystem.Current.Find("MailWindow").transform.Find(name).GetComponent<CloneListView>();
+            MailWindowItem Row(CloneListView list, string content) => list.Items.Select(i => i.GetComponent<MailWindowItem>())
+                .Single(i => i.transform.Find("contextText").GetComponent<TMP_Text>().text.StartsWith(content));
 
-            ClickIn(Row("a note"), "ClickOpenInfo");
-            Assert.True(Until(() => s.Backend.Mails.Single(m => m.Content == "a note").Read));
-            Assert.Equal("a note", Text("MailWindow", "mailDetail/contextTxt"));
+            // The player tab's head frame goes to the bag.
+            Assert.True(Until(() => List("mailOSA").Count == 1));
+            ClickIn(Row(List("mailOSA"), "A head frame"), "BtnGetAward");
+            Assert.True(Until(() => MockBagEndpoints.Owns(s.Backend, LobbyEndpoints.WelcomeHeadFrame)));
+            Assert.True(Until(() => PlayerHost.FrontWindow == "GetAwardWindow"));
+            Click("OnClickBtnGet");
+
+            // The system tab: a notice read, the welcome gift claimed alone, the tickets with the rest.
+            Click("BtnSystemMail");
+            CloneListView system = List("systemMailOSA");
+            Assert.True(Until(() => system.Count == 3));
+            ClickIn(Row(system, "Keep your password"), "ClickOpenInfo");
+            Assert.True(Until(() => s.Backend.Mails.Single(m => m.Content.StartsWith("Keep your password")).Read));
+            Assert.StartsWith("Keep your password", Text("MailWindow", "mailDetail/contextTxt"));
             Click("BtnClose");
 
-            ClickIn(Row("a gift"), "BtnGetAward");
-            Assert.True(Until(() => s.Backend.Wallet.Gold == gold + 500));
-            Assert.True(Until(() => CloneApp.WalletView.Gold == gold + 500));
+            ClickIn(Row(system, "Welcome!"), "BtnGetAward");
+            Assert.True(Until(() => s.Backend.Wallet.Gold == gold + LobbyEndpoints.WelcomeGold));
+            Assert.Equal(diamonds + LobbyEndpoints.WelcomeDiamonds, s.Backend.Wallet.Diamond);
+            Assert.True(Until(() => CloneApp.WalletView.Gold == gold + LobbyEndpoints.WelcomeGold));
+            Click("BtnReceiveAll");
+            Assert.True(Until(() => s.Backend.Redeem.PhoneCardNum == LobbyEndpoints.WelcomeTickets));
 
             Click("BtnClearAll");
-            Assert.True(Until(() => list.Count == 0));
+            Assert.True(Until(() => system.Count == 0));
             Assert.True(WindowSystem.Current.Find("MailWindow").transform.Find("noMail").gameObject.activeSelf);
         }
 

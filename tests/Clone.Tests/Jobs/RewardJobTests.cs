@@ -153,8 +153,12 @@ namespace Clone.Tests.Jobs
         {
             await using var s = await StandIn.StartAsync();
             Assert.True(Client.EnterLobbyAsGuest(s));
-            // The guest's tickets, read at the next login.
-            s.Backend.Redeem.PhoneCardNum = 100_000;
+            // The welcome mail's redeem tickets, claimed; the client reads them at the next login.
+            Assert.True(Front("MailWindow"));
+            Click("BtnSystemMail");
+            Assert.True(Client.RunUntil(() => Showing<MailWindowItem>("MailWindow").Length == 3, 5));
+            Click("BtnReceiveAll");
+            Assert.True(Client.RunUntil(() => s.Backend.Redeem.PhoneCardNum == LobbyEndpoints.WelcomeTickets, 5));
             Client.BootAgain(s.ClientArgs);
             Clone.Runtime.Login.LoginFlow.GuestLogin();
             Assert.True(Client.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == SceneFlow.Lobby && CloneApp.Session != null, 20));

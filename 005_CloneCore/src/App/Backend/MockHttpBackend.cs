@@ -225,13 +225,17 @@ namespace Clone.Core.App.Backend
 
         #region mail
 
-        public void AddMockMail(int msgType, string awardIds, string awardNums, string content, int sendUserId, bool read)
+        /// <summary>
+        /// A mail for userId; with 0, for the account signed in now (for every account when none is).
+        /// </summary>
+        public void AddMockMail(int msgType, string awardIds, string awardNums, string content, int sendUserId, bool read, long userId = 0)
         {
             lock (_gate)
             {
                 _mails.Add(new MockMail
                 {
                     Id = _mails.Count + 1,
+                    UserId = userId != 0 ? userId : _holder != null ? _holder.UserId : 0,
                     MsgType = msgType,
                     AwardIds = awardIds ?? "",
                     AwardNums = awardNums ?? "",
@@ -586,6 +590,8 @@ namespace Clone.Core.App.Backend
     public sealed class MockMail
     {
         public int Id { get; set; }
+        /// <summary>The account the mail is for; 0 for every account.</summary>
+        public long UserId { get; set; }
         public int MsgType { get; set; }
         public string AwardIds { get; set; }
         public string AwardNums { get; set; }
