@@ -12,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Clone.Core.App.Backend;
 using Clone.Core.App.Wallet;
+using Clone.Core.Chat.Messages;
 using Clone.Core.Chat.Mock;
 
 namespace Clone.Stubs.GameServer
@@ -107,6 +108,30 @@ namespace Clone.Stubs.GameServer
                 string id = Chat.OpenRedpack(senderUserId, text);
                 Flush();
                 return id;
+            }
+        }
+
+        /// <summary>
+        /// A player won big in a game: every signed-in player gets the channel notice (a game-win
+        /// line, notice type 2000, the name in base64), wrapped in quotes as the channel sends it.
+        /// </summary>
+        public void NoticeBigWin(long userId, string userName, int gameId, long win)
+        {
+            string body = Json.Serialize(new JsonObject()
+                .Add("iNoticeType", 2000)
+                .Add("iUserID", userId)
+                .Add("szUserName", Convert.ToBase64String(Encoding.UTF8.GetBytes(userName ?? "")))
+                .Add("iGame", gameId)
+                .Add("iAwardType", 0)
+                .Add("llBackJQ", win));
+            string content = "\"" + body.Replace("\"", "\\\"") + "\"";
+            lock (_gate)
+            {
+                foreach (MockChatServer.Session s in Chat.Sessions)
+                {
+                    if (s.IsAuthed && !s.IsClosed) s.Send(new Chat_SC_Channel_Notice { content = content });
+                }
+                Flush();
             }
         }
 

@@ -45,6 +45,7 @@ namespace Clone.Stubs.GameServer
             .Add<SyncPlayVipReqDef>();
 
         readonly MockHttpBackend _backend;
+        readonly StandIn _standIn;
         readonly SslStreamCertificateContext _certificate;
         readonly TcpListener _center = new TcpListener(IPAddress.Loopback, 0);
         readonly TcpListener _game = new TcpListener(IPAddress.Loopback, 0);
@@ -59,6 +60,7 @@ namespace Clone.Stubs.GameServer
         GameServers(StandIn standIn)
         {
             _backend = standIn.Backend;
+            _standIn = standIn;
             _certificate = SslStreamCertificateContext.Create(standIn.Ca.Leaf,
                 new X509Certificate2Collection(standIn.Ca.Ca), offline: true);
             _center.Start();
@@ -208,10 +210,11 @@ namespace Clone.Stubs.GameServer
         }
 
         /// <summary>
-        /// A spin dealt out is reported to the lobby's boards: its bet counts as the day's play, a
-        /// main spin's big win lists among the lucky winners, and a free game, once its last round
-        /// is dealt, is kept as one replay record (the rounds of the main spin that opened it and of
-        /// every free spin) and lists under the whole session's win, here and on the lobby's boards.
+        /// A spin dealt out is reported to the lobby's boards: its bet counts as the day's play and
+        /// adds its share to the hall's jackpot, a main spin's big win lists among the lucky winners,
+        /// and a free game, once its last round is dealt, is kept as one replay record (the rounds of
+        /// the main spin that opened it and of every free spin) and lists under the whole session's
+        /// win, here and on the lobby's boards. A big win, main or free, is told in every player's chat.
         /// </summary>
         void OnSpinDealt(long userId, ZeusMockServer server)
         {
@@ -224,9 +227,13 @@ namespace Clone.Stubs.GameServer
             {
                 if (boards == null) return;
                 boards.TodayPlay += bet;
+                boards.Jackpot += bet * RewardEndpoints.JackpotSharePercent / 100;
                 long win = ZeusBigWin.AmountTested(last.GameType, last.SpinWin, last.SpinMultiple, 0) + last.ScatterWin;
                 if (last.FreeTimes == 0 && ZeusBigWin.Classify(win, bet, grades) != ZeusBigWinTier.None)
+                {
                     boards.AddBigWin(GameCatalog.Olympus.GameId, userId, win, false);
+                    TellBigWin(userId, win);
+                }
                 return;
             }
             if (last.FreeTimes != 0) return;
@@ -240,6 +247,7 @@ namespace Clone.Stubs.GameServer
             _replays.Add(GameCatalog.Olympus.GameId, userId, score, new ZeusReplayRecord(
                 new[] { grades[0], grades[1], grades[2] }, grades[3], bet, rounds).Encode());
             if (boards != null) boards.AddBigWin(GameCatalog.Olympus.GameId, userId, score, true);
+            if (ZeusBigWin.Classify(score, bet, grades) != ZeusBigWinTier.None) TellBigWin(userId, score);
             // Listed as "user|second of the day" with its record.
             long second = DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 86400;
             lock (_freeGames)
@@ -247,6 +255,18 @@ namespace Clone.Stubs.GameServer
                     .Add("id", userId.ToString(CultureInfo.InvariantCulture) + "|" + second.ToString(CultureInfo.InvariantCulture))
                     .Add("score", score)
                     .Add("record", true));
+        }
+
+        /// <summary>
+        /// The chat server's channel notice of a big win to every player (the lobby's marquee),
+        /// sent apart from this thread: the table deals under the backend's lock, which the chat
+        /// server takes under its own.
+        /// </summary>
+        void TellBigWin(long userId, long win)
+        {
+            string name = _backend.UserNameOf(userId);
+            ChatServer chat = _standIn.Chat;
+            if (chat != null) _ = Task.Run(() => chat.NoticeBigWin(userId, name, GameCatalog.Olympus.GameId, win));
         }
 
         // ------------------------------------------------------------------ lines

@@ -181,7 +181,13 @@ namespace Clone.Stubs.GameServer
                 .Add("officialLoginAward", new JsonObject().Add("ids", "0").Add("nums", OfficialAwardGold.ToString(CultureInfo.InvariantCulture)));
             Obj(data, "backControlParams")
                 .Add("open_game_JQ_rank", true)
-                .Add("open_gold_give_level", true);
+                .Add("open_gold_give_level", true)
+                .Add("open_hall_bet_jp", true)
+                .Add("b_game_pop_info", new JsonObject()
+                    .Add("pop1Min", PopTopUpRankFromGold)
+                    .Add("pop2Max", PopLuckyRankBelowGold)
+                    .Add("pop3MinBet", PopBigWinMultiple)
+                    .Add("pop3Min", PopBigWinGold));
             Obj(data, "inviteInfo")
                 .Add("openInvite", true)
                 .Add("canBind", !_inviters.ContainsKey(user));
@@ -205,12 +211,30 @@ namespace Clone.Stubs.GameServer
             Obj(data, "liveData").Add("openLiveSubmit", true);
         }
 
-        /// <summary>The give rules, and the play VIP table with each level's rewards and privileges.</summary>
+        /// <summary>The jackpot, the give rules, and the play VIP table with each level's rewards and privileges.</summary>
         void OverlayHallConfigs(HttpRequest r, JsonObject data)
         {
+            Obj(data, "base").Add("jpValue", Jackpot);
             data.Add("vip", VipConfig());
             data.Add("playVip", PlayVipConfig());
         }
+
+        // ---- the jackpot and the rank pops -----------------------------------------------
+
+        /// <summary>The hall's jackpot at start (raw gold); each Olympus bet adds its share.</summary>
+        public const long JackpotSeed = 50_000_000;
+        public const long JackpotSharePercent = 1;
+
+        /// <summary>The hall's jackpot (base.jpValue, raw gold).</summary>
+        public long Jackpot { get; set; } = JackpotSeed;
+
+        // The rank pops (b_game_pop_info, raw gold): entering a game with this much gold pops the
+        // top-up rank once a day, with less than that the lucky rank once in 24 hours; a win of
+        // this multiple of the bet and this much gold pops the rank too.
+        public const long PopTopUpRankFromGold = 10_000_000;
+        public const long PopLuckyRankBelowGold = 100_000;
+        public const long PopBigWinMultiple = 10;
+        public const long PopBigWinGold = 50_000;
 
         // ---- gold, diamond and phone-card give ------------------------------------------
 

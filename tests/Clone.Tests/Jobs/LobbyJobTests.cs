@@ -3,9 +3,11 @@ using System.Threading.Tasks;
 using Clone.Core.App.Account;
 using Clone.Core.App.Backend;
 using Clone.Core.App.Numbers;
+using Clone.Core.Olympus;
 using Clone.Host;
 using Clone.Runtime;
 using Clone.Runtime.Lobby;
+using Clone.Runtime.Olympus;
 using Clone.Runtime.Windows;
 using Clone.Stubs.GameServer;
 using TMPro;
@@ -105,6 +107,30 @@ namespace Clone.Tests.Jobs
             Assert.Equal(NumberUtil.Number2stringWithDecimal(NumberUtil.GetDisplayJQ(s.Backend.Wallet.Gold, scale)), Text("LobbyWindow", "top/JQ/num"));
             Assert.Equal(NumberUtil.Number2stringWithDecimal(s.Backend.Wallet.Diamond), Text("LobbyWindow", "top/diamondGp/diamond/num"));
             Assert.Equal("guest_" + CloneApp.Session.UserId, Text("LobbyWindow", "top/nickName"));
+            // The Olympus tile shows the hall's jackpot.
+            Assert.NotNull(WindowSystem.Current.Find("LobbyWindow").GetComponentInChildren<UIJackpot>(false));
+            Assert.Equal(NumberUtil.GetDisplayJQ(RewardEndpoints.JackpotSeed, scale), LobbyJackpotData.Display(CloneApp.Session));
+        }
+
+        [Fact]
+        public async Task ABigWinAtTheOlympusTableIsToldOnTheMarquee()
+        {
+            await using var s = await StandIn.StartAsync();
+            Assert.True(EnterLobby(s));
+            Click("OnClick");
+            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current.EnteredAt >= 0, 30));
+            ZeusMockServer table = GameServers.Of(s).Table(CloneApp.Session.UserId);
+            table.NextForce = ZeusMockForceKind.BigWin;
+            Click("BtnSpin");
+            Assert.True(Client.RunUntil(() => table.History.Count > 0 && !table.SpinOpen && ZeusGame.Current.Bottom.SpinShown, 60));
+            ZeusRoundInfo last = table.History[0].Last;
+            long win = ZeusBigWin.AmountTested(last.GameType, last.SpinWin, last.SpinMultiple, 0) + last.ScatterWin;
+
+            // Back in the lobby, the chat server's notice plays on the marquee.
+            Click("BtnExit");
+            Assert.True(Client.RunUntil(() => Showing("UISpinTextWindow"), 20));
+            string amount = NumberUtil.Number2stringWithDecimal(NumberUtil.GetDisplayJQ(win, CloneApp.Session.GoldScale), 2);
+            Assert.True(Until(() => WindowSystem.Current.Find("UISpinTextWindow").GetComponent<UISpinTextWindow>().Shown.Any(t => t.Contains(amount))));
         }
 
         [Fact]
