@@ -37,7 +37,7 @@ namespace Clone.Stubs.GameServer
         public const long WelcomeGold = 200_000;
         public const long WelcomeDiamonds = 300;
         public const long WelcomeTickets = 30_000;
-        public const long WelcomeHeadFrame = 4007;
+        public const long WelcomeHeadFrame = 4041;
 
         /// <summary>The folder uploaded avatars are served from.</summary>
         public const string AvatarFolder = "avatar/";
