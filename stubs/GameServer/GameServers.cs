@@ -24,7 +24,8 @@ namespace Clone.Stubs.GameServer
     /// The Olympus servers on loopback, over TLS with the stand-in's `localhost` certificate: the
     /// Center, which answers a login with the game server's address, and the game server, which
     /// logs the player in, keeps the line alive and serves the table through the project's
-    /// <see cref="ZeusMockCmdServer"/>, one per player, its wallet the backend's. The API server's
+    /// <see cref="ZeusMockCmdServer"/>, one per player, its wallet the backend's carrying that
+    /// player's own balances while the table deals (<see cref="MockHttpBackend.AsUser"/>). The API server's
     /// placement, re-entry and replay paths answer with these addresses and the free games played.
     /// </summary>
     public sealed class GameServers : IDisposable
@@ -44,6 +45,7 @@ namespace Clone.Stubs.GameServer
             .Add<SyncPlayVipReqDef>();
 
         readonly MockHttpBackend _backend;
+        readonly StandIn _standIn;
         readonly SslStreamCertificateContext _certificate;
         readonly TcpListener _center = new TcpListener(IPAddress.Loopback, 0);
         readonly TcpListener _game = new TcpListener(IPAddress.Loopback, 0);
@@ -58,6 +60,7 @@ namespace Clone.Stubs.GameServer
         GameServers(StandIn standIn)
         {
             _backend = standIn.Backend;
+            _standIn = standIn;
             _certificate = SslStreamCertificateContext.Create(standIn.Ca.Leaf,
                 new X509Certificate2Collection(standIn.Ca.Ca), offline: true);
             _center.Start();
@@ -207,10 +210,11 @@ namespace Clone.Stubs.GameServer
         }
 
         /// <summary>
-        /// A spin dealt out is reported to the lobby's boards: its bet counts as the day's play, a
-        /// main spin's big win lists among the lucky winners, and a free game, once its last round
-        /// is dealt, is kept as one replay record (the rounds of the main spin that opened it and of
-        /// every free spin) and lists under the whole session's win, here and on the lobby's boards.
+        /// A spin dealt out is reported to the lobby's boards: its bet counts as the day's play and
+        /// adds its share to the hall's jackpot, a main spin's big win lists among the lucky winners,
+        /// and a free game, once its last round is dealt, is kept as one replay record (the rounds of
+        /// the main spin that opened it and of every free spin) and lists under the whole session's
+        /// win, here and on the lobby's boards. A big win, main or free, is told in every player's chat.
         /// </summary>
         void OnSpinDealt(long userId, ZeusMockServer server)
         {
@@ -223,9 +227,13 @@ namespace Clone.Stubs.GameServer
             {
                 if (boards == null) return;
                 boards.TodayPlay += bet;
+                boards.Jackpot += bet * RewardEndpoints.JackpotSharePercent / 100;
                 long win = ZeusBigWin.AmountTested(last.GameType, last.SpinWin, last.SpinMultiple, 0) + last.ScatterWin;
                 if (last.FreeTimes == 0 && ZeusBigWin.Classify(win, bet, grades) != ZeusBigWinTier.None)
+                {
                     boards.AddBigWin(GameCatalog.Olympus.GameId, userId, win, false);
+                    TellBigWin(userId, win);
+                }
                 return;
             }
             if (last.FreeTimes != 0) return;
@@ -239,6 +247,7 @@ namespace Clone.Stubs.GameServer
             _replays.Add(GameCatalog.Olympus.GameId, userId, score, new ZeusReplayRecord(
                 new[] { grades[0], grades[1], grades[2] }, grades[3], bet, rounds).Encode());
             if (boards != null) boards.AddBigWin(GameCatalog.Olympus.GameId, userId, score, true);
+            if (ZeusBigWin.Classify(score, bet, grades) != ZeusBigWinTier.None) TellBigWin(userId, score);
             // Listed as "user|second of the day" with its record.
             long second = DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 86400;
             lock (_freeGames)
@@ -246,6 +255,18 @@ namespace Clone.Stubs.GameServer
                     .Add("id", userId.ToString(CultureInfo.InvariantCulture) + "|" + second.ToString(CultureInfo.InvariantCulture))
                     .Add("score", score)
                     .Add("record", true));
+        }
+
+        /// <summary>
+        /// The chat server's channel notice of a big win to every player (the lobby's marquee),
+        /// sent apart from this thread: the table deals under the backend's lock, which the chat
+        /// server takes under its own.
+        /// </summary>
+        void TellBigWin(long userId, long win)
+        {
+            string name = _backend.UserNameOf(userId);
+            ChatServer chat = _standIn.Chat;
+            if (chat != null) _ = Task.Run(() => chat.NoticeBigWin(userId, name, GameCatalog.Olympus.GameId, win));
         }
 
         // ------------------------------------------------------------------ lines
@@ -387,13 +408,14 @@ namespace Clone.Stubs.GameServer
                     case SynAccountReqDef _:
                         // The order is confirmed and the account's balance sent as it now stands.
                         Push(new SynAccountResDef { cResult = 0 });
-                        Push(new ClientPlayerInfoDef { iUserID = UserId, iJQ = _owner._backend.Wallet.Gold });
+                        Push(new ClientPlayerInfoDef { iUserID = UserId, iJQ = _owner._backend.BalancesOf(UserId).Gold });
                         return;
                     case SyncPlayVipReqDef _:
                         Push(new SyncPlayVipResDef { cSuccess = 0 });
                         Push(new PlayVipDataNoticeDef { llExp = _owner._backend.PlayVipExp });
                         return;
                 }
+                using (_owner._backend.AsUser(UserId))
                 lock (_table)
                 {
                     try
@@ -445,7 +467,8 @@ namespace Clone.Stubs.GameServer
                     iGameID = GameCatalog.Olympus.GameId,
                     iServerTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
                 });
-                Push(new LoginResDef { cNeedSitDown = 1, iJQ = _owner._backend.Wallet.Gold });
+                Push(new LoginResDef { cNeedSitDown = 1, iJQ = _owner._backend.BalancesOf(UserId).Gold });
+                using (_owner._backend.AsUser(UserId))
                 lock (_table) _table.Cmd.OnOpen(this);
             }
         }

@@ -173,13 +173,13 @@ namespace Clone.Tests.Jobs
             // Given today: the row shows the spent present.
             Assert.True(PlayerHost.Click("BtnDisabledPresent"));
 
-            long gold = s.Backend.Wallet.Gold;
+            long gold = s.Backend.BalancesOf(other.SelfUserId).Gold;
             FriendMsgLayer.SendClaimAllPresents(other.Ctx);
             Assert.True(Until(() => other.Ctx.Friends.GetMgrPresents().claimedNum == 1, other));
             Assert.Equal(0, other.Ctx.Friends.GetMgrPresents().presentNum);
             long gift = other.Ctx.Friends.GetConfig().GetVipConfig().perPresentGoldNum;
             Assert.Equal(new[] { gift }, other.Awards);
-            Assert.Equal(gold + gift, s.Backend.Wallet.Gold);
+            Assert.Equal(gold + gift, s.Backend.BalancesOf(other.SelfUserId).Gold);
         }
 
         [Fact]
@@ -216,6 +216,7 @@ namespace Clone.Tests.Jobs
             string id = s.Chat.OpenRedpack(sender.SelfUserId, "lucky");
 
             Assert.True(Client.EnterLobbyAsGuest(s));
+            if (Client.RunUntil(() => PlayerHost.FrontWindow == "MailWindow", 3)) PlayerHost.Click("BtnClose");
             Assert.True(Until(() => ChatContext.Current.ChatData.redpackMgr.Notices.Any(n => n.redpackId == id), sender));
             Assert.True(OpenChat());
             // The strip shows the sender's name cut to ten characters.
@@ -245,7 +246,8 @@ namespace Clone.Tests.Jobs
         static Player EnterLobbyWithAnother(StandIn s)
         {
             Assert.True(Client.EnterLobbyAsGuest(s));
-            // The activity the first notice pops on entering the lobby is closed first.
+            // The new player's mail and the activity the first notice pops on entering the lobby are closed first.
+            if (Client.RunUntil(() => PlayerHost.FrontWindow == "MailWindow", 3)) PlayerHost.Click("BtnClose");
             if (Client.RunUntil(() => PlayerHost.FrontWindow == "UIBottomActivityWindow", 3)) PlayerHost.Click("BtnClose");
             var other = new Player(s);
             Assert.True(Until(() => ChatContext.Current != null && ChatContext.Current.Socket.IsOpenChat() && other.Ctx.Socket.IsOpenChat(), other));
