@@ -40,6 +40,32 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
+        public async Task AfterLogOutTheChatSpeaksForTheNextAccount()
+        {
+            await using var s = await StandIn.StartAsync();
+            long id = s.Backend.AddAccount("player01", "secret99");
+            var other = EnterLobbyWithAnother(s);
+            PlayerHost.Click("BtnSetting");
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("OnLogOut"), 5));
+            Assert.True(Until(() => PlayerHost.Click("BtnAccount"), other));
+            PlayerHost.Type("inputAccount", "player01");
+            PlayerHost.Type("inputPwd", "secret99");
+            PlayerHost.Click("OnClickConfirm");
+            Assert.True(Client.RunUntil(() =>
+            {
+                other.Ctx.Tick(PlayerHost.FrameSeconds);
+                return CloneApp.Session?.UserId == id && PlayerHost.WindowStack().Any(w => w.WindowName == "LobbyWindow")
+                    && ChatContext.Current.Socket.IsOpenChat();
+            }, 30));
+
+            Assert.True(OpenChat(), PlayerHost.FrontWindow);
+            PlayerHost.Type("inputContent", "it is me now");
+            PlayerHost.Click("OnClickSend");
+            Assert.True(Until(() => other.World().Any(m => m.chatContent == "it is me now"), other));
+            Assert.Equal(id, other.World().Single(m => m.chatContent == "it is me now").speakId);
+        }
+
+        [Fact]
         public async Task PrivateMessageIsDeliveredAndKeptUnreadForAPlayerAway()
         {
             await using var s = await StandIn.StartAsync();
@@ -190,6 +216,7 @@ namespace Clone.Tests.Jobs
             string id = s.Chat.OpenRedpack(sender.SelfUserId, "lucky");
 
             Assert.True(Client.EnterLobbyAsGuest(s));
+            if (Client.RunUntil(() => PlayerHost.FrontWindow == "MailWindow", 3)) PlayerHost.Click("BtnClose");
             Assert.True(Until(() => ChatContext.Current.ChatData.redpackMgr.Notices.Any(n => n.redpackId == id), sender));
             Assert.True(OpenChat());
             // The strip shows the sender's name cut to ten characters.
@@ -219,7 +246,8 @@ namespace Clone.Tests.Jobs
         static Player EnterLobbyWithAnother(StandIn s)
         {
             Assert.True(Client.EnterLobbyAsGuest(s));
-            // The activity the first notice pops on entering the lobby is closed first.
+            // The new player's mail and the activity the first notice pops on entering the lobby are closed first.
+            if (Client.RunUntil(() => PlayerHost.FrontWindow == "MailWindow", 3)) PlayerHost.Click("BtnClose");
             if (Client.RunUntil(() => PlayerHost.FrontWindow == "UIBottomActivityWindow", 3)) PlayerHost.Click("BtnClose");
             var other = new Player(s);
             Assert.True(Until(() => ChatContext.Current != null && ChatContext.Current.Socket.IsOpenChat() && other.Ctx.Socket.IsOpenChat(), other));

@@ -3,9 +3,11 @@ using System.Threading.Tasks;
 using Clone.Core.App.Account;
 using Clone.Core.App.Backend;
 using Clone.Core.App.Numbers;
+using Clone.Core.Olympus;
 using Clone.Host;
 using Clone.Runtime;
 using Clone.Runtime.Lobby;
+using Clone.Runtime.Olympus;
 using Clone.Runtime.Windows;
 using Clone.Stubs.GameServer;
 using TMPro;
@@ -52,10 +54,11 @@ namespace Clone.Tests.Jobs
             return ok;
         }
 
-        /// <summary>Enters the lobby and closes the activity window the notice pops.</summary>
+        /// <summary>Enters the lobby and closes the new player's mail and the activity window the notice pops.</summary>
         static bool EnterLobby(StandIn s)
         {
             if (!Client.EnterLobbyAsGuest(s)) return false;
+            if (Until(() => Showing("MailWindow"))) Click("BtnClose");
             if (Until(() => Showing("UIBottomActivityWindow"))) Click("BtnClose");
             return Until(() => PlayerHost.FrontWindow == "UISpinTextWindow");
         }
@@ -93,6 +96,33 @@ namespace Clone.Tests.Jobs
             return WindowSystem.Current.Find("UISafeCenterWindow").GetComponent<UISafeCenterWindow>().Items[ELoginType.DepositPassword];
         }
 
+        /// <summary>
+        /// From the bank's password button as a user does: the row asks for a phone first, which is bound with its SMS
+        /// code; then the password is set by phone captcha. Back at the safe centre.
+        /// </summary>
+        static void SetBankPassword(string pwd)
+        {
+            UISafeCenterItem row = BankPasswordRow();
+            ClickIn(row, "OnClickBind");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBindPhoneWindow"));
+            Type("inputPhone", "1001234567");
+            Click("OnPullTokenClick");
+            Type("inputToken", MockBindEndpoints.TempCaptcha);
+            Click("OnSend");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+
+            ClickIn(row, "OnClickBind");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankPwdCaptchaWindow"));
+            Click("OnClickSend");
+            Type("inputCaptcha", MockBankPasswordEndpoints.TempCaptcha);
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankSetPwdWindow"));
+            Type("inputNewPassword", pwd);
+            Type("inputNewPasswordAgain", pwd);
+            Click("OnClickConfirm");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+        }
+
         [Fact]
         public async Task EnteringTheLobbyShowsTheBalancesFromTheHallData()
         {
@@ -104,6 +134,30 @@ namespace Clone.Tests.Jobs
             Assert.Equal(NumberUtil.Number2stringWithDecimal(NumberUtil.GetDisplayJQ(s.Backend.Wallet.Gold, scale)), Text("LobbyWindow", "top/JQ/num"));
             Assert.Equal(NumberUtil.Number2stringWithDecimal(s.Backend.Wallet.Diamond), Text("LobbyWindow", "top/diamondGp/diamond/num"));
             Assert.Equal("guest_" + CloneApp.Session.UserId, Text("LobbyWindow", "top/nickName"));
+            // The Olympus tile shows the hall's jackpot.
+            Assert.NotNull(WindowSystem.Current.Find("LobbyWindow").GetComponentInChildren<UIJackpot>(false));
+            Assert.Equal(NumberUtil.GetDisplayJQ(RewardEndpoints.JackpotSeed, scale), LobbyJackpotData.Display(CloneApp.Session));
+        }
+
+        [Fact]
+        public async Task ABigWinAtTheOlympusTableIsToldOnTheMarquee()
+        {
+            await using var s = await StandIn.StartAsync();
+            Assert.True(EnterLobby(s));
+            Click("OnClick");
+            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current.EnteredAt >= 0, 30));
+            ZeusMockServer table = GameServers.Of(s).Table(CloneApp.Session.UserId);
+            table.NextForce = ZeusMockForceKind.BigWin;
+            Click("BtnSpin");
+            Assert.True(Client.RunUntil(() => table.History.Count > 0 && !table.SpinOpen && ZeusGame.Current.Bottom.SpinShown, 60));
+            ZeusRoundInfo last = table.History[0].Last;
+            long win = ZeusBigWin.AmountTested(last.GameType, last.SpinWin, last.SpinMultiple, 0) + last.ScatterWin;
+
+            // Back in the lobby, the chat server's notice plays on the marquee.
+            Click("BtnExit");
+            Assert.True(Client.RunUntil(() => Showing("UISpinTextWindow"), 20));
+            string amount = NumberUtil.Number2stringWithDecimal(NumberUtil.GetDisplayJQ(win, CloneApp.Session.GoldScale), 2);
+            Assert.True(Until(() => WindowSystem.Current.Find("UISpinTextWindow").GetComponent<UISpinTextWindow>().Shown.Any(t => t.Contains(amount))));
         }
 
         [Fact]
@@ -111,6 +165,7 @@ namespace Clone.Tests.Jobs
         {
             await using var s = await StandIn.StartAsync();
             Assert.True(Client.EnterLobbyAsGuest(s));
+            if (Until(() => Showing("MailWindow"))) Click("BtnClose");
 
             Assert.True(Until(() => Showing("UIBottomActivityWindow")));
             var window = WindowSystem.Current.Find("UIBottomActivityWindow").GetComponent<UIBottomActivityWindow>();
@@ -246,8 +301,9 @@ namespace Clone.Tests.Jobs
         public async Task GoldIsDepositedAndWithdrawnWithTheBankPasswordAndAWrongOneIsRefused()
         {
             await using var s = await StandIn.StartAsync();
-            s.Backend.BankPassword.SetPasswordForTest("246810");
             Assert.True(EnterLobby(s));
+            SetBankPassword("246810");
+            Click("BtnClose");
             long gold = s.Backend.Wallet.Gold;
 
             Click("BtnBank");
@@ -283,28 +339,8 @@ namespace Clone.Tests.Jobs
         public async Task TheBankPasswordIsSetByPhoneCaptchaAndChanged()
         {
             await using var s = await StandIn.StartAsync();
-            long id = s.Backend.AddAccount("player02", "secret99");
-            s.Backend.Accounts.SetBoundMobile(id, "1001234567");
-            Client.Boot(s.ClientArgs);
-            // The login buttons show once the login types are in.
-            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnAccount"), 10));
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIAccountLoginWindow"));
-            Type("inputAccount", "player02");
-            Type("inputPwd", "secret99");
-            Click("OnClickConfirm");
-            Assert.True(Client.RunUntil(() => Showing("LobbyWindow"), 20));
-            if (Until(() => Showing("UIBottomActivityWindow"))) Click("BtnClose");
-
-            ClickIn(BankPasswordRow(), "OnClickBind");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankPwdCaptchaWindow"));
-            Click("OnClickSend");
-            Type("inputCaptcha", MockBankPasswordEndpoints.TempCaptcha);
-            Click("OnClickConfirm");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UIBankSetPwdWindow"));
-            Type("inputNewPassword", "112233");
-            Type("inputNewPasswordAgain", "112233");
-            Click("OnClickConfirm");
-            Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+            Assert.True(EnterLobby(s));
+            SetBankPassword("112233");
             Assert.True(BankPasswordIs(s, "112233"));
 
             // Opened again, the safe centre offers the change.
@@ -365,33 +401,44 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
-        public async Task MailIsReadClaimedIntoTheWalletAndDeleted()
+        public async Task ANewPlayersMailIsReadClaimedIntoWhatItNamesAndDeleted()
         {
             await using var s = await StandIn.StartAsync();
-            s.Backend.AddMockMail(1, "0", "500", "a gift", 1000, false);
-            s.Backend.AddMockMail(1, "", "", "a note", 1000, false);
             Assert.True(Client.EnterLobbyAsGuest(s));
-            long gold = s.Backend.Wallet.Gold;
+            long gold = s.Backend.Wallet.Gold, diamonds = s.Backend.Wallet.Diamond;
 
-            // Unread mail lights the mail button and pops the mail window on entering the lobby.
+            // The welcome mail lights the mail button and pops the mail window on entering the lobby.
             Assert.True(WindowSystem.Current.Find("LobbyWindow").transform.Find("BottomNavBar/HLayout/HLayout/BtnMail/redDot/dot").gameObject.activeSelf);
             Assert.True(Until(() => PlayerHost.FrontWindow == "MailWindow"));
-            var list = WindowSystem.Current.Find("MailWindow").transform.Find("mailOSA").GetComponent<CloneListView>();
-            Assert.True(Until(() => list.Count == 2));
-            MailWindowItem Row(string content) => list.Items.Select(i => i.GetComponent<MailWindowItem>())
-                .Single(i => i.transform.Find("contextText").GetComponent<TMP_Text>().text == content);
+            CloneListView List(string name) => WindowSystem.Current.Find("MailWindow").transform.Find(name).GetComponent<CloneListView>();
+            MailWindowItem Row(CloneListView list, string content) => list.Items.Select(i => i.GetComponent<MailWindowItem>())
+                .Single(i => i.transform.Find("contextText").GetComponent<TMP_Text>().text.StartsWith(content));
 
-            ClickIn(Row("a note"), "ClickOpenInfo");
-            Assert.True(Until(() => s.Backend.Mails.Single(m => m.Content == "a note").Read));
-            Assert.Equal("a note", Text("MailWindow", "mailDetail/contextTxt"));
+            // The player tab's head frame goes to the bag.
+            Assert.True(Until(() => List("mailOSA").Count == 1));
+            ClickIn(Row(List("mailOSA"), "A head frame"), "BtnGetAward");
+            Assert.True(Until(() => MockBagEndpoints.Owns(s.Backend, LobbyEndpoints.WelcomeHeadFrame)));
+            Assert.True(Until(() => PlayerHost.FrontWindow == "GetAwardWindow"));
+            Click("OnClickBtnGet");
+
+            // The system tab: a notice read, the welcome gift claimed alone, the tickets with the rest.
+            Click("BtnSystemMail");
+            CloneListView system = List("systemMailOSA");
+            Assert.True(Until(() => system.Count == 3));
+            ClickIn(Row(system, "Keep your password"), "ClickOpenInfo");
+            Assert.True(Until(() => s.Backend.Mails.Single(m => m.Content.StartsWith("Keep your password")).Read));
+            Assert.StartsWith("Keep your password", Text("MailWindow", "mailDetail/contextTxt"));
             Click("BtnClose");
 
-            ClickIn(Row("a gift"), "BtnGetAward");
-            Assert.True(Until(() => s.Backend.Wallet.Gold == gold + 500));
-            Assert.True(Until(() => CloneApp.WalletView.Gold == gold + 500));
+            ClickIn(Row(system, "Welcome!"), "BtnGetAward");
+            Assert.True(Until(() => s.Backend.Wallet.Gold == gold + LobbyEndpoints.WelcomeGold));
+            Assert.Equal(diamonds + LobbyEndpoints.WelcomeDiamonds, s.Backend.Wallet.Diamond);
+            Assert.True(Until(() => CloneApp.WalletView.Gold == gold + LobbyEndpoints.WelcomeGold));
+            Click("BtnReceiveAll");
+            Assert.True(Until(() => s.Backend.Redeem.PhoneCardNum == LobbyEndpoints.WelcomeTickets));
 
             Click("BtnClearAll");
-            Assert.True(Until(() => list.Count == 0));
+            Assert.True(Until(() => system.Count == 0));
             Assert.True(WindowSystem.Current.Find("MailWindow").transform.Find("noMail").gameObject.activeSelf);
         }
 

@@ -119,6 +119,23 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
+        public async Task ASearchAfterAFailedOneFindsItsOwnPlayer()
+        {
+            await using var s = await StandIn.StartAsync();
+            long friend = s.Backend.AddAccount("friend", "secret");
+            Assert.True(Client.EnterLobbyAsGuest(s));
+
+            FromLobby("OnGoldGive", "UIGoldGiveWindow");
+            Type("idInput", "999999999");
+            Click("BtnSearch");
+            Assert.True(Front("AlertWindow"));
+            Click("BtnOk");
+            Type("idInput", friend.ToString());
+            Click("BtnSearch");
+            Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
+        }
+
+        [Fact]
         public async Task GoldGivenReachesTheReceiversOwnBalanceLessTheTax()
         {
             await using var s = await StandIn.StartAsync();
@@ -156,8 +173,12 @@ namespace Clone.Tests.Jobs
         {
             await using var s = await StandIn.StartAsync();
             Assert.True(Client.EnterLobbyAsGuest(s));
-            // The guest's tickets, read at the next login.
-            s.Backend.Redeem.PhoneCardNum = 100_000;
+            // The welcome mail's redeem tickets, claimed; the client reads them at the next login.
+            Assert.True(Front("MailWindow"));
+            Click("BtnSystemMail");
+            Assert.True(Client.RunUntil(() => Showing<MailWindowItem>("MailWindow").Length == 3, 5));
+            Click("BtnReceiveAll");
+            Assert.True(Client.RunUntil(() => s.Backend.Redeem.PhoneCardNum == LobbyEndpoints.WelcomeTickets, 5));
             Client.BootAgain(s.ClientArgs);
             Clone.Runtime.Login.LoginFlow.GuestLogin();
             Assert.True(Client.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == SceneFlow.Lobby && CloneApp.Session != null, 20));
@@ -370,6 +391,22 @@ namespace Clone.Tests.Jobs
             Assert.True(Front("GetAwardWindow"));
             Assert.Equal(before + RewardEndpoints.OfficialAwardGold, s.Backend.Wallet.Gold);
             Assert.False(GuidePopData.IsShowOfficialLoginAward);
+        }
+
+        // ---- B26 partner GPS upload -------------------------------------------------------------------
+
+        [Fact]
+        public async Task PartnerLocationUploadSendsTheDevicesFix()
+        {
+            await using var s = await StandIn.StartAsync();
+            Assert.True(Client.EnterLobbyAsGuest(s));
+            PlayerHost.Gps.Set(30.04, 31.23, 20);
+
+            FromLobby("OnUploadInternetCafeGPS", "UIUploadInternetCafeGPSWindow");
+            Type("inputID", MockActivityWindowEndpoints.TempPartnerUserId.ToString());
+            Click("BtnGet");
+            Click("BtnSubmit");
+            Assert.Equal(new[] { MockActivityWindowEndpoints.TempPartnerUserId + "|30.04|31.23|20" }, s.Backend.ActivityWindows.PartnerUploads);
         }
 
         // ---- B24 relief ------------------------------------------------------------------------------
