@@ -24,7 +24,8 @@ namespace Clone.Stubs.GameServer
     /// The Olympus servers on loopback, over TLS with the stand-in's `localhost` certificate: the
     /// Center, which answers a login with the game server's address, and the game server, which
     /// logs the player in, keeps the line alive and serves the table through the project's
-    /// <see cref="ZeusMockCmdServer"/>, one per player, its wallet the backend's. The API server's
+    /// <see cref="ZeusMockCmdServer"/>, one per player, its wallet the backend's carrying that
+    /// player's own balances while the table deals (<see cref="MockHttpBackend.AsUser"/>). The API server's
     /// placement, re-entry and replay paths answer with these addresses and the free games played.
     /// </summary>
     public sealed class GameServers : IDisposable
@@ -44,6 +45,7 @@ namespace Clone.Stubs.GameServer
             .Add<SyncPlayVipReqDef>();
 
         readonly MockHttpBackend _backend;
+        readonly StandIn _standIn;
         readonly SslStreamCertificateContext _certificate;
         readonly TcpListener _center = new TcpListener(IPAddress.Loopback, 0);
         readonly TcpListener _game = new TcpListener(IPAddress.Loopback, 0);
@@ -58,6 +60,7 @@ namespace Clone.Stubs.GameServer
         GameServers(StandIn standIn)
         {
             _backend = standIn.Backend;
+            _standIn = standIn;
             _certificate = SslStreamCertificateContext.Create(standIn.Ca.Leaf,
                 new X509Certificate2Collection(standIn.Ca.Ca), offline: true);
             _center.Start();
@@ -207,10 +210,11 @@ namespace Clone.Stubs.GameServer
         }
 
         /// <summary>
-        /// A spin dealt out is reported to the lobby's boards: its bet counts as the day's play, a
-        /// main spin's big win lists among the lucky winners, and a free game, once its last round
-        /// is dealt, is kept as one replay record (the rounds of the main spin that opened it and of
-        /// every free spin) and lists under the whole session's win, here and on the lobby's boards.
+        /// A spin dealt out is reported to the lobby's boards: its bet counts as the day's play and
+        /// adds its share to the hall's jackpot, a main spin's big win lists among the lucky winners,
+        /// and a free game, once its last round is dealt, is kept as one replay record (the rounds of
+        /// the main spin that opened it and of every free spin) and lists under the whole session's
+        /// win, here and on the lobby's boards. A big win, main or free, is told in every player's chat.
         /// </summary>
         void OnSpinDealt(long userId, ZeusMockServer server)
         {
@@ -221,11 +225,17 @@ namespace Clone.Stubs.GameServer
             long bet = server.TotalBetAt(server.SelectedBetIndex);
             if (last.GameType == ZeusWinRule.MainGame)
             {
+                // The bet counts as the player's play-VIP experience too.
+                _backend.PlayVipExp += bet;
                 if (boards == null) return;
                 boards.TodayPlay += bet;
+                boards.Jackpot += bet * RewardEndpoints.JackpotSharePercent / 100;
                 long win = ZeusBigWin.AmountTested(last.GameType, last.SpinWin, last.SpinMultiple, 0) + last.ScatterWin;
                 if (last.FreeTimes == 0 && ZeusBigWin.Classify(win, bet, grades) != ZeusBigWinTier.None)
+                {
                     boards.AddBigWin(GameCatalog.Olympus.GameId, userId, win, false);
+                    TellBigWin(userId, win);
+                }
                 return;
             }
             if (last.FreeTimes != 0) return;
@@ -239,6 +249,7 @@ namespace Clone.Stubs.GameServer
             _replays.Add(GameCatalog.Olympus.GameId, userId, score, new ZeusReplayRecord(
                 new[] { grades[0], grades[1], grades[2] }, grades[3], bet, rounds).Encode());
             if (boards != null) boards.AddBigWin(GameCatalog.Olympus.GameId, userId, score, true);
+            if (ZeusBigWin.Classify(score, bet, grades) != ZeusBigWinTier.None) TellBigWin(userId, score);
             // Listed as "user|second of the day" with its record.
             long second = DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 86400;
             lock (_freeGames)
@@ -246,6 +257,61 @@ namespace Clone.Stubs.GameServer
                     .Add("id", userId.ToString(CultureInfo.InvariantCulture) + "|" + second.ToString(CultureInfo.InvariantCulture))
                     .Add("score", score)
                     .Add("record", true));
+        }
+
+        /// <summary>
+        /// The player's rank info: their places on Olympus's day and week lucky and win lists as
+        /// rank/getGameRankList.do serves them (0 off a list), what they won today and this week,
+        /// and the relief threshold: the table's least bet, below which they cannot play on.
+        /// </summary>
+        SlotClientRankInfoDef RankInfo(long userId, Seat seat)
+        {
+            ZeusMockServer table = seat.Cmd.Server;
+            return new SlotClientRankInfoDef
+            {
+                iLuckyDayRankNum = PlaceOn(1, userId),
+                iLuckyWeekRankNum = PlaceOn(2, userId),
+                iWinDayRankNum = PlaceOn(3, userId),
+                iWinWeekRankNum = PlaceOn(4, userId),
+                llDayWinJQ = seat.Won(Day(), false),
+                llWeekWinJQ = seat.Won(Day(), true),
+                llForceJQ = table.TotalBetAt(table.Config.MinBetIndex),
+            };
+        }
+
+        int PlaceOn(int rankType, long userId)
+        {
+            var query = new Dictionary<string, string>
+            {
+                ["rankType"] = rankType.ToString(CultureInfo.InvariantCulture),
+                ["gameId"] = GameCatalog.Olympus.GameId.ToString(CultureInfo.InvariantCulture),
+            };
+            if (!(_backend.EndpointOf(MockSlotRankEndpoint.Path)(new HttpRequest(MockSlotRankEndpoint.Path, query)) is JsonObject data)
+                || !data.TryGet("members", out object listed) || !(listed is JsonArray members))
+                return 0;
+            string mine = userId.ToString(CultureInfo.InvariantCulture) + "|";
+            for (int i = 0; i < members.Count; i++)
+                if (((JsonObject)members[i]).TryGet("id", out object id) && id is string s && s.StartsWith(mine, StringComparison.Ordinal))
+                    return i + 1;
+            return 0;
+        }
+
+        /// <summary>The server clock's day number.</summary>
+        long Day()
+        {
+            return _backend.UnixSeconds / 86400;
+        }
+
+        /// <summary>
+        /// The chat server's channel notice of a big win to every player (the lobby's marquee),
+        /// sent apart from this thread: the table deals under the backend's lock, which the chat
+        /// server takes under its own.
+        /// </summary>
+        void TellBigWin(long userId, long win)
+        {
+            string name = _backend.UserNameOf(userId);
+            ChatServer chat = _standIn.Chat;
+            if (chat != null) _ = Task.Run(() => chat.NoticeBigWin(userId, name, GameCatalog.Olympus.GameId, win));
         }
 
         // ------------------------------------------------------------------ lines
@@ -305,6 +371,18 @@ namespace Clone.Stubs.GameServer
         {
             public Seat(ZeusMockCmdServer cmd) { Cmd = cmd; }
             public ZeusMockCmdServer Cmd { get; }
+
+            /// <summary>What the table credited the player, by day number.</summary>
+            public readonly Dictionary<long, long> WonByDay = new Dictionary<long, long>();
+
+            /// <summary>What the player won on that day, or in its week (Monday to Sunday).</summary>
+            public long Won(long day, bool week)
+            {
+                long won = 0;
+                foreach (KeyValuePair<long, long> d in WonByDay)
+                    if (week ? (d.Key + 3) / 7 == (day + 3) / 7 : d.Key == day) won += d.Value;
+                return won;
+            }
         }
 
         /// <summary>
@@ -385,17 +463,19 @@ namespace Clone.Stubs.GameServer
                         Push(new NetworkTestResDef());
                         return;
                     case SynAccountReqDef _:
-                        // The order is confirmed and the account's balance sent as it now stands.
+                        // The order is confirmed; the client adds what it paid to the table's balance itself.
                         Push(new SynAccountResDef { cResult = 0 });
-                        Push(new ClientPlayerInfoDef { iUserID = UserId, iJQ = _owner._backend.Wallet.Gold });
                         return;
                     case SyncPlayVipReqDef _:
                         Push(new SyncPlayVipResDef { cSuccess = 0 });
                         Push(new PlayVipDataNoticeDef { llExp = _owner._backend.PlayVipExp });
                         return;
                 }
+                using (_owner._backend.AsUser(UserId))
                 lock (_table)
                 {
+                    ZeusMockServer server = _table.Cmd.Server;
+                    long credited = server.TotalCredited, exp = _owner._backend.PlayVipExp;
                     try
                     {
                         _table.Cmd.OnRequest(msg, this);
@@ -405,7 +485,25 @@ namespace Clone.Stubs.GameServer
                         Console.Error.WriteLine("[stand-in game] " + e.Message);
                         return;
                     }
-                    if (msg is SlotGameStartReqDef) _owner.OnSpinDealt(UserId, _table.Cmd.Server);
+                    // After the sit-down the player's rank info; as they score, their score info;
+                    // as their play-VIP experience grows, its notice.
+                    if (msg is SitDownReqDef) Push(_owner.RankInfo(UserId, _table));
+                    if (msg is SlotGameStartReqDef) _owner.OnSpinDealt(UserId, server);
+                    long won = server.TotalCredited - credited, day = _owner.Day();
+                    if (won > 0)
+                    {
+                        _table.WonByDay[day] = _table.Won(day, false) + won;
+                        Push(new SlotRankScoreInfoDef
+                        {
+                            llRankScore = won,
+                            llDayWinJQ = _table.Won(day, false),
+                            llWeekWinJQ = _table.Won(day, true),
+                            cSendRankScore = 1,
+                            llNowExp = _owner._backend.PlayVipExp,
+                        });
+                    }
+                    if (_owner._backend.PlayVipExp != exp)
+                        Push(new PlayVipDataNoticeDef { llExp = _owner._backend.PlayVipExp });
                 }
                 // Leaving the table sends the player back to the lobby.
                 if (msg is BGameExitMsgDef)
@@ -445,7 +543,8 @@ namespace Clone.Stubs.GameServer
                     iGameID = GameCatalog.Olympus.GameId,
                     iServerTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
                 });
-                Push(new LoginResDef { cNeedSitDown = 1, iJQ = _owner._backend.Wallet.Gold });
+                Push(new LoginResDef { cNeedSitDown = 1, iJQ = _owner._backend.BalancesOf(UserId).Gold });
+                using (_owner._backend.AsUser(UserId))
                 lock (_table) _table.Cmd.OnOpen(this);
             }
         }

@@ -19,10 +19,11 @@ namespace Clone.Tests.Jobs
     /// <summary>The Olympus slot jobs C1-C11, against the stand-in's Center and game server.</summary>
     public class OlympusJobTests
     {
-        /// <summary>Logs in as a guest and enters Olympus by the lobby tile; the game once seated.</summary>
-        static ZeusGame Enter(StandIn s)
+        /// <summary>Logs in as a guest and enters Olympus by the lobby tile (after inLobby, if given); the game once seated.</summary>
+        internal static ZeusGame Enter(StandIn s, System.Action inLobby = null)
         {
             Assert.True(Client.EnterLobbyAsGuest(s), "the lobby was not reached");
+            inLobby?.Invoke();
             // The notice the lobby pops up on entry is closed first, then the Olympus tile is clicked.
             if (Client.RunUntil(() => Showing("UIBottomActivityWindow"), 5))
             {
@@ -70,6 +71,20 @@ namespace Clone.Tests.Jobs
             }
             Assert.True(won > 0);
             Assert.True(Client.RunUntil(() => game.Top.ShownGold == game.DisplayJQ(game.JQ), 5));
+        }
+
+        [Fact]
+        public async Task ThreeScattersThatOpenNoFreeGameLeaveTheTableAndTheServerEqual()
+        {
+            await using var s = await StandIn.StartAsync();
+            ZeusGame game = Enter(s);
+            ZeusMockServer table = TableOf(s);
+            table.NextForce = ZeusMockForceKind.ThreeScatters;
+            Spin(game, table);
+
+            Assert.Equal(3, table.History[0].Last.Board.ScatterCount());
+            Assert.Equal(s.Backend.Wallet.Gold, game.JQ);
+            Assert.True(Client.RunUntil(() => game.Top.ShownGold == game.DisplayJQ(s.Backend.Wallet.Gold), 5));
         }
 
         [Fact]
@@ -193,13 +208,16 @@ namespace Clone.Tests.Jobs
             ZeusMockServer table = TableOf(s);
             table.NextForce = ZeusMockForceKind.FreeSpins;
             Assert.True(PlayerHost.Click("BtnSpin"));
-            Assert.True(Client.RunUntil(() => table.History.Count == 3, 300));
+            // Left in the middle of a free spin's tumbles, with free wins already credited.
+            Assert.True(Client.RunUntil(() => table.FreeTotalWin > 0 && table.SpinOpen, 600));
 
             // The client is started again on the same device and the guest logs in again.
             Client.BootAgain(s.ClientArgs);
             Clone.Runtime.Login.LoginFlow.GuestLogin();
             Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current.EnteredAt >= 0, 30));
-            Assert.Equal(ZeusGame.FreeGameUnfinishedKey, ZeusGame.Current.ContinueAlertKey);
+            Assert.Equal(ZeusGame.TumbleUnfinishedKey, ZeusGame.Current.ContinueAlertKey);
+            // The free total won so far is held back from the balance until the free game ends.
+            Assert.Equal(s.Backend.Wallet.Gold - table.FreeTotalWin, ZeusGame.Current.JQ);
             Assert.True(PlayerHost.Click("BtnOk"));
             Assert.True(Client.RunUntil(() => table.FreeTimes == 0 && !table.SpinOpen && ZeusGame.Current.Bottom.SpinShown, 900));
 
@@ -208,7 +226,7 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
-        public async Task AReplayRecordPlaysBackItsRounds()
+        public async Task AReplayRecordPlaysBackItsRoundsAndReturnsToTheTable()
         {
             await using var s = await StandIn.StartAsync();
             ZeusGame game = Enter(s);
@@ -221,16 +239,25 @@ namespace Clone.Tests.Jobs
             Assert.True(Client.RunUntil(() => Showing("UISlotWinRankWindow"), 5));
             Assert.True(PlayerHost.Click("tgDayLucky"));
             Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnReplay"), 10));
-            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current != game && ZeusGame.Current.Effect != null
-                && ZeusGame.Current.Effect.FreeOutrosShown == 1 && ZeusGame.Current.Bottom.SpinShown, 900),
+            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current != game, 30));
+            ZeusGame replay = ZeusGame.Current;
+            long shown = replay.JQ;
+            Assert.True(Client.RunUntil(() => replay.Effect != null && replay.Effect.FreeOutrosShown == 1, 900),
                 "the replay did not play out: " + string.Join(" | ", CloneApp.Log.TakeLast(6)));
 
             Assert.True(Showing("UIBigAwardReplayWindow"));
             ZeusReplayMsgCache cache = GameReplayFlow.Current.Cache;
             Assert.Equal(1 + table.History.Sum(spin => spin.Rounds.Count), cache.Count);
             Assert.Equal(cache.Count, cache.Played);
-            Assert.Equal(table.History[table.History.Count - 1].Last.FreeTotalWin, ZeusGame.Current.Info.iFreeTotalWin);
+            Assert.Equal(table.History[table.History.Count - 1].Last.FreeTotalWin, replay.Info.iFreeTotalWin);
+
+            // Played out, the replay leaves to the table it was started from; it moved no balance.
+            Assert.True(Client.RunUntil(() => ZeusGame.Current != null && ZeusGame.Current != replay && ZeusGame.Current.EnteredAt >= 0, 60),
+                "the replay did not end: " + string.Join(" | ", CloneApp.Log.TakeLast(6)));
+            Assert.False(Showing("UIBigAwardReplayWindow"));
+            Assert.Equal(shown, replay.JQ);
             Assert.Equal(gold, s.Backend.Wallet.Gold);
+            Assert.True(Client.RunUntil(() => ZeusGame.Current.Top.ShownGold == ZeusGame.Current.DisplayJQ(gold), 5));
         }
 
         /// <summary>Forces a free game on the next spin, clicks spin and plays the free game to its end.</summary>
@@ -252,13 +279,13 @@ namespace Clone.Tests.Jobs
             return panel.transform.Find(name).GetComponent<TMP_Text>().text;
         }
 
-        static ZeusMockServer TableOf(StandIn s)
+        internal static ZeusMockServer TableOf(StandIn s)
         {
             return GameServers.Of(s).Table(CloneApp.Session.UserId);
         }
 
         /// <summary>Clicks spin and plays the spin out, every round of it.</summary>
-        static void Spin(ZeusGame game, ZeusMockServer table)
+        internal static void Spin(ZeusGame game, ZeusMockServer table)
         {
             int spins = table.History.Count;
             Assert.True(PlayerHost.Click("BtnSpin"));

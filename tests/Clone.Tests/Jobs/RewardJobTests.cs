@@ -2,14 +2,17 @@ using System.Linq;
 using System.Threading.Tasks;
 using Clone.Core.App.Backend;
 using Clone.Core.App.Wallet;
+using Clone.Core.Olympus;
 using Clone.Host;
 using Clone.Runtime;
 using Clone.Runtime.Lobby;
+using Clone.Runtime.Olympus;
 using Clone.Runtime.Slot;
 using Clone.Runtime.Windows;
 using Clone.Stubs.GameServer;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -115,14 +118,70 @@ namespace Clone.Tests.Jobs
             Assert.True(Client.RunUntil(() => Showing<UIGoldGiveHistoryItem>("UIGoldGiveHistoryWindow").Length == 0, 5));
         }
 
+        [Fact]
+        public async Task ASearchAfterAFailedOneFindsItsOwnPlayer()
+        {
+            await using var s = await StandIn.StartAsync();
+            long friend = s.Backend.AddAccount("friend", "secret");
+            Assert.True(Client.EnterLobbyAsGuest(s));
+
+            FromLobby("OnGoldGive", "UIGoldGiveWindow");
+            Type("idInput", "999999999");
+            Click("BtnSearch");
+            Assert.True(Front("AlertWindow"));
+            Click("BtnOk");
+            Type("idInput", friend.ToString());
+            Click("BtnSearch");
+            Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
+        }
+
+        [Fact]
+        public async Task GoldGivenReachesTheReceiversOwnBalanceLessTheTax()
+        {
+            await using var s = await StandIn.StartAsync();
+            long friend = s.Backend.AddAccount("friend01", "secret99");
+            Assert.True(Client.EnterLobbyAsGuest(s));
+            long giver = CloneApp.WalletView.Gold;
+
+            FromLobby("OnGoldGive", "UIGoldGiveWindow");
+            Type("idInput", friend.ToString());
+            Click("BtnSearch");
+            Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
+            Click("BtnOpenGiveWindow");
+            Assert.True(Front("UIGoldGiveSetupWindow"));
+            Click("BtnGive");
+            Assert.True(Front("UIGoldGiveConfirmWindow"));
+            Click("BtnGive");
+            Assert.True(Client.RunUntil(() => CloneApp.WalletView.Gold < giver, 5));
+            long given = giver - CloneApp.WalletView.Gold;
+
+            // The receiver logs in on another device and holds the gold, less the tax.
+            Client.Boot(s.ClientArgs);
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnAccount"), 10));
+            Assert.True(Front("UIAccountLoginWindow"));
+            Type("inputAccount", "friend01");
+            Type("inputPwd", "secret99");
+            Click("OnClickConfirm");
+            Assert.True(Client.RunUntil(() => CloneApp.Session != null && CloneApp.Session.UserId == friend && CloneApp.WalletView.Gold > 0, 20));
+            Assert.Equal(MockStartBalance.TempStartGold + given - given * RewardEndpoints.GiveTaxPercent / 100, CloneApp.WalletView.Gold);
+        }
+
         // ---- B15 redeem lists ------------------------------------------------------------------
 
         [Fact]
         public async Task RedeemListsTheOperatorsItemsAndSendsTheCaptcha()
         {
             await using var s = await StandIn.StartAsync();
-            s.Backend.Redeem.PhoneCardNum = 100_000;
             Assert.True(Client.EnterLobbyAsGuest(s));
+            // The welcome mail's redeem tickets, claimed; the client reads them at the next login.
+            Assert.True(Front("MailWindow"));
+            Click("BtnSystemMail");
+            Assert.True(Client.RunUntil(() => Showing<MailWindowItem>("MailWindow").Length == 3, 5));
+            Click("BtnReceiveAll");
+            Assert.True(Client.RunUntil(() => s.Backend.Redeem.PhoneCardNum == LobbyEndpoints.WelcomeTickets, 5));
+            Client.BootAgain(s.ClientArgs);
+            Clone.Runtime.Login.LoginFlow.GuestLogin();
+            Assert.True(Client.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == SceneFlow.Lobby && CloneApp.Session != null, 20));
 
             FromLobby("OnRedeem", "UIRedeemWindow");
             Assert.True(Client.RunUntil(() => Showing<UIRedeemToggle>("UIRedeemWindow").Length == 3, 5));
@@ -202,31 +261,34 @@ namespace Clone.Tests.Jobs
         // ---- B18 play VIP ---------------------------------------------------------------------------
 
         [Fact]
-        public async Task PlayVipPaysTheLevelAwardsOnEntryAndTheDailyRewardOnce()
+        public async Task PlayVipPaysTheLevelAwardReachedByBettingAndTheDailyRewardOnce()
         {
             await using var s = await StandIn.StartAsync();
-            s.Backend.PlayVipExp = MockReferenceAccount.PlayVipExp;
             RewardEndpoints.Of(s.Backend).YesterdayPlay = 1_000_000;
-            long before = s.Backend.Wallet.Gold;
-            Assert.True(Client.EnterLobbyAsGuest(s));
+            ZeusGame game = OlympusJobTests.Enter(s);
+            ZeusMockServer table = OlympusJobTests.TableOf(s);
 
-            // Level 5 is reached and no level award was taken: the lobby pops the VIP window,
-            // which claims level 1 at once.
+            // One spin at the default bet reaches level 1; the game server pushes the experience.
+            OlympusJobTests.Spin(game, table);
+            long bet = table.TotalBetAt(table.SelectedBetIndex);
+            Assert.Equal(bet, s.Backend.PlayVipExp);
+            Assert.True(Client.RunUntil(() => PlayVipData.Exp == bet, 5));
+            long before = s.Backend.Wallet.Gold;
+            Assert.True(PlayerHost.Click("BtnExit"));
+            Assert.True(Client.RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby, 20));
+
+            // Level 1 is reached and its award not taken: back in the lobby, the VIP window pops
+            // and claims it at once.
             Assert.True(Front("GetAwardWindow"));
             Assert.Contains("UIPlayVipWindow", PlayerHost.WindowStack().Select(w => w.WindowName));
-            // Each award taken claims the next level reached, up to level 5.
-            for (int i = 0; i < 5 && PlayerHost.FrontWindow == "GetAwardWindow"; i++)
-            {
-                Click("OnClickBtnGet");
-                Settle();
-            }
-            Assert.Equal(5, s.Backend.ActivityWindows.VipLevelsAwarded.Count);
+            Click("OnClickBtnGet");
+            Assert.Single(s.Backend.ActivityWindows.VipLevelsAwarded);
             long levels = s.Backend.Wallet.Gold - before;
-            Assert.Equal(15 * MockActivityWindowEndpoints.TempVipLevelAwardGoldPerLevel, levels);
+            Assert.Equal(MockActivityWindowEndpoints.TempVipLevelAwardGoldPerLevel, levels);
 
             Click("BtnGet");
             Assert.True(Front("GetAwardWindow"));
-            Assert.Equal(before + levels + 1_000_000 * 300 / 10_000, s.Backend.Wallet.Gold);
+            Assert.Equal(before + levels + 1_000_000 * 100 / 10_000, s.Backend.Wallet.Gold);
             Click("OnClickBtnGet");
             Assert.False(PlayerHost.Click("BtnGet"));
         }
@@ -331,24 +393,41 @@ namespace Clone.Tests.Jobs
             Assert.False(GuidePopData.IsShowOfficialLoginAward);
         }
 
-        // ---- B24 relief ------------------------------------------------------------------------------
+        // ---- B26 partner GPS upload -------------------------------------------------------------------
 
         [Fact]
-        public async Task ReliefPaysABrokePlayer()
+        public async Task PartnerLocationUploadSendsTheDevicesFix()
         {
             await using var s = await StandIn.StartAsync();
             Assert.True(Client.EnterLobbyAsGuest(s));
-            // The player lost nearly everything.
-            Assert.True(s.Backend.Wallet.TryDebit(WalletCurrency.Gold, s.Backend.Wallet.Gold - 1_000, "test").Ok);
-            CloneApp.RefreshLiveHall();
+            PlayerHost.Gps.Set(30.04, 31.23, 20);
 
-            // The relief window is the game server's to open (its "open window 2" push, answered
-            // in the lobby as the push would be).
-            ReliefChecker.ShowReliefWindow();
+            FromLobby("OnUploadInternetCafeGPS", "UIUploadInternetCafeGPSWindow");
+            Type("inputID", MockActivityWindowEndpoints.TempPartnerUserId.ToString());
+            Click("BtnGet");
+            Click("BtnSubmit");
+            Assert.Equal(new[] { MockActivityWindowEndpoints.TempPartnerUserId + "|30.04|31.23|20" }, s.Backend.ActivityWindows.PartnerUploads);
+        }
+
+        // ---- B24 relief ------------------------------------------------------------------------------
+
+        [Fact]
+        public async Task ReliefIsOfferedToABrokePlayerAtTheTableAndPaysIntoTheBalance()
+        {
+            await using var s = await StandIn.StartAsync();
+            // The player lost everything.
+            ZeusGame game = OlympusJobTests.Enter(s, () =>
+                Assert.True(s.Backend.Wallet.TryDebit(WalletCurrency.Gold, s.Backend.Wallet.Gold, "test").Ok));
+            Assert.Equal(0, game.JQ);
+
+            // A spin the balance can't pay offers relief: the game server opens the relief window.
+            Assert.True(PlayerHost.Click("BtnSpin"));
             Assert.True(Front("ReliefWindow"));
             Click("OnClickBtnReceive");
             Assert.True(Front("GetAwardWindow"));
-            Assert.Equal(1_000 + RewardEndpoints.ReliefGold, s.Backend.Wallet.Gold);
+            Assert.Equal(RewardEndpoints.ReliefGold, s.Backend.Wallet.Gold);
+            Click("OnClickBtnGet");
+            Assert.Equal(s.Backend.Wallet.Gold, game.JQ);
         }
     }
 }
