@@ -153,11 +153,9 @@ namespace Clone.Tests.Jobs
             ZeusRoundInfo last = table.History[0].Last;
             long win = ZeusBigWin.AmountTested(last.GameType, last.SpinWin, last.SpinMultiple, 0) + last.ScatterWin;
 
-            // Back in the lobby, the chat server's notice plays on the marquee.
-            Click("BtnExit");
-            Assert.True(Client.RunUntil(() => Showing("UISpinTextWindow"), 20));
+            // The chat server's notice plays on the marquee the player has at the table, its banner (138).
             string amount = NumberUtil.Number2stringWithDecimal(NumberUtil.GetDisplayJQ(win, CloneApp.Session.GoldScale), 2);
-            Assert.True(Until(() => WindowSystem.Current.Find("UISpinTextWindow").GetComponent<UISpinTextWindow>().Shown.Any(t => t.Contains(amount))));
+            Assert.True(Until(() => WindowSystem.Current.Find("UISimpleSpinTextWindow")?.GetComponent<UISimpleSpinTextWindow>().Shown.Any(t => t.Contains(amount)) == true));
         }
 
         [Fact]
