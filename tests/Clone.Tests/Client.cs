@@ -59,11 +59,14 @@ namespace Clone.Tests
             return RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby && CloneApp.Session != null, 20);
         }
 
-        /// <summary>Runs frames until the condition holds or this many seconds of real time have passed; the network answers on other threads.</summary>
+        /// <summary>
+        /// Runs frames until the condition holds, or gives up once this many seconds have passed both in
+        /// real time (the network answers on other threads) and in the game's time (a slow machine runs fewer frames).
+        /// </summary>
         public static bool RunUntil(Func<bool> done, float seconds)
         {
             var clock = Stopwatch.StartNew();
-            while (clock.Elapsed.TotalSeconds < seconds)
+            for (float game = 0; clock.Elapsed.TotalSeconds < seconds || game < seconds; game += PlayerHost.FrameSeconds)
             {
                 if (done()) return true;
                 PlayerHost.Frame();

@@ -427,7 +427,7 @@ namespace Clone.Tests.Jobs
             Assert.True(Front("GetAwardWindow"));
             Assert.Equal(RewardEndpoints.ReliefGold, s.Backend.Wallet.Gold);
             Click("OnClickBtnGet");
-            Assert.Equal(s.Backend.Wallet.Gold, game.JQ);
+            Assert.True(Client.RunUntil(() => game.JQ == s.Backend.Wallet.Gold, 10), "table " + game.JQ + ", server " + s.Backend.Wallet.Gold);
         }
     }
 }
