@@ -468,7 +468,8 @@ namespace Clone.Stubs.GameServer
                         return;
                     case SyncPlayVipReqDef _:
                         Push(new SyncPlayVipResDef { cSuccess = 0 });
-                        Push(new PlayVipDataNoticeDef { llExp = _owner._backend.PlayVipExp });
+                        using (_owner._backend.AsUser(UserId))
+                            Push(new PlayVipDataNoticeDef { llExp = _owner._backend.PlayVipExp });
                         return;
                 }
                 using (_owner._backend.AsUser(UserId))

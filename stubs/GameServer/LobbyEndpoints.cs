@@ -319,7 +319,7 @@ namespace Clone.Stubs.GameServer
                 .Add("headFrameId", 0)
                 .Add("vipLevel", 0)
                 .Add("JQ", backend.BalancesOf(userId).Gold)
-                .Add("playVipExp", backend.PlayVipExp);
+                .Add("playVipExp", backend.PlayVipExpOf(userId));
         }
 
         static object UserTotalInfo(MockHttpBackend backend, State state, HttpRequest r)

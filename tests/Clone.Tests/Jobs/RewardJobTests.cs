@@ -272,6 +272,7 @@ namespace Clone.Tests.Jobs
             OlympusJobTests.Spin(game, table);
             long bet = table.TotalBetAt(table.SelectedBetIndex);
             Assert.Equal(bet, s.Backend.PlayVipExp);
+            Assert.Equal(0, s.Backend.PlayVipExpOf(s.Backend.AddAccount("other01", "secret99")));
             Assert.True(Client.RunUntil(() => PlayVipData.Exp == bet, 5));
             long before = s.Backend.Wallet.Gold;
             Assert.True(PlayerHost.Click("BtnExit"));
@@ -299,8 +300,12 @@ namespace Clone.Tests.Jobs
         public async Task PrivateCustomerServiceShowsTheSignedQr()
         {
             await using var s = await StandIn.StartAsync();
-            s.Backend.PlayVipExp = MockReferenceAccount.PlayVipExp;
             Assert.True(Client.EnterLobbyAsGuest(s));
+            // The guest has reached VIP level 5: the lobby offers the private customer service from his next login.
+            using (s.Backend.AsUser(CloneApp.Session.UserId)) s.Backend.PlayVipExp = MockReferenceAccount.PlayVipExp;
+            Client.BootAgain(s.ClientArgs);
+            Clone.Runtime.Login.LoginFlow.GuestLogin();
+            Assert.True(Client.RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby && CloneApp.Session != null, 30));
 
             FromLobby("OnPrivateCustomerService", "UIPrivateCustomerServiceWindow");
             UIPrivateCustomerServicePc pc = Showing<UIPrivateCustomerServicePc>("UIPrivateCustomerServiceWindow").Single();

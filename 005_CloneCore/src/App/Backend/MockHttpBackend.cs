@@ -11,8 +11,9 @@ namespace Clone.Core.App.Backend
     // the redeem quota). It answers login/login.do, login/gameLogin.do and user/getHallData.do
     // itself; every 005 endpoint set registers onto it when it is built.
     //
-    // Each account has its own balances (gold, diamonds, safe, phone cards): the one wallet and
-    // the redeem quota the endpoint sets hold carry the balances of the account a request is
+    // Each account has its own balances (gold, diamonds, safe, phone cards) and play-VIP experience
+    // and level awards: the one wallet, the redeem quota, PlayVipExp and the awarded levels the
+    // endpoint sets hold carry those of the account a request is
     // signed in as while it is served (and until another account's request comes); AsUser lends
     // them to any other account.
     //
@@ -40,6 +41,7 @@ namespace Clone.Core.App.Backend
         private readonly MockActivityWindowEndpoints _activityWindows;
         private readonly WalletSnapshot _startBalances;
         private readonly long _startPhoneCards;
+        private readonly long _startPlayVipExp;
         private long _nextUserId = TempFirstUserId;
         private long _tokenCounter;
         private Account _holder;   // whose balances the wallet and the redeem quota carry; null before any
@@ -59,6 +61,7 @@ namespace Clone.Core.App.Backend
             Redeem = new MockRedeem { PhoneCardNum = MockServerFlags.LivePhoneCards };
             _startBalances = Wallet.Snapshot();
             _startPhoneCards = Redeem.PhoneCardNum;
+            _startPlayVipExp = PlayVipExp;
 
             RegisterEndpoint(LoginPath, Login, true);
             RegisterEndpoint(GameLoginPath, GameLogin, true);
@@ -206,7 +209,7 @@ namespace Clone.Core.App.Backend
 
         private Account NewAccount(string pwd, bool guest)
         {
-            var a = new Account { UserId = _nextUserId++, Password = pwd ?? "", Guest = guest, Balances = _startBalances, PhoneCards = _startPhoneCards };
+            var a = new Account { UserId = _nextUserId++, Password = pwd ?? "", Guest = guest, Balances = _startBalances, PhoneCards = _startPhoneCards, PlayVipExp = _startPlayVipExp };
             _accounts[a.UserId] = a;
             return a;
         }
@@ -413,6 +416,8 @@ namespace Clone.Core.App.Backend
             public bool GameLoggedIn;
             public WalletSnapshot Balances;   // kept here while the wallet carries another account's
             public long PhoneCards;
+            public long PlayVipExp;
+            public HashSet<int> VipLevelsAwarded = new HashSet<int>();
         }
 
         #region clock
@@ -490,7 +495,7 @@ namespace Clone.Core.App.Backend
 
         #region balances
 
-        /// <summary>The wallet and the redeem quota take up the account's balances, giving the last holder's back to it.</summary>
+        /// <summary>The wallet, the redeem quota and the play-VIP state take up the account's, giving the last holder's back to it.</summary>
         private void Hold(Account a)
         {
             if (a == null || a == _holder) return;
@@ -498,9 +503,14 @@ namespace Clone.Core.App.Backend
             {
                 _holder.Balances = Wallet.Snapshot();
                 _holder.PhoneCards = Redeem.PhoneCardNum;
+                _holder.PlayVipExp = PlayVipExp;
+                _holder.VipLevelsAwarded = new HashSet<int>(_activityWindows.VipLevelsAwarded);
             }
             Wallet.Restore(a.Balances);
             Redeem.PhoneCardNum = a.PhoneCards;
+            PlayVipExp = a.PlayVipExp;
+            _activityWindows.VipLevelsAwarded.Clear();
+            _activityWindows.VipLevelsAwarded.UnionWith(a.VipLevelsAwarded);
             _holder = a;
         }
 
@@ -524,6 +534,15 @@ namespace Clone.Core.App.Backend
             using (AsUser(userId))
             {
                 return HasUser(userId) ? Wallet.Snapshot() : null;
+            }
+        }
+
+        /// <summary>The user's play-VIP experience.</summary>
+        public long PlayVipExpOf(long userId)
+        {
+            using (AsUser(userId))
+            {
+                return PlayVipExp;
             }
         }
 
