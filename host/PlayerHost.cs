@@ -114,7 +114,7 @@ namespace Clone.Host
                 if (layer < 0 || layer == EWindowType.End) continue;
                 foreach (BaseWindow w in wm.GetStack(layer))
                 {
-                    if (wm.IsActiveWindow(w.WindowName) && w.WindowName != Clone.Runtime.Windows.UITouchFeedbackWindow.WindowName) stack.Add(w);
+                    if (wm.IsActiveWindow(w.WindowName) && w.WindowName != UITouchFeedbackWindow.WindowName) stack.Add(w);
                 }
             }
             return stack;

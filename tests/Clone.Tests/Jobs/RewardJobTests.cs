@@ -83,10 +83,10 @@ namespace Clone.Tests.Jobs
         // ---- B14 gold give -------------------------------------------------------------------
 
         [Fact]
-        public async Task GoldGiveMovesTheGiversGoldToAnotherAccountAndRefusesOverTheDayLimit()
+        public async Task GoldGiveMovesTheGiversGoldToTheReceiversOwnBalanceAndRefusesOverTheDayLimit()
         {
             await using var s = await StandIn.StartAsync();
-            long friend = s.Backend.AddAccount("friend", "secret");
+            long friend = s.Backend.AddAccount("friend01", "secret99");
             Assert.True(Client.EnterLobbyAsGuest(s));
             long before = CloneApp.WalletView.Gold;
 
@@ -116,6 +116,16 @@ namespace Clone.Tests.Jobs
             Assert.Single(Showing<UIGoldGiveHistoryItem>("UIGoldGiveHistoryWindow"));
             Click("BtnDelete");
             Assert.True(Client.RunUntil(() => Showing<UIGoldGiveHistoryItem>("UIGoldGiveHistoryWindow").Length == 0, 5));
+
+            // The receiver logs in on another device and holds the gold, less the tax.
+            Client.Boot(s.ClientArgs);
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnAccount"), 10));
+            Assert.True(Front("UIAccountLoginWindow"));
+            Type("inputAccount", "friend01");
+            Type("inputPwd", "secret99");
+            Click("OnClickConfirm");
+            Assert.True(Client.RunUntil(() => CloneApp.Session != null && CloneApp.Session.UserId == friend && CloneApp.WalletView.Gold > 0, 20));
+            Assert.Equal(MockStartBalance.TempStartGold + day - day * RewardEndpoints.GiveTaxPercent / 100, CloneApp.WalletView.Gold);
         }
 
         [Fact]
@@ -133,37 +143,6 @@ namespace Clone.Tests.Jobs
             Type("idInput", friend.ToString());
             Click("BtnSearch");
             Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
-        }
-
-        [Fact]
-        public async Task GoldGivenReachesTheReceiversOwnBalanceLessTheTax()
-        {
-            await using var s = await StandIn.StartAsync();
-            long friend = s.Backend.AddAccount("friend01", "secret99");
-            Assert.True(Client.EnterLobbyAsGuest(s));
-            long giver = CloneApp.WalletView.Gold;
-
-            FromLobby("OnGoldGive", "UIGoldGiveWindow");
-            Type("idInput", friend.ToString());
-            Click("BtnSearch");
-            Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
-            Click("BtnOpenGiveWindow");
-            Assert.True(Front("UIGoldGiveSetupWindow"));
-            Click("BtnGive");
-            Assert.True(Front("UIGoldGiveConfirmWindow"));
-            Click("BtnGive");
-            Assert.True(Client.RunUntil(() => CloneApp.WalletView.Gold < giver, 5));
-            long given = giver - CloneApp.WalletView.Gold;
-
-            // The receiver logs in on another device and holds the gold, less the tax.
-            Client.Boot(s.ClientArgs);
-            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnAccount"), 10));
-            Assert.True(Front("UIAccountLoginWindow"));
-            Type("inputAccount", "friend01");
-            Type("inputPwd", "secret99");
-            Click("OnClickConfirm");
-            Assert.True(Client.RunUntil(() => CloneApp.Session != null && CloneApp.Session.UserId == friend && CloneApp.WalletView.Gold > 0, 20));
-            Assert.Equal(MockStartBalance.TempStartGold + given - given * RewardEndpoints.GiveTaxPercent / 100, CloneApp.WalletView.Gold);
         }
 
         // ---- B15 redeem lists ------------------------------------------------------------------
