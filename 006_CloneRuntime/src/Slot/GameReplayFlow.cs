@@ -110,28 +110,36 @@ namespace Clone.Runtime.Slot
         /// <summary>True once SendStart has been scanned.</summary>
         private static bool sIlScanned;
 
-        /// <summary>True once ZeusSlotBattleMgr has asked for the base info.</summary>
+        /// <summary>True once ZeusSlotBattleMgr has asked for the base info (or its Start is seen to call it).</summary>
         private static bool sSawTakeBaseInfo;
-        /// <summary>True once a battle scene has called back into ShowReplayWindow.</summary>
+        /// <summary>True once a battle scene has called back into ShowReplayWindow (or its init is seen to call it).</summary>
         private static bool sSawShowReplayWindow;
         /// <summary>null = the scan could not read SendStart's body.</summary>
         private static bool? sSendStartRoutes;
 
         /// <summary>
-        /// Reads the IL of ZeusGame.SendStart and looks for a call to HandleNextMsg.
+        /// Reads the IL of the caller (a coroutine's: its state machine's MoveNext) and looks for a
+        /// call to the hook, e.g. ZeusGame.SendStart to HandleNextMsg.
         ///
         /// Returns null when the method body is not there to read.
         /// </summary>
-        private static bool? ScanSendStart()
+        private static bool? ScanCaller(Type type, string caller, string hook)
         {
             try
             {
-                var sendStart = typeof(Clone.Runtime.Olympus.ZeusGame).GetMethod(
-                    "SendStart", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic
+                var callerMethod = type.GetMethod(
+                    caller, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic
                     | System.Reflection.BindingFlags.Instance);
-                var step = typeof(GameReplayFlow).GetMethod("HandleNextMsg");
-                byte[] il = sendStart?.GetMethodBody()?.GetILAsByteArray();
-                if (sendStart == null || il == null)
+                var machine = callerMethod?.GetCustomAttributes(typeof(IteratorStateMachineAttribute), false);
+                if (machine != null && machine.Length > 0)
+                {
+                    callerMethod = ((IteratorStateMachineAttribute)machine[0]).StateMachineType.GetMethod(
+                        "MoveNext", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                }
+
+                var step = typeof(GameReplayFlow).GetMethod(hook);
+                byte[] il = callerMethod?.GetMethodBody()?.GetILAsByteArray();
+                if (callerMethod == null || il == null)
                 {
                     return null;
                 }
@@ -153,7 +161,7 @@ namespace Clone.Runtime.Slot
                     // resolve; those are skipped rather than ending the scan.
                     try
                     {
-                        if (sendStart.Module.ResolveMethod(token) == step)
+                        if (callerMethod.Module.ResolveMethod(token) == step)
                         {
                             return true;
                         }
@@ -174,6 +182,9 @@ namespace Clone.Runtime.Slot
         /// <summary>Every hook the replay path needs, with their ids.</summary>
         public static bool HooksPresent(out string missing)
         {
+            // A hook its caller is seen to call counts before its first call.
+            sSawTakeBaseInfo |= ScanCaller(typeof(Clone.Runtime.Olympus.ZeusSlotBattleMgr), "Start", "TakeBaseInfo") == true;
+            sSawShowReplayWindow |= ScanCaller(typeof(Clone.Runtime.Olympus.ZeusGame), "CheckContinuGame", "ShowReplayWindow") == true;
             var sb = new System.Text.StringBuilder();
             if (!sSawTakeBaseInfo) sb.Append("H4 (ZeusSlotBattleMgr -> GameReplayFlow.TakeBaseInfo) ");
             if (!sSawShowReplayWindow) sb.Append("H2 (ZeusGame scene init -> GameReplayFlow.ShowReplayWindow) ");
@@ -193,7 +204,7 @@ namespace Clone.Runtime.Slot
             if (!sIlScanned)
             {
                 sIlScanned = true;
-                sSendStartRoutes = ScanSendStart();
+                sSendStartRoutes = ScanCaller(typeof(Clone.Runtime.Olympus.ZeusGame), "SendStart", "HandleNextMsg");
             }
 
             // When the body cannot be read, this hook counts as present only once both of the
@@ -421,7 +432,7 @@ namespace Clone.Runtime.Slot
         public static bool ShowReplayWindow()
         {
             // The hook is marked as seen before the replay check, so an ordinary game entry also
-            // counts it.
+            // counts it, as the scan of its caller does before any entry.
             sSawShowReplayWindow = true;
             if (!SlotEvents.IsReplay)
             {
@@ -519,7 +530,7 @@ namespace Clone.Runtime.Slot
 
         /// <summary>
         /// Clears the statics at subsystem registration, so a run without a domain
-        /// reload starts with no flow, no replay and the hooks unseen.
+        /// reload starts with no flow, no replay and the hooks unseen until scanned or called.
         /// </summary>
         [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.SubsystemRegistration)]
         private static void ResetStatics()

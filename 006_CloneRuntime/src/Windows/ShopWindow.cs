@@ -53,12 +53,14 @@ namespace Clone.Runtime.Windows
             mToggles[0].OnValueChange += ChooseGold;
             mToggles[1].OnValueChange += ChooseDiamond;
             mToggles[2].OnValueChange += ChooseSkin;
+            MgrShopSkinAward.OnGet += SetWallet;
         }
 
         void Unsubscribe()
         {
             if (!mSubscribed) return;
             mSubscribed = false;
+            MgrShopSkinAward.OnGet -= SetWallet;
             // Unity destroys scene objects in an unspecified order: a toggle may
             // already be gone when this window's object is destroyed.
             if (mToggles.Count < 3) return;
@@ -77,15 +79,20 @@ namespace Clone.Runtime.Windows
             Subscribe();
             // skin only on the lobby scene.
             mToggles[2].gameObject.SetActive(SceneManager.GetActiveScene().name == "LobbyScene");
-
-            long gold = CloneApp.WalletView != null ? CloneApp.WalletView.Gold : 0L;
-            long diamond = CloneApp.WalletView != null ? CloneApp.WalletView.Diamond : 0L;
-            mGoldNum.SetNum(gold, false);
-            mDiamondNum.SetNum(diamond, false);
+            SetWallet();
 
             mToggles[0].Unselect();
             // lobby.lua ChooseGold(true) — OnValueChange fires only on an edge.
             mToggles[0].Select();
+        }
+
+        // The wallet readout, again after each skin bought here.
+        void SetWallet()
+        {
+            long gold = CloneApp.WalletView != null ? CloneApp.WalletView.Gold : 0L;
+            long diamond = CloneApp.WalletView != null ? CloneApp.WalletView.Diamond : 0L;
+            mGoldNum.SetNum(gold, false);
+            mDiamondNum.SetNum(diamond, false);
         }
 
         // lobby.lua ChangeButtonState: each toggle drives group + osa.

@@ -86,9 +86,10 @@ namespace Clone.Runtime.Windows
             var response = CloneApp.Send(SetPath, body, true);
             if (!HttpResult.Ok(response)) return;
             // The session's deposit info now reports a password, so the safe center and the bank
-            // offer the change window from here on.
+            // offer the change window from here on; the bind event redraws a safe center still open.
             if (CloneApp.Session?.GameLogin?["gameControlParams"]?["depositInfo"] is JObject deposit)
                 deposit["hasPassword"] = true;
+            AccountBind.Info.AddBindType(Clone.Core.App.Account.ELoginType.DepositPassword);
             WindowApi.ShowTips(Lang.Tr("成功"), 2f, false);
             Hide();
         }

@@ -121,6 +121,8 @@ namespace Clone.Tests.Jobs
             Type("inputNewPasswordAgain", pwd);
             Click("OnClickConfirm");
             Assert.True(Until(() => PlayerHost.FrontWindow == "UISafeCenterWindow"));
+            // The safe centre still open behind redraws the row.
+            Assert.Equal(SafeCenterButton.Change, row.Button);
         }
 
         [Fact]
@@ -204,7 +206,8 @@ namespace Clone.Tests.Jobs
             Assert.Equal(new[] { "حدث 1", "حدث 2", "حدث 3" }, tabs.Select(t => t.Title));
             tabs[2].GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(Until(() => tabs[2].Selected));
-            Assert.Contains(window.Content.Items, p => p.GetComponent<AcitivityDetailItem>().ActivityId == tabs[2].Id);
+            AcitivityDetailItem page = window.Content.Items.Select(p => p.GetComponent<AcitivityDetailItem>()).Single(p => p.ActivityId == tabs[2].Id);
+            Assert.True(page.ImageShown);
         }
 
         [Fact]
@@ -376,6 +379,8 @@ namespace Clone.Tests.Jobs
             Click("BtnConfirm");
             Assert.True(Until(() => s.Backend.Wallet.Diamond == MockStartBalance.StartDiamond - 30));
             Assert.True(Until(() => CloneApp.WalletView.Diamond == s.Backend.Wallet.Diamond));
+            // The open shop's own readout follows the buy.
+            Assert.Equal(NumberUtil.Number2stringWithDecimal(s.Backend.Wallet.Diamond), Text("ShopWindow", "playerDiamond/diamondNum/num"));
         }
 
         [Fact]

@@ -258,6 +258,16 @@ namespace Clone.Tests.Jobs
             Assert.Equal(shown, replay.JQ);
             Assert.Equal(gold, s.Backend.Wallet.Gold);
             Assert.True(Client.RunUntil(() => ZeusGame.Current.Top.ShownGold == ZeusGame.Current.DisplayJQ(gold), 5));
+
+            // A fresh run that has not been at the table plays it from the lobby's lucky page.
+            Client.BootAgain(s.ClientArgs);
+            Clone.Runtime.Login.LoginFlow.GuestLogin();
+            Assert.True(Client.RunUntil(() => SceneManager.GetActiveScene().name == SceneFlow.Lobby && CloneApp.Session != null, 20));
+            Assert.True(PlayerHost.Click("BtnGoldRank"));
+            Assert.True(Client.RunUntil(() => Showing("UIRankWindow"), 5));
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("TabLucky"), 5));
+            Assert.True(Client.RunUntil(() => PlayerHost.Click("BtnReplay"), 10));
+            Assert.True(Client.RunUntil(() => GameReplayFlow.Current?.Cache?.Played > 1, 30), "refused: " + GameReplayFlow.LastRefusal);
         }
 
         /// <summary>Forces a free game on the next spin, clicks spin and plays the free game to its end.</summary>
