@@ -303,8 +303,8 @@ namespace Clone.Core.App.Engagement
 
                 // Recovery progress is taken to be the same count as tasks done.
                 RecoveryTasksDone = TasksDone;
-                // A TasksTotal of 0 never completes recovery, whatever is done.
-                if (RecoveryNeeded && TasksTotal > 0 && TasksDone >= TasksTotal)
+                // A RecoveryTasksNeeded of 0 never completes recovery, whatever is done.
+                if (RecoveryNeeded && RecoveryTasksNeeded > 0 && RecoveryTasksDone >= RecoveryTasksNeeded)
                 {
                     RecoveryNeeded = false;
                     Recovered = true;
