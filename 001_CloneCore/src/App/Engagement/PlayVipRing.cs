@@ -99,6 +99,7 @@ namespace Clone.Core.App.Engagement
                     }
                     else
                     {
+                        UpLevel(curLevel);
                         Fill = 1.0;
                     }
                     break;
