@@ -129,6 +129,29 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
+        public async Task GoldGiveTakesAllAboveTheKeptGoldFromALowBalance()
+        {
+            await using var s = await StandIn.StartAsync();
+            long friend = s.Backend.AddAccount("friend01", "secret99");
+            Assert.True(Client.EnterLobbyAsGuest(s));
+            // The balance holds the kept gold and two of the least gives: below twice the kept gold.
+            s.Backend.Wallet.TryDebit(WalletCurrency.Gold, s.Backend.Wallet.Gold - RewardEndpoints.GiveKeepGold - 2 * RewardEndpoints.GiveSingleMin, "spent");
+            Assert.True(CloneApp.RefreshLiveHall());
+
+            FromLobby("OnGoldGive", "UIGoldGiveWindow");
+            Type("idInput", friend.ToString());
+            Click("BtnSearch");
+            Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
+            Click("BtnOpenGiveWindow");
+            Assert.True(Front("UIGoldGiveSetupWindow"));
+            Click("BtnMax");
+            Click("BtnGive");
+            Assert.True(Front("UIGoldGiveConfirmWindow"));
+            Click("BtnGive");
+            Assert.True(Client.RunUntil(() => s.Backend.Wallet.Gold == RewardEndpoints.GiveKeepGold, 5), "gold " + s.Backend.Wallet.Gold);
+        }
+
+        [Fact]
         public async Task ASearchAfterAFailedOneFindsItsOwnPlayer()
         {
             await using var s = await StandIn.StartAsync();

@@ -147,7 +147,7 @@ namespace Clone.Core.App.GoldGive
     public static class GoldGiveSetupRule
     {
         // Ok | DayLimit (day left <= single min) | MinLimit or SafeGold (my left <= 0 or below
-        // minJQ + singleMin, split by the safe-gold predicate).
+        // singleMin, split by the safe-gold predicate).
         public static GoldGiveCheckResult CheckGold(VipGoldGiveConfig conf, IGoldGiveAccount ac,
             System.Func<long, bool> checkSafeJq)
         {
@@ -163,7 +163,7 @@ namespace Clone.Core.App.GoldGive
             {
                 result.Check = GoldGiveCheck.DayLimit;
             }
-            else if (left <= 0L || left < ctl.minJQ + ctl.singleMinLimit)
+            else if (left <= 0L || left < ctl.singleMinLimit)
             {
                 // As in CheckQuickBtn: checkSafeJq is true when even the safe gold is short.
                 result.Check = checkSafeJq(result.NeedJq)
