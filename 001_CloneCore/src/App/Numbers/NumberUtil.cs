@@ -69,7 +69,7 @@ namespace Clone.Core.App.Numbers {
 
         public static string GetCommaString(LuaNumber value) {
             // Relies on LuaNumber's ToString; the text is rebuilt by reversing twice.
-            string src = value.ToString();
+            string src = value.ToString().TrimStart('-');
             if (src.Length == 0) {
                 return "";
             }
@@ -106,8 +106,8 @@ namespace Clone.Core.App.Numbers {
             char[] forward = reversed.ToString().ToCharArray();
             Array.Reverse(forward);
             string reReversed = new string(forward);
-            // The leading sign is added from the value, so a minus already in src would also pass
-            // through the digit loop.
+            // The leading sign is added from the value; the minus from ToString is dropped before
+            // the digit loop.
             return value.ToDouble() < 0 ? "-" + reReversed : reReversed;
         }
 
