@@ -191,7 +191,7 @@ namespace Clone.Core.App.Windows
             PlayAudio(true);
             Hooks?.OnShow();
             // Stop if OnShow already hid the window, so that no blur or lobby grab is left behind.
-            if (_isOnShowHide)
+            if (_isOnShowHide || _isHiding)
             {
                 return;
             }
@@ -206,6 +206,12 @@ namespace Clone.Core.App.Windows
                 _manager.BeginLobbyGrab();
                 _manager.RemoveCommandBuffer(delegate(bool isBlockOpen)
                 {
+                    // A window hidden before this callback runs is neither pushed nor given its
+                    // lobby background.
+                    if (!_isShowing)
+                    {
+                        return;
+                    }
                     _manager.PushWindow(this);
                     LoadLobbyBG();
                     // A block seen either now or when the callback runs keeps the background
@@ -225,7 +231,7 @@ namespace Clone.Core.App.Windows
 
         private void WaitShowLobbyBG()
         {
-            if (_hideLobby && !_manager.IsBlur)
+            if (_isShowing && _hideLobby && !_manager.IsBlur)
             {
                 LoadLobbyBG();
                 _manager.IsBlur = true;
