@@ -143,7 +143,18 @@ namespace Clone.Core.App.Windows
             // The cache also lets siblings share a parent that was already resolved in this pass.
             if (sorter.BaseOrder != int.MinValue)
             {
-                return sorter.BaseOrder;
+                int cachedMax = int.MinValue;
+                foreach (var pair in sorter._canvases)
+                {
+                    cachedMax = Math.Max(cachedMax, SortMath.ResolveOrder(sorter.BaseOrder, pair.Key.OriginOrder));
+                }
+
+                foreach (IOrderTarget group in sorter._sorts)
+                {
+                    cachedMax = Math.Max(cachedMax, SortMath.ResolveOrder(sorter.BaseOrder, group.OriginOrder));
+                }
+
+                return cachedMax != int.MinValue ? cachedMax : sorter.BaseOrder;
             }
 
             ChildIncrementSorter parent = sorter.Parent;
