@@ -16,7 +16,7 @@ namespace Clone.Core.App.Windows
 	{
 		private readonly IWindowFactory _factory;
 		private readonly IWindowHost _host;
-		private readonly WindowSorter _sorter;
+		private WindowSorter _sorter;
 		private int _blockWaitCount;
 		private readonly Dictionary<string, BaseWindow> _loaded = new Dictionary<string, BaseWindow>();
 		private readonly List<BaseWindow> _loadOrder = new List<BaseWindow>();
@@ -388,6 +388,7 @@ namespace Clone.Core.App.Windows
 			}
 			this._loaded.Clear();
 			this._loadOrder.Clear();
+			this._sorter = new WindowSorter(this._host);
 			this.IsBlur = false;
 			this._blockWaitCount = 0;
 		}
