@@ -31,6 +31,7 @@ public sealed class ChatClient
     private int mPort;
     private IChatTransport? mTcp;
     private readonly System.Text.StringBuilder mRecvLine = new();
+    private readonly System.Text.Decoder mRecvDecoder = System.Text.Encoding.UTF8.GetDecoder();
     private long mNextSendMsgSN;
     private long mNextRecvMsgSN;
     private int mHeartBeatIndex;
@@ -122,6 +123,7 @@ public sealed class ChatClient
     private void OnOpen()
     {
         mRecvLine.Clear();
+        mRecvDecoder.Reset();
         mNextRecvMsgSN = 0;
         mNextSendMsgSN = 0;
         ExchangeSecretKey();
@@ -164,7 +166,9 @@ public sealed class ChatClient
     /// </summary>
     private void OnRecv(byte[] bytes)
     {
-        string rawText = System.Text.Encoding.UTF8.GetString(bytes);
+        char[] recvChars = new char[mRecvDecoder.GetCharCount(bytes, 0, bytes.Length)];
+        int recvCharCount = mRecvDecoder.GetChars(bytes, 0, bytes.Length, recvChars, 0);
+        string rawText = new string(recvChars, 0, recvCharCount);
         bool hasInvalid = false;
         foreach (int rune in ChatWire.CodePoints(rawText))
         {
