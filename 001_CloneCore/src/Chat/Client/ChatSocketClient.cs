@@ -4,8 +4,8 @@ using Clone.Core.Chat.Wire;
 namespace Clone.Core.Chat.Client;
 
 // Owns the chat client and its retry budget. Once the budget is spent, the chat
-// ip:port is asked from the host first; a reply for a client that has been replaced
-// meanwhile does not open a session.
+// ip:port is asked from the host first; a reply for a client that has been replaced or
+// closed meanwhile does not open a session.
 public sealed class ChatSocketClient
 {
     /// <summary>
@@ -22,8 +22,8 @@ public sealed class ChatSocketClient
     private ChatClient mClient;
     private bool mCanRetry;
     /// <summary>
-    /// A counter, not a flag. While it is above zero, IsOpening() is true, which keeps TryReconnect
-    /// and TestOpenChat from starting a second open.
+    /// A counter, not a flag. While it is above zero and the session is not closed, IsOpening() is
+    /// true, which keeps TryReconnect and TestOpenChat from starting a second open.
     /// </summary>
     private int mIpPortRequesting;
     private readonly ChatContext mCtx;
@@ -43,8 +43,9 @@ public sealed class ChatSocketClient
 
     public bool IsActive() { return IsOpening() || IsSessionOpen(); }
 
-    /// <summary>True while the client is opening or an ip:port request is pending.</summary>
-    public bool IsOpening() { return (mClient != null && mClient.IsOpening()) || mIpPortRequesting > 0; }
+    /// <summary>True while the client is opening or an ip:port request is pending for a session
+    /// that has not been closed.</summary>
+    public bool IsOpening() { return (mClient != null && mClient.IsOpening()) || (mIpPortRequesting > 0 && mCanRetry); }
 
     public bool IsSessionOpen() { return mClient != null && mClient.IsSessionOpen(); }
 
@@ -88,9 +89,9 @@ public sealed class ChatSocketClient
             {
                 mCtx.Host.SetChatServerIpPort(ip, port);
             }
-            // If OpenSession has created a newer client in the meantime, this late reply opens
-            // nothing.
-            if (ReferenceEquals(forClient, mClient))   // guard.
+            // If OpenSession has created a newer client in the meantime, or the session was
+            // closed, this late reply opens nothing.
+            if (ReferenceEquals(forClient, mClient) && mCanRetry)   // guard.
             {
                 Open();
             }
