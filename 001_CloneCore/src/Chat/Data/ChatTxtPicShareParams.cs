@@ -74,9 +74,9 @@ public sealed class ChatTxtPicShareParams
 
     static string GradeName(object? grade)
     {
-        // Only a boxed Int64 counts as a grade, matching what FromString yields; an int or
-        // out-of-range value falls back to NoRank.
-        long g = grade is long v ? v : -1;
+        // A boxed Int64, as FromString yields, or an int from callers counts as a grade; any other
+        // or out-of-range value falls back to NoRank.
+        long g = grade switch { long v => v, int v => v, _ => -1 };
         return g >= 0 && g < GradeNames.Length ? GradeNames[g] : GradeNames[0];
     }
 
