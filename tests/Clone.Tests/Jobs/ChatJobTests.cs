@@ -11,6 +11,7 @@ using Clone.Core.Net.Live;
 using Clone.Host;
 using Clone.Runtime;
 using Clone.Runtime.Chat;
+using Clone.Runtime.Windows;
 using Clone.Stubs.GameServer;
 using TMPro;
 using UnityEngine;
@@ -131,6 +132,22 @@ namespace Clone.Tests.Jobs
             PlayerHost.Click("OnClickClose");
             PlayerHost.Click("BtnFriend");
             Assert.True(Until(() => Rows("pageFriends/friendsOsa").Contains("guest_" + other.SelfUserId), other));
+        }
+
+        [Fact]
+        public async Task FriendApplicationFromAPlayersInfoReachesThem()
+        {
+            await using var s = await StandIn.StartAsync();
+            var other = EnterLobbyWithAnother(s);
+            // The info page loads the player's card, which says no application is pending yet.
+            Assert.True(UserInfoWindow.ShowUserInfoWindow(other.SelfUserId));
+            Assert.True(Until(() => WindowSystem.Current.Find("UserInfoWindow")?.transform
+                .Find("root/Scale/infoPage/otherInfo/txtNickName").GetComponent<TMP_Text>().text == "guest_" + other.SelfUserId, other));
+
+            PlayerHost.Click("BtnAdd");
+            PlayerHost.Type("inputTxt", "from your card");
+            PlayerHost.Click("OnSendClick");
+            Assert.True(Until(() => other.Ctx.Friends.GetMgrRequests().requestNum == 1, other));
         }
 
         [Fact]

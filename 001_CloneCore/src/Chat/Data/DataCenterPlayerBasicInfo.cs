@@ -383,7 +383,7 @@ namespace Clone.Core.Chat.Data
             info.SetPlayVipExp(c.playVipExp);
             info.friend.isOnline = c.online;
             // Sets whether a friend request can be sent, taken from the card's applyState.
-            info.friend.canAdd = c.applyState;
+            info.friend.canAdd = !c.applyState;
 
             onUpdateFromInterface.Invoke(c.userId);
 
