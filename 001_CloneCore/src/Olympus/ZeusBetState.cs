@@ -88,7 +88,7 @@ public sealed class ZeusBetState
         {
             BetIndex++;
             // Stepping past the top wraps to the bottom.
-            if (BetIndex > Config.MaxBetIndex) BetIndex = Config.MinBetIndex;
+            if (BetIndex > RealMaxBetIndex) BetIndex = Config.MinBetIndex;
         }
         // Any other change value keeps the index and just reloads its values.
         BetNum = Config.BetPerReel[BetIndex];
