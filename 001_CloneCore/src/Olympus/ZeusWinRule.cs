@@ -131,9 +131,9 @@ namespace Clone.Core.Olympus
                 {
                     int index = ZeusBoard.Index(c, r);
                     int symbol = symbols[index];
-                    // A symbol id of 12 or more ends the scan of the rest of that column, not just
-                    // of that cell.
-                    if (symbol >= eventSymbols) { break; }
+                    // A symbol id of 12 or more skips only that cell; the rest of the column is
+                    // still scanned.
+                    if (symbol >= eventSymbols) { continue; }
                     if (symbol == ZeusSymbol.Empty || symbol == ZeusSymbol.Wild || symbol < 0) { continue; }
                     counts[symbol]++;
                     cells[symbol][index] = true;
