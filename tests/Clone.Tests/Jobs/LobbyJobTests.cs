@@ -400,7 +400,9 @@ namespace Clone.Tests.Jobs
             Assert.True(Until(() => BagWindowData.GetPropInfoByPropId(4211).isUsed == 1));
             Assert.Equal(0, BagWindowData.GetPropInfoByPropId(4200).isUsed);
             Assert.True(CloneApp.RefreshLiveHall());
-            Assert.Contains(4211L, CloneApp.Session.Hall["userData"]["propUsingList"].Select(t => (long)t));
+            var inUse = CloneApp.Session.Hall["userData"]["propUsingList"].Select(t => (long)t);
+            Assert.Contains(4211L, inUse);
+            Assert.DoesNotContain(4200L, inUse);
         }
 
         [Fact]

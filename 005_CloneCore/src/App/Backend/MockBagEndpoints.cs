@@ -63,8 +63,13 @@ namespace Clone.Core.App.Backend
                 // Ownership is checked only after every id passed the catalogue checks, so an
                 // unknown prop reports -1311 even when it is also not owned.
                 foreach (long pid in ids) if (!bag.Owned.Contains(pid)) return new MockEndpointError(NotOwned, "You do not own this item.");
-                // Equipping only adds; nothing already in use is taken off.
-                foreach (long pid in ids) if (!bag.Using.Contains(pid)) bag.Using.Add(pid);
+                // Equipping a prop takes off any other prop of its family that is in use.
+                foreach (long pid in ids)
+                {
+                    int fam = TempCatalogue[pid];
+                    bag.Using.RemoveAll(u => { int f; return u != pid && TempCatalogue.TryGetValue(u, out f) && f == fam; });
+                    if (!bag.Using.Contains(pid)) bag.Using.Add(pid);
+                }
                 return null;
             }, true);
         }
