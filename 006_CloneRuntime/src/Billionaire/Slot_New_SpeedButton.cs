@@ -121,9 +121,9 @@ namespace Clone.Runtime.Billionaire
         /// </summary>
         private bool IsOpen()
         {
-            var back = CloneApp.Session?.GameLogin?["backControlParams"];
+            var back = CloneApp.Session?.GameLogin?["backControlParams"] as JObject;
             // A missing or null key on any level counts as off.
-            bool open = back?["open_game_speed_raise"]?.ToObject<bool>() == true;
+            bool open = back?["open_game_speed_raise"]?.ToObject<bool?>() == true;
             if (btnObj != null) btnObj.SetActive(open);
             if (!open) Time.timeScale = 1f;
             return open;
