@@ -108,9 +108,9 @@ namespace Clone.Runtime.Chat
 
         private void SetPanelPos(Vector3 pos, Vector2 offset)
         {
-            // Transforms the position as a vector, ignoring this transform's translation, unlike
+            // Transforms the position as a point, applying this transform's translation, like
             // the report window's point transform.
-            Vector3 panelLocalPosition = transform.InverseTransformVector(pos);
+            Vector3 panelLocalPosition = transform.InverseTransformPoint(pos);
             panelLocalPosition.x += offset.x;
             panelLocalPosition.y += offset.y;
 
