@@ -41,6 +41,7 @@ namespace Clone.Runtime
             // Cleared first so a failed attempt never leaves an earlier prepared center usable by
             // TakePlug.
             sReady = false;
+            sReconnect = null;
             error = null;
             var live = CloneApp.Live;
             var s = CloneApp.Session;
