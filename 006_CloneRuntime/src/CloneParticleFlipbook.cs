@@ -61,17 +61,19 @@ namespace Clone.Runtime
         void Apply()
         {
             // Zero or negative tile counts still give at least one cell.
-            int count = Mathf.Max(1, tilesX * tilesY);
+            int tx = Mathf.Max(1, tilesX);
+            int ty = Mathf.Max(1, tilesY);
+            int count = tx * ty;
             double normalized = lifetime > 0f ? mAge / lifetime : 0d;
             double cell = normalized * count * cycles - BoundaryEps;
             // Cells wrap by count, so cycles above 1 replays the sheet within one lifetime. With 4
             // cells and cycles 2, age 0.6 of life gives cell 4.8, so index 0.
             int index = (int)Math.Floor(cell) % count;
             if (index < 0) index += count;
-            float uSize = 1f / tilesX;
-            float vSize = 1f / tilesY;
-            int x = index % tilesX;
-            int yFromTop = index / tilesX;
+            float uSize = 1f / tx;
+            float vSize = 1f / ty;
+            int x = index % tx;
+            int yFromTop = index / tx;
             // Index 0 is the top-left tile; uv rows count up from the bottom, hence the flip.
             mImage.uvRect = new Rect(x * uSize, 1f - (yFromTop + 1) * vSize, uSize, vSize);
         }
