@@ -57,6 +57,7 @@ namespace Clone.Runtime.Lobby
         static DataCenterSpinText sInstance;
         static SessionInfo sFor;
         static bool sBackFromGame;
+        static string sLastSceneName;
 
         /// <summary>
         /// SubsystemRegistration runs before the first scene loads, even when domain reload is off,
@@ -68,6 +69,7 @@ namespace Clone.Runtime.Lobby
             sInstance = null;
             sFor = null;
             sBackFromGame = false;
+            sLastSceneName = null;
             // Removing before adding keeps exactly one subscription when this runs again in the
             // same domain.
             SceneManager.activeSceneChanged -= OnSceneChanged;
@@ -82,7 +84,9 @@ namespace Clone.Runtime.Lobby
         {
             // Only a game scene leading to LobbyScene sets the flag; nothing here clears it except
             // a new session in Get.
-            if (from.IsValid() && SceneFlow.IsGameScene(from.name) && to.name == "LobbyScene")
+            string fromName = from.IsValid() ? from.name : sLastSceneName;
+            sLastSceneName = to.name;
+            if (fromName != null && SceneFlow.IsGameScene(fromName) && to.name == "LobbyScene")
             {
                 sBackFromGame = true;
             }
