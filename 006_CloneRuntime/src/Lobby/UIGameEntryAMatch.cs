@@ -70,10 +70,10 @@ namespace Clone.Runtime.Lobby
             }
             int utcOffset = CloneApp.Session != null ? CloneApp.Session.TimeZone : 0;
             // Format "+0;-0;+0" always signs the offset: 3 gives "UTC+3", 0 gives "UTC+0". The end
-            // time is written before the begin time, giving "UTC+3 22:00-21:00".
+            // time is written after the begin time, giving "UTC+3 21:00-22:00".
             string end = TimeSpan.FromMinutes(TempNextEndMinutes).ToString(@"hh\:mm");
-            mLockText.text = "UTC" + utcOffset.ToString("+0;-0;+0") + " " + end
-                + "-" + TimeSpan.FromMinutes(TempNextBeginMinutes).ToString(@"hh\:mm");
+            mLockText.text = "UTC" + utcOffset.ToString("+0;-0;+0") + " "
+                + TimeSpan.FromMinutes(TempNextBeginMinutes).ToString(@"hh\:mm") + "-" + end;
         }
 
         /// <summary>UIGameEntryAMatch.SwitchCommon</summary>
