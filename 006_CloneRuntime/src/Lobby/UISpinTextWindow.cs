@@ -42,6 +42,14 @@ namespace Clone.Runtime.Lobby {
             GameObject shown = SceneFlow.IsGameScene(SceneManager.GetActiveScene().name) ? gameBanner : lobbyBanner;
             if (shown != null) shown.SetActive(true);
         }
+
+        /// <summary>Hides both banners once the notice's time is over.</summary>
+        public void HideNotice() {
+            var host = LuaHost.Of(this);
+            GameObject gameBanner = host.Go("GameBanner"), lobbyBanner = host.Go("LobbyBanner");
+            if (gameBanner != null) gameBanner.SetActive(false);
+            if (lobbyBanner != null) lobbyBanner.SetActive(false);
+        }
     }
 
     /// <summary>
@@ -158,6 +166,7 @@ namespace Clone.Runtime.Lobby {
                     Shown.Add("vip:" + info.UserName);
                     if (mPlayVipLoginBanner != null) mPlayVipLoginBanner.ShowNotice(info);
                     yield return new WaitForSeconds(4f);
+                    if (mPlayVipLoginBanner != null) mPlayVipLoginBanner.HideNotice();
                     break;
                 default:                    // general feed: play the fade marquee
                     if (mGeneralRoot != null) mGeneralRoot.SetActive(true);
