@@ -68,7 +68,10 @@ namespace Clone.Runtime.Login
             }
 
             if (mTxtPhoneNum != null)
+            {
+                mTxtPhoneNum.gameObject.SetActive(true);
                 mTxtPhoneNum.text = $"{Tr("手机号码")}: {AccountWindowRules.MaskPhone(bindNum)}";
+            }
         }
 
         public void BeforeShow()
