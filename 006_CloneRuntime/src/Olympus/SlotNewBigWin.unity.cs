@@ -208,6 +208,7 @@ public class Slot_SpeedButton: MonoBehaviour, IClickHandler
 	private LayoutElement layout;
 	private static Slot_SpeedButton sOpenButton;
 	private static Slot_SpeedButton sListening;
+	private bool mListen;
 
 	void Awake() {
 		LuaHost host = LuaHost.Of(this);
@@ -220,6 +221,8 @@ public class Slot_SpeedButton: MonoBehaviour, IClickHandler
 		if (tipsObj != null)
 			tipsObj.SetActive(false);
 		sOpenButton = this;
+		if (mListen)
+			sListening = this;
 	}
 	void OnDisable() {
 		if (sOpenButton == this) sOpenButton = null;
@@ -290,6 +293,7 @@ public class Slot_SpeedButton: MonoBehaviour, IClickHandler
 			return;
 		// Only a button whose feature is open receives spin and speed-up events.
 		sListening = this;
+		mListen = true;
 		int speed = ZeusSpeedLevels.Validate(GetSpeedCache(), TempVipMaxSpeedLevel);
 		SetSpeedBetImage(speed);
 		SetSpeedBet(speed);
@@ -422,7 +426,7 @@ public class UISlotNewBigWinCommon: MonoBehaviour
 			goFixed.SetActive(false);
 		SlotNewBigWin bigWin = BigWin;
 		if (bigWin != null && bigWin.btnShare != null)
-			bigWin.btnShare.SetActive(SlotNewBigWin.ShowShareBtn(mCurGoldNum));
+			bigWin.btnShare.SetActive(!SlotEvents.IsReplay && SlotNewBigWin.ShowShareBtn(mCurGoldNum));
 		if (mCoCanFix != null)
 			StopCoroutine(mCoCanFix);
 		mCoCanFix = StartCoroutine(CanFix(bigWin));
