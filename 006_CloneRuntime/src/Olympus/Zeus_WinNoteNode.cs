@@ -207,8 +207,8 @@ namespace Clone.Runtime.Olympus
                 if (item.m_eDownType == EDownType.DownToMin)
                 {
                     pos.y = (float)(y - m_fSpeed * dt);
-                    // Always hides the first note in the list, not necessarily this item.
-                    if (pos.y <= item.m_fDownPosY) { m_listWinNote[0].gameObject.SetActive(false); pos.y = (float)item.m_fDownPosY; item.m_bDownDone = true; }
+                    // Hides this item once it reaches the bottom.
+                    if (pos.y <= item.m_fDownPosY) { item.gameObject.SetActive(false); pos.y = (float)item.m_fDownPosY; item.m_bDownDone = true; }
                     item.transform.localPosition = pos;
                 }
                 else if (item.m_eDownType == EDownType.DownToY)
