@@ -95,7 +95,7 @@ namespace Clone.Runtime
                     // Material access makes a per-renderer material instance; the clip rect is
                     // only updated when the mask reports a valid rect.
                     if (validRect) renderer.material.SetVector("_ClipRect", GetWorldRect(clipRect));
-                    renderer.material.SetInt("_Clipping", 0);
+                    renderer.material.SetInt("_Clipping", validRect ? 1 : 0);
                 }
             }
         }
@@ -129,8 +129,8 @@ namespace Clone.Runtime
             matrix.m00 = scale.x;
             matrix.m11 = scale.y;
             matrix.m22 = scale.z;
-            Vector3 min = matrix * (Vector4)clipRect.min;
-            Vector3 max = matrix * (Vector4)clipRect.max;
+            Vector3 min = matrix.MultiplyPoint3x4(clipRect.min);
+            Vector3 max = matrix.MultiplyPoint3x4(clipRect.max);
             return new Vector4(min.x, min.y, max.x, max.y);
         }
     }
