@@ -309,13 +309,23 @@ namespace Clone.Runtime.Slot
             if (type == 1)
             {
                 var data = answer["data"] as Newtonsoft.Json.Linq.JArray;
-                // A data field that is missing or not an array leaves rawStrArr null, so
-                // TryLoadDLC is never reached and doing stays true.
+                // A data field that is missing or not an array leaves rawStrArr null, and the
+                // flow ends there.
                 rawStrArr = data?.ToObject<string[]>();
+                if (rawStrArr == null)
+                {
+                    Done(false, "GetReplayInfo", "GetRecordInfoFail");
+                    return false;
+                }
             }
             else if (type == 2)
             {
                 playerInfo = answer["data"]?["baseInfo"] as Newtonsoft.Json.Linq.JObject;
+                if (playerInfo == null)
+                {
+                    Done(false, "GetReplayInfo", "GetRecordInfoFail");
+                    return false;
+                }
             }
 
             // The scene loads only once both answers are in, which only happens on the second
