@@ -317,6 +317,7 @@ namespace Clone.Runtime.Video
         public void Stop()
         {
             mIsPlayWaiting = false;
+            mToPlayUrl = "";
             StopPrepareTimeout();
             StopPlayingCheck();
             if (player != null) player.Stop();
@@ -412,7 +413,7 @@ namespace Clone.Runtime.Video
                 // The callback is cleared before it is invoked so that it fires only once.
                 var cb = mCb;
                 mCb = null;
-                cb(true);
+                cb(false);
             }
         }
 
