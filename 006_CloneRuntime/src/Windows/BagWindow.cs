@@ -198,12 +198,15 @@ namespace Clone.Runtime.Windows
             }
             mSelectItem = item;
 
+            if (mTxtState != null)
+            {
+                mTxtState.text = "";
+            }
             SetItemImg(propInfo);
             if (mTxtName != null)
             {
                 mTxtName.text = propInfo.name;
             }
-            SetLeftTime(propInfo);
 
             mTxtNumDesc?.gameObject.SetActive(false);
             if (mTxtDesc != null)
@@ -217,6 +220,7 @@ namespace Clone.Runtime.Windows
             // Props of smallType 3 keep the use button even when already in use or marked not
             // equipable.
             mBtnUse?.SetActive((notUsed && canUse) || smallType3);
+            SetLeftTime(propInfo);
         }
 
         // --- FormatRestTime ---

@@ -403,6 +403,12 @@ namespace Clone.Tests.Jobs
             var inUse = CloneApp.Session.Hall["userData"]["propUsingList"].Select(t => (long)t);
             Assert.Contains(4211L, inUse);
             Assert.DoesNotContain(4200L, inUse);
+
+            // The prop taken off shows no in-use state left from the one just used.
+            TMP_Text state = bag.GetComponentsInChildren<TMP_Text>(true).Single(t => t.name == "txtState");
+            Assert.Equal("正在使用", state.text);
+            ClickIn(bag.Grid.Items.Single(i => i.name == "4200").GetComponent<BagItem>(), "OnClickBtn");
+            Assert.Equal("", state.text);
         }
 
         [Fact]
