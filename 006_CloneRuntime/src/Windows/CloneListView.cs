@@ -170,7 +170,7 @@ namespace Clone.Runtime.Windows
             if (gravity == 3 && total < viewW)
                 // fill-end: shift the run to the viewport's far edge
                 foreach (var item in items)
-                    ((RectTransform)item.transform).anchoredPosition += new Vector2(viewW - total, 0f);
+                    ((RectTransform)item.transform).anchoredPosition += new Vector2(sign * (viewW - total), 0f);
         }
 
         public void ScrollToEnd()
