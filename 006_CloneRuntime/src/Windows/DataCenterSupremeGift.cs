@@ -99,9 +99,15 @@ namespace Clone.Runtime.Windows
                 // pending pull.
                 CloneRunner.Stop(sCo);
             }
-            // A reset time that has already passed gives a negative wait, which ends on the next
-            // frame and pulls again at once.
-            sCo = CloneRunner.Run(Wait(Data.GetResetTime() - ServerNow()));
+            // A reset time that has already passed leaves no countdown armed until the next
+            // refresh stores a later one.
+            double wait = Data.GetResetTime() - ServerNow();
+            if (wait <= 0)
+            {
+                sCo = null;
+                return;
+            }
+            sCo = CloneRunner.Run(Wait(wait));
         }
 
         private static IEnumerator Wait(double seconds)
