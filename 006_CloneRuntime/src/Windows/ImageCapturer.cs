@@ -33,6 +33,7 @@ namespace Clone.Runtime.Windows
 
             // The camera is disabled while rendering into the temporary texture so it does not
             // also draw on its own that frame.
+            bool oldEnabled = cam.enabled;
             cam.enabled = false;
             RenderTexture.active = temp;
             cam.targetTexture = temp;
@@ -42,7 +43,7 @@ namespace Clone.Runtime.Windows
 
             // Everything changed above is restored in reverse, including the culling mask, only
             // when a layer was given.
-            cam.enabled = true;
+            cam.enabled = oldEnabled;
             RenderTexture.ReleaseTemporary(temp);
             RenderTexture.active = oldActive;
             cam.targetTexture = oldTarget;
