@@ -88,6 +88,7 @@ namespace Clone.Runtime.Windows
             if (mSubscribed != null)
                 mSubscribed.OnPageRes -= OnPageRes;
             mSubscribed = null;
+            mCheckPending = false; // disabling stops the queued check coroutine
         }
 
         /// <summary>A page of the list arrived. Pages after the first keep the
