@@ -79,7 +79,7 @@ namespace Clone.Runtime.Windows
                 // than four columns are skipped.
                 string chinese = col[1];
                 // first occurrence wins (later duplicates only fill sheet gaps)
-                if (chinese.Length > 0 && !sAr.ContainsKey(chinese))
+                if (chinese.Length > 0 && col[3].Length > 0 && !sAr.ContainsKey(chinese))
                     sAr[chinese] = col[3].Replace("<n>", "\n");
             }
         }
