@@ -162,7 +162,7 @@ namespace Clone.Runtime.Windows
 
         private void OnEndDrag(PointerEventData e)
         {
-            float beginDist = (e.position.x - mBeginDragX) * (Screen.width / DesignWidth);
+            float beginDist = (e.position.x - mBeginDragX) * (DesignWidth / Screen.width);
             if (beginDist > mTriggerChangeX)
             {
                 SetPage(mPageIndex - 1);
