@@ -105,15 +105,15 @@ namespace Clone.Runtime.Windows
             if (!IsDataEnoughToFillScreen(Osa)) mgr.ReqNextPage();
         }
 
-        // Lua SetWaitView: toggle goWait, then hide every child; Refill shows the list or no-data state.
+        // Lua SetWaitView: hide every child, then toggle goWait; Refill shows the list or no-data state.
         private void SetRequestsWaitView(bool isWait)
         {
-            Host.Go("goWait")?.SetActive(isWait);
             foreach (Transform child in transform)
             {
-                // Every child is hidden whatever isWait is; only goWait follows the flag.
+                // Every child is hidden whatever isWait is; only goWait, set after them, follows the flag.
                 child.gameObject.SetActive(false);
             }
+            Host.Go("goWait")?.SetActive(isWait);
         }
 
         public void OnButtonClick(string clicked, LuaHost target)
