@@ -178,6 +178,13 @@ namespace Clone.Runtime.Windows
             }
         }
 
+        private void OnDisable()
+        {
+            // Deactivating the object already stops the countdown; stopping it here also covers a
+            // disabled component, and dropping the handle lets OnEnable start it again.
+            StopCountDown();
+        }
+
         private void OnPeriodInventoryChange()
         {
             // Unity's overloaded == makes a destroyed component equal null; the static event can
