@@ -134,8 +134,11 @@ namespace Clone.Runtime.Windows
         void ShowPage(GameObject lastPage)
         {
             float waitTime = GetShowWait(lastPage);
-            // A show still pending is not stopped here; calling Select twice without UnSelect can
-            // play the show clip twice.
+            // A show still pending is stopped here, so only the latest Select can play the show clip.
+            if (mShowCo != null)
+            {
+                StopCoroutine(mShowCo);
+            }
             mShowCo = StartCoroutine(ShowAfter(waitTime));
         }
 
