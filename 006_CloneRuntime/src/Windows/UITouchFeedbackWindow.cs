@@ -79,7 +79,7 @@ namespace Clone.Runtime.Windows
             var pos = cam.ScreenToWorldPoint(mousePos);
             // The world point is turned into this window's local space so the ring sits under the
             // press whatever the window's own offset or scale.
-            localPos = transform.InverseTransformVector(pos);
+            localPos = transform.InverseTransformPoint(pos);
             // Z is zeroed so the ring stays on the window's plane, whatever depth the camera gave
             // the point.
             localPos.z = 0f;
