@@ -56,6 +56,8 @@ namespace Clone.Runtime.Windows
         {
             Init();
             InitEvent();
+            // An answer missed while disabled must not keep the lock closed.
+            mIsChangeGenderComplete = true;
             ResetGender(UserProfileData.SexType);
             mWindow?.InitBasicInfo(
                 UserProfileData.Level,
@@ -202,7 +204,7 @@ namespace Clone.Runtime.Windows
 
         /// <summary>
         /// True while a gender-change request is awaiting its response; the
-        /// lock only clears in OnChangeGender.
+        /// lock clears in OnChangeGender or when the pane is enabled again.
         /// </summary>
         public bool ChangeGenderPending => !mIsChangeGenderComplete;
     }
