@@ -19,13 +19,13 @@ namespace Clone.Runtime.Windows
         // Lua SetWaitView(isWait): show goWait; hide the children while loading, show them when loaded.
         protected void SetWaitView(bool isWait)
         {
-            Host.Go("goWait")?.SetActive(isWait);
-            // Every direct child is toggled, goWait included if it is a child, so goWait ends up
-            // in the opposite state from the one just set.
+            // Every direct child is toggled first, so goWait, set after them, follows the flag even
+            // when it is a child.
             foreach (Transform child in transform)
             {
                 child.gameObject.SetActive(!isWait);
             }
+            Host.Go("goWait")?.SetActive(isWait);
         }
 
         /// <summary>Lua SetHaveDataView(osaView, noDataObj, haveData) — show list XOR empty-state.</summary>
