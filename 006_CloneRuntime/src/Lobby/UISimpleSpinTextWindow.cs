@@ -286,6 +286,10 @@ namespace Clone.Runtime.Lobby
                     mPlayVipLoginBanner.ShowNotice(info);
                 }
                 yield return new WaitForSeconds(4f);
+                if (mPlayVipLoginBanner != null)
+                {
+                    mPlayVipLoginBanner.HideNotice();
+                }
             }
             else
             {
