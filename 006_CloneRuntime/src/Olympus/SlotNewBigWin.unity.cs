@@ -337,7 +337,7 @@ public class Slot_SpeedButton: MonoBehaviour, IClickHandler
 		// Replays never expose quick-spin controls.
 		if (SlotEvents.IsReplay)
 			return false;
-		bool isOpen = CloneApp.Session?.GameLogin?["backControlParams"]?["open_game_speed_raise"]?.ToObject<bool>() ?? false;
+		bool isOpen = (CloneApp.Session?.GameLogin?["backControlParams"] as JObject)?["open_game_speed_raise"]?.ToObject<bool?>() ?? false;
 		if (btnObj != null) btnObj.SetActive(isOpen);
 		if (layout != null) layout.ignoreLayout = !isOpen;
 		// With the feature off the speed is forced back to normal, whatever level is cached.
