@@ -11,7 +11,7 @@ namespace Clone.Runtime.Windows
     /// <summary>
     /// 044 reward row: name, icon or numeric face, quantity,
     /// fly animation, the delay clip the settlement slide waits on, and the credit-on-land side
-    /// effects. CanFly / SetFlyEndPos are two of the three issue #21773 lines ported.
+    /// effects.
     /// </summary>
     [PortOf("GetAwardItem.lua")]
     [RequireComponent(typeof(LuaHost))]
@@ -119,7 +119,7 @@ namespace Clone.Runtime.Windows
             // Non-flying rows keep any earlier end position; OnGetStart's CanFly check still
             // decides.
             if (!mFly) return;
-            // The singleton tray's fly-tool hook (issue #21773): the reward flies to the real
+            // The singleton tray's fly-tool hook: the reward flies to the real
             // bag / phone-card icon, not a guessed button. Null when nothing is bound, and
             // OnGetStart falls back to its collect-now path.
             mFlyEndPos = PropFlyTargetMgr.GetPos((int)mPropId);

@@ -20,7 +20,7 @@ using Xunit;
 namespace Clone.Tests.Jobs
 {
     /// <summary>
-    /// The chat and friends jobs (D1-D7): the client as host/ runs it (in the lobby, its chat over TLS
+    /// The chat and friends jobs: the client as host/ runs it (in the lobby, its chat over TLS
     /// to the stand-in's chat server) and a second player, the core chat over the TLS transport.
     /// </summary>
     public class ChatJobTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace Clone.Tests.Jobs
 {
     /// <summary>
-    /// The entry and account jobs (A1-A13), each from the login window or the lobby by the player's
+    /// The entry and account jobs, each from the login window or the lobby by the player's
     /// clicks and typing, against the stand-in in-process.
     /// </summary>
     public class EntryJobTests

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Clone.Tests.Jobs
 {
-    /// <summary>The lobby jobs (B1-B13), from the lobby through the client's own windows, against the stand-in.</summary>
+    /// <summary>The lobby jobs, from the lobby through the client's own windows, against the stand-in.</summary>
     public class LobbyJobTests
     {
         /// <summary>The text at that path inside the window.</summary>

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Clone.Tests.Jobs
 {
-    /// <summary>The Olympus slot jobs C1-C11, against the stand-in's Center and game server.</summary>
+    /// <summary>The Olympus slot jobs, against the stand-in's Center and game server.</summary>
     public class OlympusJobTests
     {
         /// <summary>Logs in as a guest and enters Olympus by the lobby tile (after inLobby, if given); the game once seated.</summary>

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Clone.Tests.Jobs
 {
-    /// <summary>The lobby's give, redeem, rank and reward jobs (B14-B27), from the lobby against the stand-in.</summary>
+    /// <summary>The lobby's give, redeem, rank and reward jobs, from the lobby against the stand-in.</summary>
     public class RewardJobTests
     {
         // ---- helpers -------------------------------------------------------------------
@@ -80,7 +80,7 @@ namespace Clone.Tests.Jobs
             return Showing<TMP_Text>(window).First(t => t.gameObject.name == name).text;
         }
 
-        // ---- B14 gold give -------------------------------------------------------------------
+        // ---- gold give -------------------------------------------------------------------
 
         [Fact]
         public async Task GoldGiveMovesTheGiversGoldToTheReceiversOwnBalanceAndRefusesOverTheDayLimit()
@@ -168,7 +168,7 @@ namespace Clone.Tests.Jobs
             Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
         }
 
-        // ---- B15 redeem lists ------------------------------------------------------------------
+        // ---- redeem lists ------------------------------------------------------------------
 
         [Fact]
         public async Task RedeemListsTheOperatorsItemsAndSendsTheCaptcha()
@@ -201,7 +201,7 @@ namespace Clone.Tests.Jobs
             Assert.True(Showing<UICountDown>("UIRedeemRequestWindow").Single().IsCounting);
         }
 
-        // ---- B16 exchange code ---------------------------------------------------------------------
+        // ---- exchange code ---------------------------------------------------------------------
 
         [Fact]
         public async Task ExchangeCodePaysOnceAndRefusesAUsedCode()
@@ -228,7 +228,7 @@ namespace Clone.Tests.Jobs
             Assert.Equal(before + pays, s.Backend.Wallet.Gold);
         }
 
-        // ---- B17 ranks ---------------------------------------------------------------------------
+        // ---- ranks ---------------------------------------------------------------------------
 
         [Fact]
         public async Task EachRankTabShowsItsBoard()
@@ -260,7 +260,7 @@ namespace Clone.Tests.Jobs
             return page.GetComponentsInChildren<TItem>(false).Count(r => r.gameObject.name != "myInfoItem" && r.rowUserId != 0);
         }
 
-        // ---- B18 play VIP ---------------------------------------------------------------------------
+        // ---- play VIP ---------------------------------------------------------------------------
 
         [Fact]
         public async Task PlayVipPaysTheLevelAwardReachedByBettingAndTheDailyRewardOnce()
@@ -296,7 +296,7 @@ namespace Clone.Tests.Jobs
             Assert.False(PlayerHost.Click("BtnGet"));
         }
 
-        // ---- B19 customer service, B20 live URL -------------------------------------------------------
+        // ---- customer service, live URL -------------------------------------------------------
 
         [Fact]
         public async Task PrivateCustomerServiceShowsTheSignedQr()
@@ -331,7 +331,7 @@ namespace Clone.Tests.Jobs
             Assert.Empty(rewards.LiveUrls);
         }
 
-        // ---- B21 daily rewards --------------------------------------------------------------------
+        // ---- daily rewards --------------------------------------------------------------------
 
         [Fact]
         public async Task DailyRewardClaimsTodaysStepOnce()
@@ -347,7 +347,7 @@ namespace Clone.Tests.Jobs
             Assert.True(DailyRewardsData.Model.State.ClaimedToday);
         }
 
-        // ---- B22 supreme gift ----------------------------------------------------------------------
+        // ---- supreme gift ----------------------------------------------------------------------
 
         [Fact]
         public async Task SupremeGiftPaysAReachedLevelGift()
@@ -363,7 +363,7 @@ namespace Clone.Tests.Jobs
             Assert.Equal(before + MockActivityWindowEndpoints.TempLevelRebate[0], s.Backend.Wallet.Gold);
         }
 
-        // ---- B23 invite bind -----------------------------------------------------------------------
+        // ---- invite bind -----------------------------------------------------------------------
 
         [Fact]
         public async Task InviteBindTakesTheInviterOnce()
@@ -383,7 +383,7 @@ namespace Clone.Tests.Jobs
             Assert.Equal(CloneApp.Session.UserId.ToString(), Text("UIInviteWindow", "textUserId"));
         }
 
-        // ---- B25 official-login award --------------------------------------------------------------
+        // ---- official-login award --------------------------------------------------------------
 
         [Fact]
         public async Task OfficialLoginAwardPopsOnEntryAndPaysOnce()
@@ -400,7 +400,7 @@ namespace Clone.Tests.Jobs
             Assert.False(GuidePopData.IsShowOfficialLoginAward);
         }
 
-        // ---- B26 partner GPS upload -------------------------------------------------------------------
+        // ---- partner GPS upload -------------------------------------------------------------------
 
         [Fact]
         public async Task PartnerLocationUploadSendsTheDevicesFix()
@@ -416,7 +416,7 @@ namespace Clone.Tests.Jobs
             Assert.Equal(new[] { MockActivityWindowEndpoints.TempPartnerUserId + "|30.04|31.23|20" }, s.Backend.ActivityWindows.PartnerUploads);
         }
 
-        // ---- B24 relief ------------------------------------------------------------------------------
+        // ---- relief ------------------------------------------------------------------------------
 
         [Fact]
         public async Task ReliefIsOfferedToABrokePlayerAtTheTableAndPaysIntoTheBalance()
