@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the entry paths (login window, register window, login tail,
-// clock) that no 005 endpoint set answers.
+// clock) that no mock endpoint set answers.
 using System.Globalization;
 using Clone.Core.App.Backend;
 

@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the lobby's paths (notices, profile and avatar, other players,
-// the bank's safe, mail) that no 005 endpoint set answers.
+// the bank's safe, mail) that no mock endpoint set answers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

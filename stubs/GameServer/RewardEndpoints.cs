@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the API paths of the lobby's give, redeem, rank and reward jobs
-// that no 005 endpoint set answers.
+// that no mock endpoint set answers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -9,7 +9,7 @@ namespace Clone.Stubs.GameServer
 {
     /// <summary>
     /// The API server (HTTPS in front of the project's <see cref="MockHttpBackend"/>, with plain
-    /// handlers registered onto it for the paths no 005 endpoint set answers), started on loopback
+    /// handlers registered onto it for the paths no mock endpoint set answers), started on loopback
     /// with a local CA. Tests start it in-process; <see cref="Program"/> starts it from the console.
     /// </summary>
     public sealed class StandIn : IAsyncDisposable

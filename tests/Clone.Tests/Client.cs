@@ -79,10 +79,10 @@ namespace Clone.Tests
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                string candidate = Path.Combine(dir.FullName, "006_CloneRuntime", "Resources");
+                string candidate = Path.Combine(dir.FullName, "Clone.Runtime", "Resources");
                 if (Directory.Exists(candidate)) return candidate;
             }
-            throw new DirectoryNotFoundException("006_CloneRuntime/Resources");
+            throw new DirectoryNotFoundException("Clone.Runtime/Resources");
         }
     }
 }

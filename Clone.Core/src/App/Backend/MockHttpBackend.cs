@@ -9,7 +9,7 @@ namespace Clone.Core.App.Backend
     // The offline server: a table of path handlers answered in the server's {"ret","msg","data"}
     // envelope, and the state they share (accounts and sessions, one wallet, mail, play VIP exp and
     // the redeem quota). It answers login/login.do, login/gameLogin.do and user/getHallData.do
-    // itself; every 005 endpoint set registers onto it when it is built.
+    // itself; every mock endpoint set registers onto it when it is built.
     //
     // Each account has its own balances (gold, diamonds, safe, phone cards) and play-VIP experience
     // and level awards: the one wallet, the redeem quota, PlayVipExp and the awarded levels the
