@@ -82,14 +82,9 @@ namespace Clone.Tests.Jobs
 
         // ---- gold give -------------------------------------------------------------------
 
-        [Fact]
-        public async Task GoldGiveMovesTheGiversGoldToTheReceiversOwnBalanceAndRefusesOverTheDayLimit()
+        /// <summary>From the lobby: finds the player by id and gives the most the setup window allows.</summary>
+        static void GiveMaxTo(long friend)
         {
-            await using var s = await StandIn.StartAsync();
-            long friend = s.Backend.AddAccount("friend01", "secret99");
-            Assert.True(Client.EnterLobbyAsGuest(s));
-            long before = CloneApp.WalletView.Gold;
-
             FromLobby("OnGoldGive", "UIGoldGiveWindow");
             Type("idInput", friend.ToString());
             Click("BtnSearch");
@@ -100,6 +95,17 @@ namespace Clone.Tests.Jobs
             Click("BtnGive");
             Assert.True(Front("UIGoldGiveConfirmWindow"));
             Click("BtnGive");
+        }
+
+        [Fact]
+        public async Task GoldGiveMovesTheGiversGoldToTheReceiversOwnBalanceAndRefusesOverTheDayLimit()
+        {
+            await using var s = await StandIn.StartAsync();
+            long friend = s.Backend.AddAccount("friend01", "secret99");
+            Assert.True(Client.EnterLobbyAsGuest(s));
+            long before = CloneApp.WalletView.Gold;
+
+            GiveMaxTo(friend);
             long day = RewardEndpoints.GiveLevelDayMax[0];
             Assert.True(Client.RunUntil(() => CloneApp.WalletView.Gold == before - day, 5), "gold " + CloneApp.WalletView.Gold);
             Assert.Equal(before - day, s.Backend.Wallet.Gold);
@@ -138,16 +144,7 @@ namespace Clone.Tests.Jobs
             s.Backend.Wallet.TryDebit(WalletCurrency.Gold, s.Backend.Wallet.Gold - RewardEndpoints.GiveKeepGold - 2 * RewardEndpoints.GiveSingleMin, "spent");
             Assert.True(CloneApp.RefreshLiveHall());
 
-            FromLobby("OnGoldGive", "UIGoldGiveWindow");
-            Type("idInput", friend.ToString());
-            Click("BtnSearch");
-            Assert.True(Client.RunUntil(() => Showing<UIGoldGiveToPlayerItem>("UIGoldGiveWindow").Any(r => r.Uid == friend), 5));
-            Click("BtnOpenGiveWindow");
-            Assert.True(Front("UIGoldGiveSetupWindow"));
-            Click("BtnMax");
-            Click("BtnGive");
-            Assert.True(Front("UIGoldGiveConfirmWindow"));
-            Click("BtnGive");
+            GiveMaxTo(friend);
             Assert.True(Client.RunUntil(() => s.Backend.Wallet.Gold == RewardEndpoints.GiveKeepGold, 5), "gold " + s.Backend.Wallet.Gold);
         }
 
