@@ -183,8 +183,8 @@ namespace Clone.Runtime.Slot
         public static bool HooksPresent(out string missing)
         {
             // A hook its caller is seen to call counts before its first call.
-            sSawTakeBaseInfo |= ScanCaller(typeof(Clone.Runtime.Olympus.ZeusSlotBattleMgr), "Start", "TakeBaseInfo") == true;
-            sSawShowReplayWindow |= ScanCaller(typeof(Clone.Runtime.Olympus.ZeusGame), "CheckContinuGame", "ShowReplayWindow") == true;
+            sSawTakeBaseInfo = sSawTakeBaseInfo || ScanCaller(typeof(Clone.Runtime.Olympus.ZeusSlotBattleMgr), "Start", "TakeBaseInfo") == true;
+            sSawShowReplayWindow = sSawShowReplayWindow || ScanCaller(typeof(Clone.Runtime.Olympus.ZeusGame), "CheckContinuGame", "ShowReplayWindow") == true;
             var sb = new System.Text.StringBuilder();
             if (!sSawTakeBaseInfo) sb.Append("H4 (ZeusSlotBattleMgr -> GameReplayFlow.TakeBaseInfo) ");
             if (!sSawShowReplayWindow) sb.Append("H2 (ZeusGame scene init -> GameReplayFlow.ShowReplayWindow) ");

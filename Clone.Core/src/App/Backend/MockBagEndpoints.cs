@@ -67,7 +67,7 @@ namespace Clone.Core.App.Backend
                 foreach (long pid in ids)
                 {
                     int fam = TempCatalogue[pid];
-                    bag.Using.RemoveAll(u => { int f; return u != pid && TempCatalogue.TryGetValue(u, out f) && f == fam; });
+                    bag.Using.RemoveAll(u => u != pid && TempCatalogue.TryGetValue(u, out int f) && f == fam);
                     if (!bag.Using.Contains(pid)) bag.Using.Add(pid);
                 }
                 return null;
