@@ -219,9 +219,10 @@ namespace Clone.Core.Net.Live
                 {
                     tls.AuthenticateAsClient(ServerName, (X509CertificateCollection)null, Protocols, false);
                 }
-                catch (NotSupportedException) when ((Protocols & Tls13) != 0)
+                catch (NotSupportedException) when ((Protocols & Tls13) != 0 && (Protocols & ~Tls13) != 0)
                 {
-                    // The platform refused TLS 1.3: retry without it.
+                    // The platform refused TLS 1.3: retry with the other protocols the caller allowed.
+                    // With none left the refusal stands, as an empty set would mean the OS defaults.
                     tls.Dispose();
                     // This second stream owns the inner stream: disposing it closes the socket.
                     tls = new SslStream(inner, false, (RemoteCertificateValidationCallback)validation);

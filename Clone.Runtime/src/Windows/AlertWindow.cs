@@ -286,7 +286,8 @@ namespace Clone.Runtime.Windows {
         private static void ClearKey(int key) {
             sKeys.Remove(key);
             for (int i = sStack.Count - 1; i >= 0; i--) {
-                if (sStack[i].key == key) { sStack.RemoveAt(i); }
+                // The dialog showing keeps its entry: the window's OnHide pops it.
+                if (sStack[i].key == key && sStack[i] != CurData) { sStack.RemoveAt(i); }
             }
         }
 

@@ -90,11 +90,11 @@ namespace Clone.Runtime.Windows
 
         void OnBeginDrag(PointerEventData e)
         {
-            if (!mDragEnabled) return;
-            mBeginDragY = e.position.y;
             // Grabbing during a slide finishes it on its target page instead of leaving the scroll
             // mid-way.
             KillScrollTweener(true);
+            if (!mDragEnabled) return;
+            mBeginDragY = e.position.y;
         }
 
         void OnEndDrag(PointerEventData e)

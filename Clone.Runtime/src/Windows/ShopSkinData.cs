@@ -49,7 +49,8 @@ namespace Clone.Runtime.Windows
             var parsed = new List<SkinConfigItem>();
             foreach (var v in data) parsed.Add(Parse(v));
             sConfig.AddRange(ShopSkinRules.AcceptRows(parsed, true, false));
-            OnGetEvent?.Invoke();
+            // An empty config raises no event: the panel takes it as not loaded and would ask again.
+            if (sConfig.Count > 0) OnGetEvent?.Invoke();
         }
 
         public static SkinConfigItem Parse(JToken v) => new SkinConfigItem

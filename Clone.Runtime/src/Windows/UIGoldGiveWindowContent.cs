@@ -124,11 +124,12 @@ public class UIGoldGiveWindowContent : UIFriendPageBase
   private void Refill(List<GoldGivePlayerInfo> rows)
   {
     if ((UnityEngine.Object) this.mOsa == (UnityEngine.Object) null) return;
-    this.mOsa.Fill(rows.Count, (Action<UnityEngine.GameObject, int>) ((go, i) => {
+    // History pages keep the scroll position; a search result starts at the top.
+    FillKeepScroll(this.mOsa, rows.Count, (Action<UnityEngine.GameObject, int>) ((go, i) => {
       go.GetComponent<UIGoldGiveToPlayerItem>()?.UpdateFromModel(rows[i]);
     }));
     this.WatchScroll(this.mOsa, new Action(this.OnScrolled));
-    this.mOsa.content.anchoredPosition = UnityEngine.Vector2.zero;
+    if (this.mIsSearchView) this.mOsa.content.anchoredPosition = UnityEngine.Vector2.zero;
   }
 
   private void OnScrolled()

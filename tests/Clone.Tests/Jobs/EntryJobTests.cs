@@ -202,6 +202,12 @@ namespace Clone.Tests.Jobs
             WaitForAlert("[mock] the password is wrong");
             Assert.Null(CloneApp.Session);
             Assert.Equal("Boot", SceneManager.GetActiveScene().name);
+
+            // A keyed alert hidden by its key leaves the one beneath it showing.
+            WindowApi.ShowKeyAlert(AlertWindowData.EAlertKeyGameError, "keyed");
+            WaitForAlert("keyed");
+            AlertWindowData.HideAll(AlertWindowData.EAlertKeyGameError);
+            WaitForAlert("[mock] the password is wrong");
         }
 
         [Fact]

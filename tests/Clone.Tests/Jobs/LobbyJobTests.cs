@@ -384,6 +384,20 @@ namespace Clone.Tests.Jobs
         }
 
         [Fact]
+        public async Task AnEmptySkinListIsAskedForOnce()
+        {
+            await using var s = await StandIn.StartAsync();
+            var shop = MockShopSkinEndpoints.Register(s.Backend);
+            shop.Rows.Clear();
+            Assert.True(EnterLobby(s));
+            Click("BtnShop");
+            Assert.True(Until(() => PlayerHost.FrontWindow == "ShopWindow"));
+            Click("BtnSkin");
+            Client.RunUntil(() => false, 1);
+            Assert.Equal(1, shop.ConfigCalls);
+        }
+
+        [Fact]
         public async Task APropInTheBagIsPutToUse()
         {
             await using var s = await StandIn.StartAsync();
